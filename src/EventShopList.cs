@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Scroll list of event-shop entries built from the ItemEventShopList prefab.
+/// </summary>
+public class EventShopList : ScrollViewBase
+{
+    public void Init(List<DataBase> _itemDataList)
+    {
+        Init("Scene/PanelItems/ItemEventShopList", _itemDataList);
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// A loading tutorial panel
+/// </summary>
+public class PanelGameLoadingTutorial : PanelGameLoadingBase
+{
+
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+
+public class PanelInvenReward : PanelRewardConfirmBase {
+    public PanelInvenReward() {
+    }
+}

@@ -1,0 +1,5 @@
+/// <summary>
+/// Adds nothing to PanelConfirmBase.
+/// </summary>
+public class PanelKeyRequestConfirm : PanelConfirmBase {
+}

@@ -1,0 +1,34 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+///////////////////////////////////////////////////////////////////////////////////////////////////
+/// PanelLoginSleepCancelDone
+///////////////////////////////////////////////////////////////////////////////////////////////////
+
+public class PanelLoginSleepCancelDone : BasePanel
+{	
+	public override void LazyStart()
+	{
+		// This popup closes itself after 2 seconds, which then triggers the owner's OnClosePanel.
+		base.LazyStart();
+		
+		ProcAutoClose();
+	}
+	
+	///////////////////////////////////////////////////////////////////////////////////////////////
+	/// Private methods
+	///////////////////////////////////////////////////////////////////////////////////////////////
+	
+	public void ProcAutoClose()
+	{
+		StartCoroutine(ProcAutoClose_Internal());
+	}
+	
+	private IEnumerator ProcAutoClose_Internal()
+	{
+		yield return new WaitForSeconds(2.0f);
+
+		DestroyWithTween();
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using Util;
+
+public class Race2ObjButton : NoticeObjectButton
+{
+	protected override SolvonorEventType GetNoticeEventType()
+	{
+		return SolvonorEventType.CHANGE_RACE_CHALLENGE_NUM;
+	}
+}

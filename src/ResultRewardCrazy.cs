@@ -1,0 +1,7 @@
+/// <summary>
+/// Reward animation for the crazy mode, using the base behaviour unchanged.
+/// </summary>
+public class ResultRewardCrazy : ResultRewardBase
+{
+
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Reward animation for race results, using the base behaviour unchanged.
+/// </summary>
+public class ResultRewardRace : ResultRewardBase
+{
+
+}

@@ -1,0 +1,29 @@
+using UnityEngine;
+
+/// <summary>
+/// Intro movie scene script.
+/// </summary>
+public class SceneIntroMovie : SceneMovieBase
+{
+    public override void LoadMovieInfo()
+    {
+        filename = CDSettings.instance.introMovie.filename;
+        embeded = CDSettings.instance.introMovie.embeded;
+
+        // This checks the cutscene flag, while SceneIntroCutscene checks the intro movie flag.
+        if (CDSettings.config.disableCutSceneMovie)
+        {
+            OnEndMovie();
+        }
+        else
+        {
+            PlayMovie();
+        }
+    }
+
+    public override void OnEndMovie()
+    {
+        // After the intro movie, or when it is skipped, the game goes to the title scene.
+        SceneChanger.ChangeToTitle();
+    }
+}

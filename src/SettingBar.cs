@@ -1,0 +1,34 @@
+using UnityEngine;
+
+/// <summary>
+/// Base for a settings slider with an optional value balloon.
+/// </summary>
+public abstract class SettingBar : MonoBehaviour
+{
+	[SerializeField]
+	protected UISlider slider;
+	[SerializeField]
+	protected SliderBalloon balloon;
+
+	protected abstract void OnChangeSliderValue();
+
+	public virtual void Init()
+	{
+		InitBalloon();
+	}
+
+	void Awake()
+	{
+		// Awake calls balloon.InitSlider without the null check InitBalloon makes, so a missing
+		// balloon throws here.
+		EventDelegate.Set(slider.onChange, OnChangeSliderValue);
+		balloon.InitSlider(slider);
+	}
+	void InitBalloon()
+	{
+		if (null != balloon)
+		{
+			balloon.Init();
+		}
+	}
+}
