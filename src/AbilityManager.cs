@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Cubi;
 using MiniJSON;
 using UnityEngine;
 

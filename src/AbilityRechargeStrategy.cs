@@ -1,4 +1,5 @@
 using System;
+using Cubi;
 using DG.Tweening;
 using UnityEngine;
 using Random = UnityEngine.Random;
@@ -61,7 +62,7 @@ public class ArsComboCount : AbilityRechargeStrategy {
     private void OnEvent_ActionCombo(EActionEvent _e) {
         // Combos that arrive during cooltime or wait, or while a charge is held, are dropped.
         // Progress does not carry over.
-        if (updateState != STATE_UPDATE.none || count > 0) {
+        if (updateState != STATE_UPDATE.normal || count > 0) {
             return;
         }
 
@@ -127,7 +128,7 @@ public class ArsComboFail : AbilityRechargeStrategy {
     }
 
     private void OnEvent_ActionComboFail(EActionEvent _e) {
-        if (updateState != STATE_UPDATE.none || count > 0) {
+        if (updateState != STATE_UPDATE.normal || count > 0) {
             return;
         }
 
@@ -260,7 +261,7 @@ public class ArsHeartRemain : AbilityRechargeStrategy {
 
     #region ON_EVENT
     private void OnEvent_BatteryChange(EBatteryEvent _e) {
-        if (updateState != STATE_UPDATE.none || count > 0) {
+        if (updateState != STATE_UPDATE.normal || count > 0) {
             return;
         }
 
@@ -311,7 +312,7 @@ public class ArsHeartUse : AbilityRechargeStrategy {
     }
 
     public override bool available {
-        get { return updateState == STATE_UPDATE.none && (count + freeCount) > 0; }
+        get { return updateState == STATE_UPDATE.normal && (count + freeCount) > 0; }
     }
 
     public override void SetFullCharge() { freeCount = 1; }
@@ -401,7 +402,7 @@ public class ArsTime : AbilityRechargeStrategy {
         base.Update();
 
         // Time only builds while the ability is idle and not yet usable.
-        if (available || updateState != STATE_UPDATE.none) {
+        if (available || updateState != STATE_UPDATE.normal) {
             return;
         }
 

@@ -16,7 +16,7 @@ public class AdCubistalNumChangeReceiver : MonoBehaviour
 
 	public void Init()
 	{
-		G.ED.AddEventListener(SolvonorEventType.NOTICE_AD_CUBISTAL_NUM, OnNotice);
+		G.ED.AddEventListener<EUIEvent>(SolvonorEventType.NOTICE_AD_CUBISTAL_NUM, OnNotice);
 		// The badge stays hidden until the first notice arrives.
 		amountNumRoot.SetActive(value: false);
 	}
@@ -25,7 +25,7 @@ public class AdCubistalNumChangeReceiver : MonoBehaviour
 	{
 		if (G.ED != null)
 		{
-			G.ED.RemoveEventListener(SolvonorEventType.NOTICE_AD_CUBISTAL_NUM, OnNotice);
+			G.ED.RemoveEventListener<EUIEvent>(SolvonorEventType.NOTICE_AD_CUBISTAL_NUM, OnNotice);
 		}
 	}
 

@@ -1,3 +1,4 @@
+using Cubi;
 using UnityEngine;
 
 public class CarActionRecevier : CarControl

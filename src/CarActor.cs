@@ -1,4 +1,5 @@
 using System.Collections;
+using Cubi;
 using UnityEngine;
 
 public class CarActor : CarActionRecevier
@@ -323,7 +324,7 @@ public class CarActor : CarActionRecevier
 
     protected void OnEvent_ActionFever(EFeverEvent _e)
     {
-        switch (_e.type)
+        switch ((SolvonorEventType)_e.type)
         {
             case SolvonorEventType.FEVER_START:
                 AddGfxTrail_Fever(_e.duration);
@@ -345,7 +346,7 @@ public class CarActor : CarActionRecevier
         // ghost is recorded.
         if ("giant" == _e.paramName)
         {
-            if (_e.type == SolvonorEventType.PARAM_START)
+            if (_e.type == (int)SolvonorEventType.PARAM_START)
             {
                 SetShadowSize_Giant();
             }
@@ -363,7 +364,7 @@ public class CarActor : CarActionRecevier
         switch (_e.paramName)
         {
             case "fever":
-                if (_e.type == SolvonorEventType.PARAM_START)
+                if (_e.type == (int)SolvonorEventType.PARAM_START)
                 {
                     ghostRec.AddAction(TYPE_GHOST_ACTION.timeParamFever, compTransform.position, "1");
                 }
@@ -375,7 +376,7 @@ public class CarActor : CarActionRecevier
                 }
                 break;
             case "giant":
-                if (_e.type == SolvonorEventType.PARAM_START)
+                if (_e.type == (int)SolvonorEventType.PARAM_START)
                 {
                     ghostRec.AddAction(TYPE_GHOST_ACTION.timeParamGiant, compTransform.position, "1");
                 }
@@ -385,7 +386,7 @@ public class CarActor : CarActionRecevier
                 }
                 break;
             case "speedMax":
-                if (_e.type == SolvonorEventType.PARAM_START)
+                if (_e.type == (int)SolvonorEventType.PARAM_START)
                 {
                     ghostRec.AddAction(TYPE_GHOST_ACTION.timeParamSpeedMax, compTransform.position, string.Format("{0}|{1}", "1", ctlParam.setting.speedMax));
                 }
@@ -395,7 +396,7 @@ public class CarActor : CarActionRecevier
                 }
                 break;
             case "acc":
-                if (_e.type == SolvonorEventType.PARAM_START)
+                if (_e.type == (int)SolvonorEventType.PARAM_START)
                 {
                     ghostRec.AddAction(TYPE_GHOST_ACTION.timeParamAcc, compTransform.position, string.Format("{0}|{1}", "1", ctlParam.setting.acc));
                 }
@@ -405,7 +406,7 @@ public class CarActor : CarActionRecevier
                 }
                 break;
             case "gravity":
-                if (_e.type == SolvonorEventType.PARAM_START)
+                if (_e.type == (int)SolvonorEventType.PARAM_START)
                 {
                     ghostRec.AddAction(TYPE_GHOST_ACTION.timeParamGravity, compTransform.position, string.Format("{0}|{1}", "1", ctlParam.setting.gravity));
                 }
@@ -415,7 +416,7 @@ public class CarActor : CarActionRecevier
                 }
                 break;
             case "jumpCountMax":
-                if (_e.type == SolvonorEventType.PARAM_START)
+                if (_e.type == (int)SolvonorEventType.PARAM_START)
                 {
                     ghostRec.AddAction(TYPE_GHOST_ACTION.timeParamJump, compTransform.position, string.Format("{0}|{1}", "1", ctlParam.setting.jumpCountMax));
                 }

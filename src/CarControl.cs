@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using DG.Tweening;
-using MCUtil;
 
 public class CarControl : MonoBehaviour
 {
@@ -664,10 +663,10 @@ public class CarControl : MonoBehaviour
   /////// 이벤트 핸들러
   protected void OnEvent_HitObstacle(EHitObstacleEvent _e)
   {
-    if (_e.gfx != TYPE_OBSTACLE_GFX.ornament)
+    if (_e.gfx != TYPE_OBSTACLE_GFX.none)
     {
-      // An exactly empty energy gauge forces the crying animation; any other hit, including
-      // ornament-free hits with energy left, plays the crash animation. Ornament hits play
+      // An exactly empty energy gauge forces the crying animation; any other hit with energy
+      // left plays the crash animation. Hits on ornaments (gfx none) play
       // nothing.
       if (ctlParam.energy.remains == 0)
       {

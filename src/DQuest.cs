@@ -41,13 +41,13 @@ public class DQuest
     }
 
     /// <summary>
-    /// Only a quest in the doing status gets a real ratio. Every other status counts as 1. For
+    /// Only a quest in the open status gets a real ratio. Every other status counts as 1. For
     /// example, score 3 with limit 4 gives 0.75. There is no clamp, and a limit of 0 makes a float
     /// division by zero.
     /// </summary>
     public void UpdateProgress()
     {
-        progress = (status == TYPE_QUEST_STATUS.doing) ? (score * 1f) / (limit * 1f) : 1f;
+        progress = (status == TYPE_QUEST_STATUS.open) ? (score * 1f) / (limit * 1f) : 1f;
     }
 
     /// <summary>

@@ -307,6 +307,7 @@ public enum TYPE_BATTERY
     crazy = 2,
     race = 3,
     all = 4,
+    adv = (int)TYPE_REWARD.spin4H, // the ad spin's regen entry, read by DSpin
 }
 
 /*-----------------------------------------------------------------------*/
@@ -668,6 +669,7 @@ public enum TYPE_MONEY
     /// <summary>
     /// Free is 0, so a price type left at default reads as free.
     /// </summary>
+    none = -1,
     free = 0,
     coin = 1, //코인(ad도 충전 형태로 있어서 추가)
     cube = 2, //큐브(ad도 충전 형태로 있어서 추가)

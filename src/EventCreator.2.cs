@@ -572,12 +572,12 @@ public class EventCreator {
         return GetBatteryEvent(SolvonorEventType.ENERGY_ONE_REMAIN);
     }
 
-    public static EScoreEvent ScoreEvent(Vector3 _pos, int _total, int _added)
+    public static EScoreEvent ScoreEvent(Vector3 _pos, int score, int addScore)
     {
         EScoreEvent e = GetScoreEvent(SolvonorEventType.INCR_SCORE);
         e.pos = _pos;
-        e.total = _total;
-        e.added = _added;
+        e.total = score;
+        e.added = addScore;
 
         return e;
     }

@@ -13,7 +13,7 @@ public class EventShopButton : MonoBehaviour
 
 	public void Init()
 	{
-		G.ED.AddEventListener(SolvonorEventType.CHANGE_NEW_FREE_EVENT_SHOP_ITEM_NUM, OnNotice);
+		G.ED.AddEventListener<EUIEvent>(SolvonorEventType.CHANGE_NEW_FREE_EVENT_SHOP_ITEM_NUM, OnNotice);
 	}
 
 	private void Awake()
@@ -30,7 +30,7 @@ public class EventShopButton : MonoBehaviour
 	{
 		if (G.ED != null)
 		{
-			G.ED.RemoveEventListener(SolvonorEventType.CHANGE_NEW_FREE_EVENT_SHOP_ITEM_NUM, OnNotice);
+			G.ED.RemoveEventListener<EUIEvent>(SolvonorEventType.CHANGE_NEW_FREE_EVENT_SHOP_ITEM_NUM, OnNotice);
 		}
 	}
 

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// </summary>
 public class EventShopList : ScrollViewBase
 {
-    public void Init(List<DataBase> _itemDataList)
+    public void Init(List<ScrollViewItemBase.DataBase> _itemDataList)
     {
         Init("Scene/PanelItems/ItemEventShopList", _itemDataList);
     }

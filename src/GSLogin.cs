@@ -71,11 +71,3 @@ public class GSLoginImpl
 	//	ログアウト処理
 	public virtual void Logout (Action<bool> onComplete) { }
 }
-
-/// <summary>
-/// No overrides are defined, so every login, check and logout call is a no-op, and isLoggedIn is
-/// never set to true by the code shown.
-/// </summary>
-public sealed class GSLogin433 : GSLoginImpl
-{
-}

@@ -1,4 +1,3 @@
-using GameDB;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -25,12 +24,12 @@ public class GameModeCrazy : GameModeBase
     {
         base.InitScene();
 
-        G.ED.AddEventListener(SolvonorEventType.GAME_OVER, OnEvent_GameOver);
-        G.ED.AddEventListener(SolvonorEventType.BATTERY_REVIVE, OnEvent_BatteryRevive);
-        G.ED.AddEventListener(SolvonorEventType.REVIVE, OnEvent_Revive);      
-        G.ED.AddEventListener(SolvonorEventType.GAME_END, OnEvent_GameEnd);
+        G.ED.AddEventListener<EGameEvent>(SolvonorEventType.GAME_OVER, OnEvent_GameOver);
+        G.ED.AddEventListener<EGameEvent>(SolvonorEventType.BATTERY_REVIVE, OnEvent_BatteryRevive);
+        G.ED.AddEventListener<EGameEvent>(SolvonorEventType.REVIVE, OnEvent_Revive);      
+        G.ED.AddEventListener<EGameEvent>(SolvonorEventType.GAME_END, OnEvent_GameEnd);
 
-        G.ED.AddEventListener(SolvonorEventType.END_OPENING_WHOLE_POPUP, OnEndOpeningWholePopup);
+        G.ED.AddEventListener<EUIEvent>(SolvonorEventType.END_OPENING_WHOLE_POPUP, OnEndOpeningWholePopup);
 
         InitGameScene();
 

@@ -251,7 +251,7 @@ public class GameModeRace : GameModeBase
         }
 
         // 캐릭터의 결과 상태를 초기화시킨다.
-        ctlCar.bodyAnim.ForcePlay(Game.result.rank <= 3 ? TYPE_CAR_BODY_EXTRA_ANIM.loop_win : TYPE_CAR_BODY_EXTRA_ANIM.loop_lose, false);
+        ctlCar.bodyAnim.ForcePlay(Game.result.rank <= 3 ? TYPE_CAR_BODY_EXTRA_ANIM.Clear : TYPE_CAR_BODY_EXTRA_ANIM.Cry, false);
         
         // Analytics
         if (G.LOBBY_RAC.stage.type == TYPE_PVP.vs5)

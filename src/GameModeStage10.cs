@@ -1,4 +1,3 @@
-using PN;
 using System;
 using System.Collections;
 using System.Collections.Generic;

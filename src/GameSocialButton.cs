@@ -73,7 +73,7 @@ public class GameSocialButton : MonoBehaviour
 		GSSocialLogin.impl.LogInGameSocial(delegate
 		{
 			PanelSocialLoginConfirm panelSocialLoginConfirm = PopupControl.OpenPopup(TYPE_POPUP.SocialLoginConfirm) as PanelSocialLoginConfirm;
-			panelSocialLoginConfirm.Init(PanelSocialLoginConfirm.SocialType.Game, isLevelUp: true);
+			panelSocialLoginConfirm.Init(PanelSocialLoginConfirm.SocialType.Game, _goTitle: true);
 		});
 	}
 
@@ -91,7 +91,7 @@ public class GameSocialButton : MonoBehaviour
 		GSSocialLogin.impl.LogInGameSocial(delegate
 		{
 			PanelSocialLoginConfirm panelSocialLoginConfirm = PopupControl.OpenPopup(TYPE_POPUP.SocialLoginConfirm) as PanelSocialLoginConfirm;
-			panelSocialLoginConfirm.Init(PanelSocialLoginConfirm.SocialType.Game, isLevelUp: true);
+			panelSocialLoginConfirm.Init(PanelSocialLoginConfirm.SocialType.Game, _goTitle: true);
 		});
 	}
 }

@@ -128,7 +128,7 @@ public class InGameTutorialControl : SingletonMB2<InGameTutorialControl> {
 		onClosePanel();
 		onClosePanel = () => {};
 
-		if((tutorialEndAction == TYPE_GAME_TUTORIAL_ACTION.touch) || 
+		if((tutorialEndAction == TYPE_GAME_TUTORIAL_ACTION.none) || 
 		   (tutorialEndAction == TYPE_GAME_TUTORIAL_ACTION.resetJump))
 		{
 			G.ED.DispatchEvent<EUIEvent>(EventCreator.ClickTutorial());

@@ -21,9 +21,9 @@ public class ItemActionManager {
 		this.itemActions = new Dictionary<int, ItemActionBase>();
 		
 		// Only these three item types have actions; Create returns -1 for any other.
-		itemActions.Add ((int)TYPE_ITEM.DoubleScore, new IAScore2X (this));
-		itemActions.Add ((int)TYPE_ITEM.Magnet, new IAMagnet (this));
-		itemActions.Add ((int)TYPE_ITEM.Giant, new IAGiant (this));
+		itemActions.Add ((int)TYPE_ITEM.score2x, new IAScore2X (this));
+		itemActions.Add ((int)TYPE_ITEM.magnet, new IAMagnet (this));
+		itemActions.Add ((int)TYPE_ITEM.giant, new IAGiant (this));
 	}
 
 	#endregion

@@ -8,9 +8,9 @@ public class ItemBattery : ItemBase
 	{
 		DoGet( _ctlCar.compTransform );
 
-		// A big battery is logged and reported as battery2x.
-		_ctlCar.ctlLogger.AddFieldItem( _ctlCar.pos, (isBig ? TYPE_ITEM.battery2x : TYPE_ITEM.battery) );
-		_ctlCar.OnHit_FieldItem( tid, (isBig ? TYPE_ITEM.battery2x : TYPE_ITEM.battery) );
+		// A big battery is logged and reported as batteryBig.
+		_ctlCar.ctlLogger.AddFieldItem( _ctlCar.pos, (isBig ? TYPE_ITEM.batteryBig : TYPE_ITEM.battery) );
+		_ctlCar.OnHit_FieldItem( tid, (isBig ? TYPE_ITEM.batteryBig : TYPE_ITEM.battery) );
 		SetObjectId(_ctlCar);
 	}
 }

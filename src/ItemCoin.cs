@@ -8,9 +8,9 @@ public class ItemCoin : ItemBase
 	{
 		DoGet( _ctlCar.compTransform );
 		
-		// A big coin is logged and reported as coin2x.
-		_ctlCar.ctlLogger.AddFieldItem( _ctlCar.pos, (isBig ? TYPE_ITEM.coin2x : TYPE_ITEM.coin) );
-		_ctlCar.OnHit_FieldItem( tid, (isBig ? TYPE_ITEM.coin2x : TYPE_ITEM.coin) );
+		// A big coin is logged and reported as coinBig.
+		_ctlCar.ctlLogger.AddFieldItem( _ctlCar.pos, (isBig ? TYPE_ITEM.coinBig : TYPE_ITEM.coin) );
+		_ctlCar.OnHit_FieldItem( tid, (isBig ? TYPE_ITEM.coinBig : TYPE_ITEM.coin) );
 		SetObjectId(_ctlCar);
 	}
 }

@@ -94,7 +94,7 @@ public class ItemEventShopList : ScrollViewItemBase
         EventDelegate.Set(btnBuy.onClick, OnClick_Buy);
 
         GetComponent<RemainTimer>().Init(
-            completedAction: OnEnd_RemainTime
+            _onEnd: OnEnd_RemainTime
         );
 
         remainTimeObj.SetActive(false);
@@ -341,7 +341,7 @@ public class ItemEventShopList : ScrollViewItemBase
     private void OnComplete_WatchAd(AdService.AdResultType _result)
     {
         // The block popup opened in WatchAd is closed for every result; results other than Success
-        // and Failed show nothing.
+        // and Error show nothing.
         PopupControl.CloseBlockPopup();
 
         if (_result == AdService.AdResultType.Success)
@@ -357,7 +357,7 @@ public class ItemEventShopList : ScrollViewItemBase
             GSApi.impl.ReportWatchAd(param
                 , OnSuccess_RequestPurchaseWatch, OnError_RequestPurchase);
         }
-        else if (AdService.AdResultType.Failed == _result)
+        else if (AdService.AdResultType.Error == _result)
         {
             PopupControl.OpenPopup(TYPE_POPUP.adError);
         }

@@ -64,12 +64,12 @@ public class LobbyCommonMgr : LobbySceneMgrBase
 	{
 		if (G.ED != null)
 		{
-			G.ED.RemoveEventListener(SolvonorEventType.CHANGE_LOBBY_SCENE, OnChangeLobbyScene);
-			G.ED.RemoveEventListener(SolvonorEventType.CHANGE_NEW_ACHIEVEMENT_NUM, OnChangeNewAchievement);
-			G.ED.RemoveEventListener(SolvonorEventType.CHANGE_NEW_COMPLETED_COLLECTION_NUM, OnChangeNewCompletedCollection);
-			G.ED.RemoveEventListener(SolvonorEventType.CHANGE_LUCKY_SPIN_NUM, OnChangeNewLuckySpin);
-			G.ED.RemoveEventListener(SolvonorEventType.CHANGE_NEW_FREE_EVENT_SHOP_ITEM_NUM, OnChangeNewFreeEventShop);
-			G.ED.RemoveEventListener(SolvonorEventType.CHANGE_RACE_CHALLENGE_NUM, OnChangeRaceChallengeNum);
+			G.ED.RemoveEventListener<EUIEvent>(SolvonorEventType.CHANGE_LOBBY_SCENE, OnChangeLobbyScene);
+			G.ED.RemoveEventListener<EUIEvent>(SolvonorEventType.CHANGE_NEW_ACHIEVEMENT_NUM, OnChangeNewAchievement);
+			G.ED.RemoveEventListener<EUIEvent>(SolvonorEventType.CHANGE_NEW_COMPLETED_COLLECTION_NUM, OnChangeNewCompletedCollection);
+			G.ED.RemoveEventListener<EUIEvent>(SolvonorEventType.CHANGE_LUCKY_SPIN_NUM, OnChangeNewLuckySpin);
+			G.ED.RemoveEventListener<EUIEvent>(SolvonorEventType.CHANGE_NEW_FREE_EVENT_SHOP_ITEM_NUM, OnChangeNewFreeEventShop);
+			G.ED.RemoveEventListener<EUIEvent>(SolvonorEventType.CHANGE_RACE_CHALLENGE_NUM, OnChangeRaceChallengeNum);
 		}
 	}
 
@@ -103,12 +103,12 @@ public class LobbyCommonMgr : LobbySceneMgrBase
 		EventDelegate.Set(component5.onClick, OnClick_PrevScene);
 		EventDelegate.Set(component6.onClick, OnClick_NextScene);
 		// Listeners are added only here, so the removals in OnDestroy match only when Init ran.
-		G.ED.AddEventListener(SolvonorEventType.CHANGE_LOBBY_SCENE, OnChangeLobbyScene);
-		G.ED.AddEventListener(SolvonorEventType.CHANGE_NEW_ACHIEVEMENT_NUM, OnChangeNewAchievement);
-		G.ED.AddEventListener(SolvonorEventType.CHANGE_NEW_COMPLETED_COLLECTION_NUM, OnChangeNewCompletedCollection);
-		G.ED.AddEventListener(SolvonorEventType.CHANGE_LUCKY_SPIN_NUM, OnChangeNewLuckySpin);
-		G.ED.AddEventListener(SolvonorEventType.CHANGE_NEW_FREE_EVENT_SHOP_ITEM_NUM, OnChangeNewFreeEventShop);
-		G.ED.AddEventListener(SolvonorEventType.CHANGE_RACE_CHALLENGE_NUM, OnChangeRaceChallengeNum);
+		G.ED.AddEventListener<EUIEvent>(SolvonorEventType.CHANGE_LOBBY_SCENE, OnChangeLobbyScene);
+		G.ED.AddEventListener<EUIEvent>(SolvonorEventType.CHANGE_NEW_ACHIEVEMENT_NUM, OnChangeNewAchievement);
+		G.ED.AddEventListener<EUIEvent>(SolvonorEventType.CHANGE_NEW_COMPLETED_COLLECTION_NUM, OnChangeNewCompletedCollection);
+		G.ED.AddEventListener<EUIEvent>(SolvonorEventType.CHANGE_LUCKY_SPIN_NUM, OnChangeNewLuckySpin);
+		G.ED.AddEventListener<EUIEvent>(SolvonorEventType.CHANGE_NEW_FREE_EVENT_SHOP_ITEM_NUM, OnChangeNewFreeEventShop);
+		G.ED.AddEventListener<EUIEvent>(SolvonorEventType.CHANGE_RACE_CHALLENGE_NUM, OnChangeRaceChallengeNum);
 		// The check marks are added after the listeners, so a scene change event sent during
 		// registration would find the list still empty.
 		checkMark = transform.Find("SprCheckMarker");
@@ -300,7 +300,7 @@ public class LobbyCommonMgr : LobbySceneMgrBase
 		G.NOTICE.UpdateLatestStamp();
 		UIWidget component = commonRoot.transform.Find("TopLeft/GridButtons/BtnNotice/NewNotice").GetComponent<UIWidget>();
 		component.gameObject.SetActive(value: false);
-		(PopupControl.OpenPopup(TYPE_POPUP.webview) as PanelWebViewBase).Init(noticePopupUrl, _closeButtonActive: true);
+		(PopupControl.OpenPopup(TYPE_POPUP.webview) as PanelWebViewBase).Init(noticePopupUrl, _useBackButton: true);
 	}
 
 	private void UpdateCheckMark(LobbySceneType _lobbySceneType)

@@ -4,14 +4,14 @@ public class LobbyEventRewardChecker : MonoBehaviour
 {
 	public void Init()
 	{
-		G.ED.AddEventListener(SolvonorEventType.CLOSE_POPUP, OnClosePopup);
+		G.ED.AddEventListener<EUIEvent>(SolvonorEventType.CLOSE_POPUP, OnClosePopup);
 	}
 
 	private void OnDestroy()
 	{
 		if (G.ED != null)
 		{
-			G.ED.RemoveEventListener(SolvonorEventType.CLOSE_POPUP, OnClosePopup);
+			G.ED.RemoveEventListener<EUIEvent>(SolvonorEventType.CLOSE_POPUP, OnClosePopup);
 		}
 	}
 

@@ -44,14 +44,14 @@ public class LobbyLeagueRestartOpener : MonoBehaviour
 
 	public void Init()
 	{
-		G.ED.AddEventListener(SolvonorEventType.CHANGE_LOBBY_SCENE, OnChangeLobbyScene);
+		G.ED.AddEventListener<EUIEvent>(SolvonorEventType.CHANGE_LOBBY_SCENE, OnChangeLobbyScene);
 	}
 
 	private void OnDestroy()
 	{
 		if (G.ED != null)
 		{
-			G.ED.RemoveEventListener(SolvonorEventType.CHANGE_LOBBY_SCENE, OnChangeLobbyScene);
+			G.ED.RemoveEventListener<EUIEvent>(SolvonorEventType.CHANGE_LOBBY_SCENE, OnChangeLobbyScene);
 		}
 	}
 

@@ -1,5 +1,3 @@
-using CodeStage.AntiCheat.ObscuredTypes;
-using PathologicalGames;
 using System.Collections.Generic;
 using UnityEngine;
 

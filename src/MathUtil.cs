@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-public class MathUtil
+public static class MathUtil
 {
     public static int AddDirectionIndex(int _currDir, int _offset)
     {
@@ -82,7 +82,7 @@ public class MathUtil
         return (Vector3.Angle(_v1, _v2));
     }
 
-    public static bool Chance01(float _dst)
+    public static bool Chance01(this float _dst)
     {
         return _dst > 0f && UnityEngine.Random.value <= _dst;
     }
@@ -92,7 +92,7 @@ public class MathUtil
         return Mathf.Round(_v / _roundToNearest) * _roundToNearest;
     }
 	
-	public static bool IsSame(float _a, float _b)
+	public static bool IsSame(this float _a, float _b)
 	{
 		return Mathf.Abs(_a - _b) < 0.01f;
 	}

@@ -113,7 +113,7 @@ public class MessageList : ScrollViewBase
 
         BasePanel _panel = null;
 
-        if (_itemInfo._mailInfo.type == TYPE_MSG.SEND_KEY)
+        if (_itemInfo._mailInfo.type == MsgType.KeyRequest)
         {
             _panel = PopupControl.OpenPopup(TYPE_POPUP.keySendConfirm);
             var _panelKeySendConfirm = _panel as PanelKeySendConfirm;

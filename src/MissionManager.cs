@@ -99,7 +99,7 @@ public class MissionManager
 
     private void OnEvent_ActionFever(EFeverEvent _e)
     {
-        if (_e.type == EFeverEvent.IS_ON)
+        if (_e.type == (int)SolvonorEventType.FEVER_START)
         {
             TrackMissionScore(TYPE_ADVENTURE_MISSION.feverUse, METHOD_MISSION_SCORE.incr, 1);
         }

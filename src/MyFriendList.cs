@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using DataBase = ScrollViewItemBase.DataBase;
 
 /// <summary>
 /// List of game friends from which the player ticks key recipients, capped at

@@ -1,4 +1,3 @@
-using PlatformSpecific;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -611,7 +610,7 @@ public partial class Obstacle : BetterBehaviour, IStartTriggerTarget, IToggleTri
         }
 
         bool hasRandomEffect = false;
-        if (effects.ContainsKey((int)TYPE_OBSTACLE_EFFECT.random) && effects[(int)TYPE_OBSTACLE_EFFECT.random])
+        if (effects.ContainsKey((int)TYPE_OBSTACLE_EFFECT.speed) && effects[(int)TYPE_OBSTACLE_EFFECT.speed])
         {
             hasRandomEffect = true;
         }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Cubi;
 using UnityEngine;
 
 public class ObstacleOptimization : MonoBehaviour 

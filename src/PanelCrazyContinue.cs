@@ -162,7 +162,7 @@ public class PanelCrazyContinue : BasePanel
         if (_result == AdService.AdResultType.Success)
         {
             var param = new DRequestParam();
-            param.Add("scene", (int)AdsScene.RETRY_CRAZY);
+            param.Add("scene", (int)TYPE_AD_SCENE.retryCrazy);
             param.Add("pcode", G.LOBBY_CRA.id);
 
             GSApi.impl.ReportWatchAd(param, ProcClaim_Complete, ProcClaim_Error);
@@ -171,7 +171,7 @@ public class PanelCrazyContinue : BasePanel
         {
             PopupControl.CloseBlockPopup(TYPE_BLOCK_SCREEN.normal);
 
-            if (_result == AdService.AdResultType.Fail)
+            if (_result == AdService.AdResultType.Error)
             {
                 PopupControl.OpenPopup(TYPE_POPUP.adError);
             }

@@ -61,12 +61,12 @@ public class PanelCrazyWorld : BasePanel
 
     void AddListeners()
     {
-        G.ED.AddEventListener(
+        G.ED.AddEventListener<EUIEvent>(
             SolvonorEventType.CREATE_CRAZY_MAP,
             OnCreateCrazyMap
             );
 
-        G.ED.AddEventListener(
+        G.ED.AddEventListener<EUIEvent>(
             SolvonorEventType.CHANGE_CHAPTER_FOCUS,
             OnChangeChapterFocus
             );
@@ -76,8 +76,8 @@ public class PanelCrazyWorld : BasePanel
     {
         if (null != G.ED)
         {
-            G.ED.RemoveEventListener(SolvonorEventType.CREATE_CRAZY_MAP, OnCreateCrazyMap);
-            G.ED.RemoveEventListener(SolvonorEventType.CHANGE_CHAPTER_FOCUS, OnChangeChapterFocus);
+            G.ED.RemoveEventListener<EUIEvent>(SolvonorEventType.CREATE_CRAZY_MAP, OnCreateCrazyMap);
+            G.ED.RemoveEventListener<EUIEvent>(SolvonorEventType.CHANGE_CHAPTER_FOCUS, OnChangeChapterFocus);
         }
     }
 

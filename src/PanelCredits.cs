@@ -1,4 +1,3 @@
-using GameDataEditor;
 using UnityEngine;
 using UnityEngine.Events;
 

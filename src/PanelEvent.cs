@@ -30,12 +30,12 @@ public class PanelEvent : BasePanel
 	}
 
 	/// <summary>
-	/// _useCache draws from the G.EVENT data already held. Otherwise the panel claims rewards from
+	/// _isAutoOpen draws from the G.EVENT data already held. Otherwise the panel claims rewards from
 	/// the server first.
 	/// </summary>
-	public void Init(bool _useCache)
+	public void Init(bool _isAutoOpen)
 	{
-		if (_useCache)
+		if (_isAutoOpen)
 		{
 			this.InitProgress();
 		}

@@ -104,12 +104,12 @@ public class PanelEventShop : BasePanel {
 
             int slot = Int32.Parse(json["slot"].ToString());
             // 무료 상품은 slot에서 1, 유료 상품은 0.
-            data.productType = (slot == 1) ? ItemEventShopList.ProductType.Free : ItemEventShopList.ProductType.Paid;
+            data.productType = (slot == 1) ? ItemEventShopList.ProductType.RandomBox : ItemEventShopList.ProductType.Package;
             data.name = Localization2.Get(json["name"].ToString());
             data.price = Int32.Parse(json["price"].ToString());
 
             // 무료 상품인 경우 구매 가능, 시청한 광고 개수 확인.
-            if (data.productType == ItemEventShopList.ProductType.Free) {
+            if (data.productType == ItemEventShopList.ProductType.RandomBox) {
                 // The value holds two counts joined by '|', for example "3|1" gives remainFree 3
                 // and remainAd 1; fewer than two parts throws.
                 string[] remainCount = json["remain"].ToString().Split('|'); // 0은 구매, 1은 광고 시청.

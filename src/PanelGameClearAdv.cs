@@ -1,7 +1,6 @@
 #region
 
 using System.Collections.Generic;
-using Solmerex.Scripts.Client;
 using DG.Tweening;
 using UnityEngine;
 

@@ -3,7 +3,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using Solmerex.Scripts.Client;
 using UnityEngine;
 
 #endregion

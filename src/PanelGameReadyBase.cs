@@ -382,7 +382,7 @@ public abstract class PanelGameReadyBase : BasePanel
     {
         PopupControl.CloseBlockPopup(TYPE_BLOCK_SCREEN.normal);
 
-        // Results other than Success or Fail, such as a skip, only close the block screen.
+        // Results other than Success or Error, such as a skip, only close the block screen.
         if (result == AdService.AdResultType.Success)
         {
             PopupControl.ToggleMiniLoadingPopup(true);
@@ -394,7 +394,7 @@ public abstract class PanelGameReadyBase : BasePanel
             param.Add("scene", 11);
             GSApi.impl.ReportWatchAd(param, WatchAd_RequestRewardCompleted, WatchAd_RequestRewardFailed);
         }
-        else if (result == AdService.AdResultType.Fail)
+        else if (result == AdService.AdResultType.Error)
         {
             PopupControl.OpenPopup(TYPE_POPUP.adError);
         }

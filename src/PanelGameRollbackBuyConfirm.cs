@@ -337,7 +337,7 @@ public class PanelGameRollbackBuyConfirm : BasePanel
             GSApi.impl.ReportWatchAd(param, ProcClaim_Complete, ProcClaim_Error);
         }
 
-        else if(_result == AdService.AdResultType.Failed)
+        else if(_result == AdService.AdResultType.Error)
         {
             PopupControl.OpenPopup(TYPE_POPUP.adError);
         }

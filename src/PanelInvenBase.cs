@@ -41,10 +41,10 @@ public abstract class PanelInvenBase : BasePanel
     /// </summary>
     private void Awake()
     {
-        G.ED.AddEventListener(SolvonorEventType.CLICK_GROUP_BTN, OnClickGroupBtn);
-        G.ED.AddEventListener(SolvonorEventType.CLICK_COLLECTION_REWARD_BTN, OnClickCollectionRewardBtn);
-        G.ED.AddEventListener(SolvonorEventType.FOCUS_GROUP_DETAIL_LIST_ITEM, OnFocusGroupDetailListItem);
-        G.ED.AddEventListener(SolvonorEventType.CLICK_INVEN_CLOSE_BY_TUTORIAL, OnClick_InvenCloseByTutorial);
+        G.ED.AddEventListener<EUIEvent>(SolvonorEventType.CLICK_GROUP_BTN, OnClickGroupBtn);
+        G.ED.AddEventListener<EUIEvent>(SolvonorEventType.CLICK_COLLECTION_REWARD_BTN, OnClickCollectionRewardBtn);
+        G.ED.AddEventListener<EUIEvent>(SolvonorEventType.FOCUS_GROUP_DETAIL_LIST_ITEM, OnFocusGroupDetailListItem);
+        G.ED.AddEventListener<EUIEvent>(SolvonorEventType.CLICK_INVEN_CLOSE_BY_TUTORIAL, OnClick_InvenCloseByTutorial);
     }
 
     private void OnDestroy()
@@ -56,10 +56,10 @@ public abstract class PanelInvenBase : BasePanel
             return;
         }
 
-        G.ED.RemoveEventListener(SolvonorEventType.CLICK_GROUP_BTN, OnClickGroupBtn);
-        G.ED.RemoveEventListener(SolvonorEventType.CLICK_COLLECTION_REWARD_BTN, OnClickCollectionRewardBtn);
-        G.ED.RemoveEventListener(SolvonorEventType.FOCUS_GROUP_DETAIL_LIST_ITEM, OnFocusGroupDetailListItem);
-        G.ED.RemoveEventListener(SolvonorEventType.CLICK_INVEN_CLOSE_BY_TUTORIAL, OnClick_InvenCloseByTutorial);
+        G.ED.RemoveEventListener<EUIEvent>(SolvonorEventType.CLICK_GROUP_BTN, OnClickGroupBtn);
+        G.ED.RemoveEventListener<EUIEvent>(SolvonorEventType.CLICK_COLLECTION_REWARD_BTN, OnClickCollectionRewardBtn);
+        G.ED.RemoveEventListener<EUIEvent>(SolvonorEventType.FOCUS_GROUP_DETAIL_LIST_ITEM, OnFocusGroupDetailListItem);
+        G.ED.RemoveEventListener<EUIEvent>(SolvonorEventType.CLICK_INVEN_CLOSE_BY_TUTORIAL, OnClick_InvenCloseByTutorial);
     }
 
     protected override void InitPanel()

@@ -12,7 +12,7 @@ public class PanelInvenPet : PanelInvenBase
     {
         if (oldCharacterPid != G.ME.pet.pid)
         {
-            G.ED.DispatchEvent(EventCreator.ChangedCPE(CharacterType.Pet));
+            G.ED.DispatchEvent(EventCreator.ChangedCPE((int)CharacterType.Pet));
         }
 
         base.Close();
@@ -106,7 +106,7 @@ public class PanelInvenPet : PanelInvenBase
         DPet pet = null;
         for (int i = 0; i < row.units.Length; i++)
         {
-            pet = new DPet(row.units[i]);
+            pet = new DPet(row.units[i], false);
             resultList.Add(pet);
         }
 

@@ -12,7 +12,7 @@ public class PanelInvenSolvonor : PanelInvenBase
     {
         if (oldCharacterPid != G.ME.car.pid)
         {
-            G.ED.DispatchEvent(EventCreator.ChangedCPE(CharacterType.Solvonor));
+            G.ED.DispatchEvent(EventCreator.ChangedCPE((int)CharacterType.Solvonor));
         }
 
         base.Close();
@@ -110,7 +110,7 @@ public class PanelInvenSolvonor : PanelInvenBase
         DCar car = null;
         for (int i = 0; i < row.units.Length; i++)
         {
-            car = new DCar(row.units[i]);
+            car = new DCar(row.units[i], false);
             resultList.Add(car);
         }
 

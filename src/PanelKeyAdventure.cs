@@ -275,14 +275,14 @@ public class PanelKeyAdventure : BasePanel
         if (_result == AdService.AdResultType.Success)
         {
             DRequestParam param = new DRequestParam();
-            param.Add("scene", (int)BatteryAdSceneType.AdventureStartPopup);
-            param.Add("pcode", (int)eProductType.ADVENTURE_ENERGY);
+            param.Add("scene", (int)TYPE_AD_SCENE.battery);
+            param.Add("pcode", (int)TYPE_BATTERY.normal);
             GSApi.impl.ReportWatchAd(param, ProcClaim_Complete, ProcClaim_Error);
         }
         else
         {
             PopupControl.CloseBlockPopup(TYPE_BLOCK_SCREEN.normal);
-            if (_result == AdService.AdResultType.Failure)
+            if (_result == AdService.AdResultType.Error)
             {
                 PopupControl.OpenPopup(TYPE_POPUP.adError);
             }

@@ -355,8 +355,8 @@ public abstract class PanelKeyBase : BasePanel
         {
             PopupControl.CloseBlockPopup(TYPE_BLOCK_SCREEN.normal);
 
-            // Results other than Success and Failed just close the blocker without an error popup.
-            if (_result == AdService.AdResultType.Failed)
+            // Results other than Success and Error just close the blocker without an error popup.
+            if (_result == AdService.AdResultType.Error)
             {
                 //	유저한테 광고 시청 실패 팝업 노출~
                 PopupControl.OpenPopup(TYPE_POPUP.adError);

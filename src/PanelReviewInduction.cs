@@ -1,4 +1,3 @@
-using GameDataEditor;
 using System;
 using UnityEngine;
 using UnityEngine.Events;

@@ -105,8 +105,8 @@ public class PanelRewardSpin : BasePanel
         adCountRoot.SetActive(false);
         HideSpinRemainTime();
 
-        // 유료 구매.
-        bool enabled = TYPE_MONEY.bube == G.SPIN.moneyType
+        // Free spin: DSpin sets free while free charges remain.
+        bool enabled = TYPE_MONEY.free == G.SPIN.moneyType
             && 0 < G.SPIN.info.count;
         if (enabled)
         {
@@ -480,7 +480,7 @@ public class PanelRewardSpin : BasePanel
         {
             PopupControl.CloseBlockPopup();
 
-            if (AdService.AdResultType.Failed == _result)
+            if (AdService.AdResultType.Error == _result)
             {
                 PopupControl.OpenPopup(TYPE_POPUP.adError);
             }

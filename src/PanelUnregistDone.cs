@@ -1,4 +1,3 @@
-using GameDataEditor;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -60,7 +60,7 @@ public class ParamControl
     }
 
     /// <summary>
-    /// Heart score is hearts times the remainHeart score times energyScoreScale, rounded, plus a
+    /// Heart score is hearts times the heart score times energyScoreScale, rounded, plus a
     /// flat energyScoreIncr per heart. The final scale is folded into bonusScore as a difference,
     /// so gameScore and heartScore stay unscaled.
     /// </summary>
@@ -69,10 +69,10 @@ public class ParamControl
         FinalGameScore result = new FinalGameScore();
         result.gameScore = _inGameScore;
         int remainCnt = GetRemainHeartNum();
-        result.heartScore = Mathf.RoundToInt(remainCnt * Game.scores[(int)TYPE_SCORE.remainHeart].score * setting.energyScoreScale);
+        result.heartScore = Mathf.RoundToInt(remainCnt * Game.scores[(int)TYPE_SCORE.heart].score * setting.energyScoreScale);
         result.heartScore += remainCnt * setting.energyScoreIncr;
         result.bonusScore = _timeScore;
-        result.bonusScore += _greatSignCount * Game.scores[(int)TYPE_SCORE.greatSign].score;
+        result.bonusScore += _greatSignCount * Game.scores[(int)TYPE_SCORE.turnFinal].score;
         // Example: if score is 1000 and finalScoreScale is 1.2, totalScore is 1200 and bonusScore
         // grows by 200.
         int totalScore = Mathf.RoundToInt(result.score * setting.finalScoreScale);

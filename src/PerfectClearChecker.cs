@@ -30,8 +30,8 @@ public class PerfectClearChecker : MonoBehaviour {
     } // OnDamage();
     
     void OnTurn(EActionEvent _e) {
-        // A SMOOTH turn also breaks the perfect run; only better results keep it.
-        if(_e.result == ACTION_RESULT.SMOOTH || _e.result == ACTION_RESULT.FAIL) {
+        // A good turn also breaks the perfect run; only great results keep it.
+        if(_e.result == (int)ACTION_RESULT.good || _e.result == (int)ACTION_RESULT.bad) {
             this.fail   = true;
         }
     } // OnTurn();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using DataBase = ScrollViewItemBase.DataBase;
 
 /// <summary>
 /// PetShopList View
@@ -20,7 +21,7 @@ public class PetShopList : ScrollViewBase
 
 		onFocusItem = _onFocusItem;
 
-		Init("Scene/PanelItems/ItemShopPet", itemDataList, centerDataID, searchByPointer: true);
+		Init("Scene/PanelItems/ItemShopPet", itemDataList, centerDataID, _itemScaleAct: true);
 	}
 
 	#endregion

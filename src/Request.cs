@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using Object = UnityEngine.Object;
-using Extensions;
 using System.Collections;
 using System.Collections.Generic;
 

@@ -161,7 +161,7 @@ public abstract class ResultRewardAdBase : MonoBehaviour
 		{
 			RequestReward();
 		}
-		else if (_result == AdService.AdResultType.Failed)
+		else if (_result == AdService.AdResultType.Error)
 		{
 			PopupControl.OpenPopup(TYPE_POPUP.adError);
 		}

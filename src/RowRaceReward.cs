@@ -1,4 +1,3 @@
-using ExViewer;
 
 
 /// <summary>

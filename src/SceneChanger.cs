@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 
 using System;
 
-using SceneName = ResourceList.SceneInfo;
+using SceneName = SceneInfo;
 
 public class SceneChanger
 {

@@ -145,11 +145,11 @@ public class SceneLobby : BaseScene
     private void AddListeners()
     {
         //イベントリスナーを登録
-        G.ED.AddEventListener(SolvonorEventType.CHANGE_LOBBY_SCENE, OnChangeLobbyScene);
-        G.ED.AddEventListener(SolvonorEventType.CLICK_STAGE_CHAPTER, OnClickStageChapter);
-        G.ED.AddEventListener(SolvonorEventType.CLICK_CRAZY_CHAPTER, OnClickCrazyChapter);
-        G.ED.AddEventListener(SolvonorEventType.REQUEST_CREATING_CRAZY_MAP, OnRequestCreatingCrazyMap);
-        G.ED.AddEventListener(SolvonorEventType.CHANGED_CPE, OnChangedCPE);
+        G.ED.AddEventListener<EUIEvent>(SolvonorEventType.CHANGE_LOBBY_SCENE, OnChangeLobbyScene);
+        G.ED.AddEventListener<EUIEvent>(SolvonorEventType.CLICK_STAGE_CHAPTER, OnClickStageChapter);
+        G.ED.AddEventListener<EUIEvent>(SolvonorEventType.CLICK_CRAZY_CHAPTER, OnClickCrazyChapter);
+        G.ED.AddEventListener<EUIEvent>(SolvonorEventType.REQUEST_CREATING_CRAZY_MAP, OnRequestCreatingCrazyMap);
+        G.ED.AddEventListener<EUIEvent>(SolvonorEventType.CHANGED_CPE, OnChangedCPE);
     }
 
     private void RemoveListeners()
@@ -159,11 +159,11 @@ public class SceneLobby : BaseScene
             return;
         }
 
-        G.ED.RemoveEventListener(SolvonorEventType.CHANGE_LOBBY_SCENE, OnChangeLobbyScene);
-        G.ED.RemoveEventListener(SolvonorEventType.CLICK_STAGE_CHAPTER, OnClickStageChapter);
-        G.ED.RemoveEventListener(SolvonorEventType.CLICK_CRAZY_CHAPTER, OnClickCrazyChapter);
-        G.ED.RemoveEventListener(SolvonorEventType.REQUEST_CREATING_CRAZY_MAP, OnRequestCreatingCrazyMap);
-        G.ED.RemoveEventListener(SolvonorEventType.CHANGED_CPE, OnChangedCPE);
+        G.ED.RemoveEventListener<EUIEvent>(SolvonorEventType.CHANGE_LOBBY_SCENE, OnChangeLobbyScene);
+        G.ED.RemoveEventListener<EUIEvent>(SolvonorEventType.CLICK_STAGE_CHAPTER, OnClickStageChapter);
+        G.ED.RemoveEventListener<EUIEvent>(SolvonorEventType.CLICK_CRAZY_CHAPTER, OnClickCrazyChapter);
+        G.ED.RemoveEventListener<EUIEvent>(SolvonorEventType.REQUEST_CREATING_CRAZY_MAP, OnRequestCreatingCrazyMap);
+        G.ED.RemoveEventListener<EUIEvent>(SolvonorEventType.CHANGED_CPE, OnChangedCPE);
 
     }
 

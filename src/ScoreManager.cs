@@ -109,15 +109,15 @@ public class ScoreManager {
         DScore score            = null;
         
         // 액션 결과에 따른 점수 추가
-        switch(_e.result) {
-        case ACTION_RESULT.SMOOTH:
-            score               = Game.scores[(int)DSCORE.TURN_SMOOTH];
+        switch((ACTION_RESULT)_e.result) {
+        case ACTION_RESULT.good:
+            score               = Game.scores[(int)TYPE_SCORE.turn2];
             break;
-        case ACTION_RESULT.PERFECT:
-            score               = Game.scores[(int)DSCORE.TURN_PRECISE];
+        case ACTION_RESULT.great:
+            score               = Game.scores[(int)TYPE_SCORE.turn3];
             break;
         default:
-            score               = Game.scores[(int)DSCORE.TURN_DEFAULT];
+            score               = Game.scores[(int)TYPE_SCORE.turn1];
             break;
         }
         
@@ -146,10 +146,10 @@ public class ScoreManager {
         comboMaxF.Reset(Mathf.Max( comboMaxF.Get(), _e.combo ));
         
         // 콤보에 따른 점수 처리
-        int n       = 0 < _e.combo ? Game.scores[(int)DSCORE.COMBO].score * _e.combo : 0;
+        int n       = 0 < _e.combo ? Game.scores[(int)TYPE_SCORE.combo].score * _e.combo : 0;
         
-        if(Game.scores[(int)DSCORE.COMBO_MAX].score < n) {
-            n       = Game.scores[(int)DSCORE.COMBO_MAX].score;
+        if(Game.scores[(int)TYPE_SCORE.comboLimit].score < n) {
+            n       = Game.scores[(int)TYPE_SCORE.comboLimit].score;
         }
         
         if(doubleScore) {
@@ -168,7 +168,7 @@ public class ScoreManager {
     /// </summary>
     void OnEvent_GetScore(EHitItemEvent _e) {
         // isBig: 크리스탈 점수 대폭 증가
-        var n               = _e.isBig ? Game.scores[(int)DSCORE.ITEM_BIG].score : Game.scores[(int)DSCORE.ITEM].score;
+        var n               = _e.isBig ? Game.scores[(int)TYPE_SCORE.itemScore2].score : Game.scores[(int)TYPE_SCORE.itemScore1].score;
         
         if (doubleScore) {
             n               *= 2;
@@ -226,7 +226,7 @@ public class ScoreManager {
         if(n != incr) {
             // Integer division: every 2 units of overflow earn one ENERGY_MAX score. Example: 5
             // overflow gives 2 times the score.
-            var n2              = ((n - incr) / 2) * Game.scores[(int)DSCORE.ENERGY_MAX].score;
+            var n2              = ((n - incr) / 2) * Game.scores[(int)TYPE_SCORE.heart].score;
             
             if(doubleScore) {
                 n2              *= 2;
@@ -241,11 +241,11 @@ public class ScoreManager {
     } // OnEvent_GetBattery();
 
     void OnEvent_GetItem(EHitItemEvent _e) {
-        if(_e.itemType != SKILL_TYPE.NONE) {
+        if(_e.itemType != TYPE_ITEM.none) {
             ctlGame.ShowItemAlert(_e.itemType, _e.effDuration);
         }
         
-        var n                   = Game.scores[(int)DSCORE.FIELD_ITEM].score;
+        var n                   = Game.scores[(int)TYPE_SCORE.itemRandom].score;
         
         if(doubleScore) {
             n *= 2;
@@ -260,7 +260,7 @@ public class ScoreManager {
     /// 장애물을 터치했을 경우
     /// </summary>
     void OnEvent_PressObstacle(EHitObstacleEvent _e) {
-        int n                   = Game.scores[(int)DSCORE.OBSTACLE_TOUCH].score;
+        int n                   = Game.scores[(int)TYPE_SCORE.npcPress].score;
         
         if(doubleScore) {
             n                   *= 2;
@@ -277,7 +277,7 @@ public class ScoreManager {
     private void OnFireSignResult(EGameEvent _e) {
         // Boss bonus ignores doubleScore and spawns no floating message; the event carries the
         // running bonus total.
-        var n                   = Game.scores[(int)DSCORE.BOSS_BONUS].score;
+        var n                   = Game.scores[(int)TYPE_SCORE.bossAttack].score;
         bonusScoreF.Incr(n);
         G.ED.DispatchEvent(EventCreator.BonusScoreEvent(this.bonusScoreF.Get(), n, _e.isFirst, _e.isFinal));
     } // OnFireSignResult();

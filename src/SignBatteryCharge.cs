@@ -1,5 +1,4 @@
 using UnityEngine;
-using ucts;
 using DG.Tweening;
 
 public class SignBatteryCharge : SignBase {

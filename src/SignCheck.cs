@@ -1,5 +1,4 @@
 using UnityEngine;
-using ucts;
 
 public class SignCheck : SignBase {
     public GameObject aniOn;

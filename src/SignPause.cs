@@ -1,5 +1,4 @@
 using UnityEngine;
-using ucts;
 
 public class SignPause : SignBase {
     Vector3 sizeOrig;

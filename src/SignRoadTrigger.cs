@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using DG.Tweening;
-using ucts;
 
 public class SignRoadTrigger : SignBase {
     public int hitCountMax = 1;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ucts;
 
 public class SignTutorial : SignBase {
     public int tutorialIdx;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using ucts;
 
 public class SignTutorial2 : SignBase {
     public bool gamePause = true;
@@ -77,7 +76,7 @@ public class SignTutorial2 : SignBase {
 
         if ( cancelBlockTouch ) { _ctlCar.blockTouch = false; }
 
-        if ( endAction != TYPE_GAME_TUTORIAL_ACTION.NONE ) {
+        if ( endAction != TYPE_GAME_TUTORIAL_ACTION.none ) {
             // A close callback is passed only when there is an end action to dispatch.
             SingletonMB2<InGameTutorialControl>.instance.OpenActionPopup( this, OnCloseTutorialPanel );
         } else {

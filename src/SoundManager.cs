@@ -1447,11 +1447,11 @@ public class SoundManager : SingletonMB<SoundManager> {
     private void OnNitro(EFeverEvent _e) {
 
         switch (_e.type) {
-            case FEVER_TYPE.FEVER_START:
+            case (int)SolvonorEventType.FEVER_START:
                 PlaySound_SFX_Solvonor(SoundType.FeverStart);
                 PlayItemUsingSound(SoundType.UsingFever);
                 break;
-            case FEVER_TYPE.FEVER_END:
+            case (int)SolvonorEventType.FEVER_END:
                 StopItemUsingSound();
                 break;
         }
@@ -1637,7 +1637,7 @@ public class SoundManager : SingletonMB<SoundManager> {
     /// <param name="_e">.</param>
     private void OnEvent_HitObstacle(EHitObstacleEvent _e) {
         // 닿았을 경우 (때려부수었을 경우)는 제외
-        if (ObstacleAtk.Gfx.NONE != _e.gfx) {
+        if (TYPE_OBSTACLE_GFX.none != _e.gfx) {
             PlaySound_SFX_Solvonor(SoundType.ObstacleHit);
         }
     }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
+using DataBase = ScrollViewItemBase.DataBase;
 
 /// <summary>
 /// Horizontal chapter list: it tracks the focused item, drives the prev/next buttons and the page
@@ -52,7 +53,7 @@ public class StageWorldList : ScrollViewBase
         Init(
             "Scene/PanelItems/ItemStageWorld",
             itemDataList,
-            dataIndex: currentChapterDataIndex
+            _dataIndexForCenterOn: currentChapterDataIndex, _itemScaleAct: false
             );
     }
 
@@ -66,8 +67,8 @@ public class StageWorldList : ScrollViewBase
 
     void Awake()
     {
-        G.ED.AddEventListener(SolvonorEventType.CLICK_STAGE_WORLD_ITEM, OnClickStageWorldItem);
-        G.ED.AddEventListener(SolvonorEventType.CLICK_STAGE_WORLD_ITEM_LOCK, OnClickStageWorldItemLock);
+        G.ED.AddEventListener<EUIEvent>(SolvonorEventType.CLICK_STAGE_WORLD_ITEM, OnClickStageWorldItem);
+        G.ED.AddEventListener<EUIEvent>(SolvonorEventType.CLICK_STAGE_WORLD_ITEM_LOCK, OnClickStageWorldItemLock);
 
         EventDelegate.Set(btnPrev.onClick, OnClick_Prev);
         EventDelegate.Set(btnNext.onClick, OnClick_Next);
@@ -77,8 +78,8 @@ public class StageWorldList : ScrollViewBase
     {
         if (null != G.ED)
         {
-            G.ED.RemoveEventListener(SolvonorEventType.CLICK_STAGE_WORLD_ITEM, OnClickStageWorldItem);
-            G.ED.RemoveEventListener(SolvonorEventType.CLICK_STAGE_WORLD_ITEM_LOCK, OnClickStageWorldItemLock);
+            G.ED.RemoveEventListener<EUIEvent>(SolvonorEventType.CLICK_STAGE_WORLD_ITEM, OnClickStageWorldItem);
+            G.ED.RemoveEventListener<EUIEvent>(SolvonorEventType.CLICK_STAGE_WORLD_ITEM_LOCK, OnClickStageWorldItemLock);
         }
     }
 

@@ -2,7 +2,6 @@ using System.Data;
 using Community.CsharpSqlite.SQLiteClient;
 using System.Collections.Generic;
 using UnityEngine;
-using ExViewer;
 
 
 /// <summary>

@@ -87,7 +87,7 @@ public class TutorialArrow : MonoBehaviour
 		}
 		
 		// Stays hidden when no animation is named or neither arrow nor guide is used.
-		if((arrowAnimName == TYPE_TUTORIAL_ARROW_ANIM.none) || (useArrowAnim == false && useGuideAnim == false))
+		if((arrowAnimName == TYPE_TUTORIAL_ARROW_ANIM.None) || (useArrowAnim == false && useGuideAnim == false))
 		{
 			NGUITools.SetActive(gameObject, false);
 		}
@@ -102,7 +102,7 @@ public class TutorialArrow : MonoBehaviour
 	
 	private void Play()
 	{
-		if(arrowAnimName == TYPE_TUTORIAL_ARROW_ANIM.none)
+		if(arrowAnimName == TYPE_TUTORIAL_ARROW_ANIM.None)
 			return;
 		
 		if(useArrowAnim == true && useGuideAnim == true)

@@ -230,7 +230,7 @@ public class WELVANIXParticleSystem : MonoBehaviour
                 break;
 
             case TYPE_WELVANIX_END_ACTION.custom:
-                if (customAction == TYPE_WELVANIX_END_ACTION_PARTICLE.disableRenderer)
+                if (customAction == TYPE_WELVANIX_END_ACTION_PARTICLE.deactivateRenderer)
                 {
                     psRenderer.enabled = false;
                 }

@@ -22,9 +22,9 @@ namespace Cubi
 			TYPE_ABILITY_USE useType = (TYPE_ABILITY_USE)System.Enum.Parse( typeof(TYPE_ABILITY_USE), _json["ut"].ToString() );
 			AbilityRechargeStrategy ars = null;
 			
-			// With use type none there is no recharge strategy, so the ability is never available
+			// With use type start there is no recharge strategy, so the ability is never available
 			// and has count 0.
-			if ( useType != TYPE_ABILITY_USE.none )
+			if ( useType != TYPE_ABILITY_USE.start )
 			{
 				ars = AbilityRechargeStrategy.Create( (TYPE_ABILITY_RECHARGE)System.Enum.Parse( typeof(TYPE_ABILITY_RECHARGE),
 				                                                                                _json["rt"].ToString() ),

@@ -1,0 +1,52 @@
+// The engine's part of the start: folders, the game server stand-in, the scene table and the first scene.
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class Launcher {
+	public const int ServerPort = 47433;
+
+	public static string FindRoot() {
+		string dir = AppDomain.CurrentDomain.BaseDirectory;
+		while (dir != null && !File.Exists(Path.Combine(dir, "Game.slnx"))) {
+			dir = Path.GetDirectoryName(dir.TrimEnd('/'));
+		}
+		return dir;
+	}
+
+	public static Process StartServer(string root, string data) {
+		string dll = Directory.GetFiles(Path.Combine(root, "stubs/GameServer/bin"), "GameServer.dll", SearchOption.AllDirectories).First();
+		var info = new ProcessStartInfo("dotnet", string.Format("\"{0}\" --port {1} --data \"{2}\" --resources \"{3}\"",
+			dll, ServerPort, Path.Combine(data, "server"), Path.Combine(root, "Resources"))) {
+			UseShellExecute = false, RedirectStandardOutput = true
+		};
+		var server = Process.Start(info);
+		string line;
+		while ((line = server.StandardOutput.ReadLine()) != null) {
+			Console.WriteLine(line);
+			if (line.StartsWith("GameServer listening")) {
+				break;
+			}
+		}
+		server.OutputDataReceived += (s, e) => { if (e.Data != null) Console.WriteLine(e.Data); };
+		server.BeginOutputReadLine();
+		AppDomain.CurrentDomain.ProcessExit += (s, e) => { if (!server.HasExited) server.Kill(); };
+		return server;
+	}
+
+	public static void StartGame(string root, string data) {
+		Engine.ResourcesFolder = Path.Combine(root, "Resources");
+		Engine.PersistentDataPath = Path.Combine(data, "persistent");
+		Engine.StreamingAssetsPath = Path.Combine(data, "streaming");
+		Directory.CreateDirectory(Engine.PersistentDataPath);
+		Directory.CreateDirectory(Engine.StreamingAssetsPath);
+		Device.Register();
+		var game = typeof(SceneSplash).Assembly;
+		Engine.Scenes = CDSettings.config.scenes.ToList().Select(SceneInfo.GetSceneName).ToDictionary(name => name, name => game.GetType(name));
+		SceneManager.LoadScene(SceneInfo.GetSceneName(CDSettings.config.scenes.splash));
+		Engine.Frame();
+	}
+}

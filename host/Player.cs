@@ -1,0 +1,67 @@
+// The player's part: taps, presses and waits, and a look at the screen, one command a line.
+using System;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+
+public static class Player {
+	public static bool Do(string line) {
+		string[] words = line.Split(new[] { ' ' }, 2);
+		string arg = words.Length > 1 ? words[1].Trim() : "";
+		switch (words[0]) {
+			case "click":
+				Send(arg, "OnPress", true);
+				Send(arg, "OnPress", false);
+				Send(arg, "OnClick", null);
+				break;
+			case "press":
+				Send(arg, "OnPress", true);
+				break;
+			case "release":
+				Send(arg, "OnPress", false);
+				break;
+			case "wait":
+				Engine.Run(float.Parse(arg, CultureInfo.InvariantCulture));
+				break;
+			case "screen":
+				Screen();
+				break;
+			case "quit":
+				return false;
+			case "":
+			case "#":
+				break;
+			default:
+				Console.WriteLine("unknown command: " + line);
+				break;
+		}
+		return true;
+	}
+
+	static void Send(string name, string message, object value) {
+		GameObject target = Engine.AllObjects.LastOrDefault(go => go.activeInHierarchy && go.name == name);
+		if (target == null) {
+			Console.WriteLine("no active object named " + name);
+			return;
+		}
+		UICamera.currentTouch = new UICamera.MouseOrTouch { current = target };
+		UICamera.Notify(target, message, value);
+		Engine.Frame();
+	}
+
+	static void Screen() {
+		foreach (GameObject go in Engine.AllObjects.Where(go => go.activeInHierarchy)) {
+			Component[] parts = go.GetComponents<Component>();
+			UILabel label = parts.OfType<UILabel>().FirstOrDefault();
+			if (label != null && !string.IsNullOrEmpty(label.text)) {
+				Console.WriteLine("  " + Path(go.transform) + ": " + label.text.Replace("\n", " / "));
+			} else if (parts.OfType<UIButton>().Any()) {
+				Console.WriteLine("  [" + Path(go.transform) + "]");
+			}
+		}
+	}
+
+	static string Path(Transform t) {
+		return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+	}
+}

@@ -1,0 +1,194 @@
+// Stand-in for the game server and CDN: one small handler per API key, each computing its reply from the
+// request's fields and the kept accounts, with the fields and types that the game's readers take.
+using System.Security.Cryptography;
+
+class Req
+{
+	public Dictionary<string, string> P = new();
+	public Account Me;
+	public State State;
+	public GameData Data;
+	public IConfiguration Config;
+	public long Now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+	public string Result = "ok";
+
+	public string Get(string key, string fallback = "") => P.TryGetValue(key, out var v) ? v : fallback;
+	public int Int(string key, int fallback = 0) => int.TryParse(Get(key), out var v) ? v : fallback;
+}
+
+static partial class Handlers
+{
+	// php file under /api/ -> (API key as Constants.API names it, handler)
+	public static readonly Dictionary<string, (string Key, Func<Req, Dictionary<string, object>> Run)> Api = new() {
+		["ping.php"] = ("PING", Ping),
+		["bundle.php"] = ("BUNDLE", Bundle),
+		["check.php"] = ("CHECK", Check),
+		["init.php"] = ("INIT", Init),
+		["lobby_chapter.php"] = ("LOBBY_CHAPTER", LobbyChapter),
+	};
+
+	static Dictionary<string, object> Ping(Req r)
+	{
+		if (r.Get("lout") == "1") r.Result = "logout";
+		return new();
+	}
+
+	// Sent before the account holders exist on the game's side, so no account, badge, price or event fields.
+	static Dictionary<string, object> Bundle(Req r) => new() {
+		["bundle"] = new List<object>(),
+		["sv"] = r.Data.DbVersion.ToString(),
+	};
+
+	static Dictionary<string, object> Check(Req r)
+	{
+		var found = new List<object>();
+		var seen = new HashSet<int>();
+		foreach (var p in State.ParsePlatforms(r.Get("ps"))) {
+			var a = r.State.Find(p);
+			if (a == null || !seen.Add(a.Uid)) continue;
+			found.Add(new Dictionary<string, object> {
+				["uid"] = a.Uid, ["pt"] = p.Pt, ["pid"] = p.Pid, ["nick"] = a.Nick, ["face"] = a.Face,
+				["status"] = a.Status, ["del_t"] = 0, ["ban_t"] = 0, ["log_t"] = a.LastLogin,
+				["stage"] = a.FinalClearedStage, ["coin"] = a.Coin, ["cube"] = a.Cube, ["active"] = 1,
+				["pf"] = a.Platforms.Select(x => (object)new Dictionary<string, object> { ["pt"] = x.Pt, ["pid"] = x.Pid, ["active"] = 1 }).ToList(),
+			});
+		}
+		r.Result = "accounts=" + found.Count;
+		return new() { ["accounts"] = found };
+	}
+
+	static Dictionary<string, object> Init(Req r)
+	{
+		var platforms = State.ParsePlatforms(r.Get("ps"));
+		var a = r.State.Find(r.Int("aid", -1));
+		foreach (var p in platforms) a ??= r.State.Find(p);
+		bool isNew = a == null;
+		if (isNew) {
+			a = new Account { Uid = r.State.NextUid++, Created = r.Now };
+			a.Nick = r.Get("name") != "" ? r.Get("name") : "User" + a.Uid;
+			var grant = r.Config.GetSection("newAccount");
+			a.Coin = grant.GetValue("coin", 0);
+			a.Cube = grant.GetValue("cube", 0);
+			for (int i = 0; i < 3; i++) { a.Keys[i] = grant.GetValue("keys", 0); a.KeyTime[i] = r.Now; }
+			int car = r.Int("car", 1);
+			a.Car = r.Data.Cars.Contains(car) ? car : r.Data.Cars.FirstOrDefault();
+			if (a.Car > 0) a.Cars.Add(a.Car);
+			a.Pet = r.Data.Pets.FirstOrDefault();
+			if (a.Pet > 0) a.Pets.Add(a.Pet);
+			r.State.Accounts.Add(a);
+		}
+		foreach (var p in platforms)
+			if (r.State.Find(p) == null) a.Platforms.Add(p);
+		var login = platforms.FindLast(p => a.Platforms.Exists(x => x.Pt == p.Pt && x.Pid == p.Pid));
+		if (login != null) { a.LoginPt = login.Pt; a.LoginPid = login.Pid; }
+		a.Face = Uri.UnescapeDataString(r.Get("face", a.Face));
+		a.Sms = r.Int("sms", a.Sms);
+		a.Push = r.Int("push", a.Push);
+		a.Public = r.Int("public", a.Public);
+		a.LastLogin = r.Now;
+		a.Token = Convert.ToHexStringLower(RandomNumberGenerator.GetBytes(16));
+		r.Me = a;
+		r.Result = (isNew ? "new" : "known") + " uid=" + a.Uid;
+		return new() {
+			["new"] = isNew ? "1" : "0",
+			["uid"] = a.Uid.ToString(),
+			["lastChapter"] = r.Data.LastChapter,
+			["spc"] = r.Data.StagesPerChapter,
+			["account"] = AccountJson(r, a),
+			["kmx"] = KeyMax(r),
+			["friends"] = new List<object>(),
+			["products"] = new List<object>(),
+			["tk"] = a.Token + "|0",
+			["_cui"] = new Dictionary<string, object> { ["user_type"] = a.LoginPt, ["device"] = platforms.FirstOrDefault()?.Pid ?? "" },
+		};
+	}
+
+	static Dictionary<string, object> LobbyChapter(Req r)
+	{
+		var a = r.Me;
+		if (a == null) {
+			r.Result = "unknown uid";
+			return new() { ["error"] = "1" };
+		}
+		int spc = r.Data.StagesPerChapter;
+		int opened = Math.Min(r.Data.LastChapter, a.FinalClearedStage / spc + 1);
+		int chapter = Math.Clamp(r.Int("chapter", opened), 1, opened);
+		var adv = new Dictionary<string, object> {
+			["lastChapter"] = r.Data.LastChapter,
+			["spc"] = spc,
+			["openedChapter"] = opened,
+			["stage"] = a.Stages.OrderBy(s => s.Key).Select(s => (object)$"{s.Key}:{s.Value[0]}:{s.Value[1]}").ToList(),
+		};
+		var map = r.Data.Map(chapter, chapter, false);
+		if (map != null) adv["map"] = map;
+
+		int today = int.Parse(DateTimeOffset.FromUnixTimeSeconds(r.Now).ToString("yyyyMMdd"));
+		var visit = new Dictionary<string, object> { ["first"] = a.LastVisitDay != today ? 1 : 0, ["today"] = today };
+		a.LastVisitDay = today;
+
+		long week = r.Now / 604800;
+		var reply = new Dictionary<string, object> {
+			["adv"] = adv,
+			["rac"] = new Dictionary<string, object> {
+				["score"] = a.RaceScore, ["week"] = week, ["reset"] = (week + 1) * 604800,
+				["rank"] = 1 + r.State.Accounts.Count(x => x.RaceScore > a.RaceScore),
+			},
+			["visit"] = visit,
+			["hasEvent"] = 0,
+		};
+		var cra = Crazy(r, a, r.Int("crazy"));
+		if (cra != null) reply["cra"] = cra;
+		r.Result = $"chapter={chapter} opened={opened}";
+		return reply;
+	}
+
+	// Crazy chapters in table order: cleared ones (all stages done) are Clear (2), the first other one is Play (1),
+	// the rest Lock (0). The current one is the asked-for chapter when it is open, else the one in play.
+	static Dictionary<string, object> Crazy(Req r, Account a, int asked)
+	{
+		var ids = r.Data.CrazyChapters;
+		if (ids.Count == 0) return null;
+		int total = r.Config.GetValue("crazyStages", 10);
+		var states = new Dictionary<int, int>();
+		foreach (int id in ids)
+			states[id] = a.CrazySteps.GetValueOrDefault(id) >= total ? 2 : states.ContainsValue(1) ? 0 : 1;
+		int cur = states.GetValueOrDefault(asked) > 0 ? asked : states.FirstOrDefault(s => s.Value == 1, new(ids[^1], 2)).Key;
+		int step = Math.Min(a.CrazySteps.GetValueOrDefault(cur), total);
+		var curr = new Dictionary<string, object> {
+			["id"] = cur, ["total"] = total, ["step"] = step, ["pstep"] = 0,
+			["stage"] = new Dictionary<string, object> { ["id"] = (cur - 1) * total + Math.Min(step + 1, total) },
+		};
+		var map = r.Data.Map(40000 + cur, cur, true);
+		if (map != null) curr["map"] = map;
+		return new() { ["curr"] = curr, ["list"] = states.Select(s => (object)$"{s.Key}:{s.Value}").ToList() };
+	}
+
+	static List<object> KeyMax(Req r) => Enumerable.Range(0, 3).Select(i => (object)r.Config.GetSection("keyMax").Get<int[]>()[i]).ToList();
+
+	// Keys (normal, crazy, race) come back one per keyRegenSeconds up to their maximum; rem is the seconds
+	// until the next one.
+	static Dictionary<string, object> AccountJson(Req r, Account a)
+	{
+		int[] max = r.Config.GetSection("keyMax").Get<int[]>();
+		long every = r.Config.GetValue("keyRegenSeconds", 1800L);
+		var json = new Dictionary<string, object> {
+			["uid"] = a.Uid.ToString(), ["pt"] = a.LoginPt, ["pid"] = a.LoginPid, ["nick"] = a.Nick, ["face"] = a.Face,
+			["sms"] = a.Sms, ["push"] = a.Push, ["public"] = a.Public,
+			["cars"] = a.Cars, ["pets"] = a.Pets, ["stage"] = a.FinalClearedStage, ["stars"] = a.Stars,
+			["coin"] = a.Coin, ["cube"] = a.Cube, ["bube"] = a.Bube,
+		};
+		if (a.Car > 0) json["car"] = a.Car;
+		if (a.Pet > 0) json["pet"] = a.Pet;
+		for (int i = 0; i < 3; i++) {
+			if (a.Keys[i] >= max[i]) a.KeyTime[i] = r.Now;
+			else {
+				long gained = (r.Now - a.KeyTime[i]) / every;
+				a.Keys[i] = (int)Math.Min(max[i], a.Keys[i] + gained);
+				a.KeyTime[i] = a.Keys[i] >= max[i] ? r.Now : a.KeyTime[i] + gained * every;
+			}
+			long rem = a.Keys[i] >= max[i] ? 0 : every - (r.Now - a.KeyTime[i]);
+			json["key" + (i + 1)] = new Dictionary<string, object> { ["cnt"] = a.Keys[i], ["rem"] = rem };
+		}
+		return json;
+	}
+}

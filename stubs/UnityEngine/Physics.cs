@@ -1,0 +1,155 @@
+// Stand-in for the Unity engine: physics (colliders, rays cast against collider boxes, CharacterController.Move).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine {
+	[Flags] public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+
+	public class PhysicMaterial : Object {
+	}
+
+	public class Collider : Component {
+		internal static readonly List<Collider> all = new List<Collider>();
+		public Collider() { lock (all) all.Add(this); }
+		public bool enabled { get; set; } = true;
+		PhysicMaterial m_material;
+		public PhysicMaterial sharedMaterial { get { return m_material; } set { m_material = value; } }
+		public PhysicMaterial material { get { return m_material ?? (m_material = new PhysicMaterial()); } set { m_material = value; } }
+		internal bool live { get { return this != null && gameObject != null && enabled && gameObject.activeInHierarchy; } }
+		// The collider's box in its own (unscaled local) space; an empty box for a bare Collider.
+		internal virtual bool LocalBox(out Vector3 center, out Vector3 half) { center = half = Vector3.zero; return false; }
+		internal virtual bool AxisAligned { get { return false; } }
+		public Bounds bounds {
+			get {
+				Vector3 c, h;
+				if (!LocalBox(out c, out h)) return new Bounds(transform.position, Vector3.zero);
+				Quaternion r = transform.rotation; Vector3 s = transform.lossyScale;
+				c = Vector3.Scale(c, s); h = Vector3.Scale(h, new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)));
+				if (AxisAligned) r = Quaternion.identity;
+				Vector3 ax = r * Vector3.right * h.x, ay = r * Vector3.up * h.y, az = r * Vector3.forward * h.z;
+				var ext = new Vector3(Math.Abs(ax.x) + Math.Abs(ay.x) + Math.Abs(az.x), Math.Abs(ax.y) + Math.Abs(ay.y) + Math.Abs(az.y), Math.Abs(ax.z) + Math.Abs(ay.z) + Math.Abs(az.z));
+				return new Bounds(transform.position + transform.rotation * c, ext * 2f);
+			}
+		}
+		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) {
+			hitInfo = new RaycastHit();
+			return live && Physics.Hit(this, ray.origin, ray.direction, maxDistance, ref hitInfo);
+		}
+	}
+
+	public class BoxCollider : Collider {
+		public Vector3 center { get; set; }
+		public Vector3 size { get; set; } = Vector3.one;
+		internal override bool LocalBox(out Vector3 c, out Vector3 h) { c = center; h = size * 0.5f; return true; }
+	}
+	public class SphereCollider : Collider {
+		public Vector3 center { get; set; }
+		public float radius { get; set; } = 0.5f;
+		internal override bool AxisAligned { get { return true; } }
+		internal override bool LocalBox(out Vector3 c, out Vector3 h) { c = center; h = Vector3.one * radius; return true; }
+	}
+	public class MeshCollider : Collider {
+		public Mesh sharedMesh { get; set; }
+		internal override bool LocalBox(out Vector3 c, out Vector3 h) {
+			c = h = Vector3.zero; if (sharedMesh == null) return false;
+			c = sharedMesh.bounds.center; h = sharedMesh.bounds.extents; return true;
+		}
+	}
+
+	public class CharacterController : Collider {
+		public Vector3 center { get; set; }
+		public float radius { get; set; } = 0.5f;
+		public float height { get; set; } = 2f;
+		public float stepOffset { get; set; } = 0.3f;
+		public float skinWidth { get; set; } = 0.08f;
+		public Vector3 velocity { get; private set; }
+		public CollisionFlags collisionFlags { get; private set; }
+		public bool isGrounded { get { return (collisionFlags & CollisionFlags.Below) != 0; } }
+		internal override bool AxisAligned { get { return true; } }
+		internal override bool LocalBox(out Vector3 c, out Vector3 h) {
+			c = center; h = new Vector3(radius, Math.Max(radius, height * 0.5f), radius); return true;
+		}
+		// Moves by the motion; when it moves down (or not up) onto a solid collider below its feet, it stands on it.
+		public CollisionFlags Move(Vector3 motion) {
+			var tf = transform; Vector3 start = tf.position, target = start + motion;
+			CollisionFlags flags = CollisionFlags.None;
+			if (motion.y <= 0f) {
+				float scaleY = Math.Abs(tf.lossyScale.y);
+				float foot = (center.y - Math.Max(radius, height * 0.5f)) * scaleY;
+				float lift = stepOffset + skinWidth;
+				Vector3 from = new Vector3(target.x, target.y + foot + lift - motion.y, target.z);
+				RaycastHit hit = new RaycastHit(), best = new RaycastHit(); bool found = false;
+				float reach = lift - motion.y + skinWidth;
+				lock (all) foreach (var c in all.ToArray()) {
+					if (c == this || !c.live || Below(c.transform, tf)) continue;
+					if (Physics.Hit(c, from, Vector3.down, reach, ref hit) && (!found || hit.distance < best.distance)) { best = hit; found = true; }
+				}
+				if (found) { target.y = best.point.y - foot; flags |= CollisionFlags.Below; }
+			}
+			tf.position = target;
+			collisionFlags = flags;
+			float dt = Time.deltaTime;
+			velocity = dt > 0f ? (target - start) / dt : Vector3.zero;
+			return flags;
+		}
+		static bool Below(Transform t, Transform root) { for (; t != null; t = t.parent) if (t == root) return true; return false; }
+	}
+
+	public class Rigidbody : Component {
+		public Vector3 velocity { get; set; }
+		public bool isKinematic { get; set; }
+		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
+	}
+
+	public static class Physics {
+		public const int DefaultRaycastLayers = -5;
+		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+
+		// Ray against one collider's box: exact for a box, its world bounds for the other shapes.
+		internal static bool Hit(Collider c, Vector3 origin, Vector3 dir, float maxDistance, ref RaycastHit hit) {
+			Vector3 lc, lh;
+			if (!c.LocalBox(out lc, out lh)) return false;
+			dir = dir.normalized;
+			Vector3 o, d, s, ctr;
+			Quaternion r = Quaternion.identity;
+			if (c is BoxCollider) {
+				var tf = c.transform; r = tf.rotation; s = tf.lossyScale; var inv = Quaternion.Inverse(r);
+				if (s.x == 0f || s.y == 0f || s.z == 0f) return false;
+				o = inv * (origin - tf.position); d = inv * dir;
+				o = new Vector3(o.x / s.x, o.y / s.y, o.z / s.z); d = new Vector3(d.x / s.x, d.y / s.y, d.z / s.z); ctr = lc;
+			} else {
+				var b = c.bounds; o = origin; d = dir; ctr = b.center; lh = b.extents; s = Vector3.one;
+			}
+			float tmin = 0f, tmax = maxDistance; int axis = -1; float sign = 0f;
+			for (int i = 0; i < 3; i++) {
+				float lo = ctr[i] - lh[i], hi = ctr[i] + lh[i];
+				if (Math.Abs(d[i]) < 1e-9f) { if (o[i] < lo || o[i] > hi) return false; continue; }
+				float t1 = (lo - o[i]) / d[i], t2 = (hi - o[i]) / d[i], n = -1f;
+				if (t1 > t2) { float t = t1; t1 = t2; t2 = t; n = 1f; }
+				if (t1 > tmin) { tmin = t1; axis = i; sign = n; }
+				if (t2 < tmax) tmax = t2;
+				if (tmin > tmax) return false;
+			}
+			if (axis < 0) return false;
+			{ var ln = Vector3.zero; ln[axis] = sign / s[axis]; hit.normal = (r * ln).normalized; }
+			hit.distance = tmin; hit.point = origin + dir * tmin; hit.collider = c;
+			return true;
+		}
+
+		// Triggers are hit too, as the engine does by default.
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) {
+			hitInfo = new RaycastHit(); bool found = false; var hit = new RaycastHit();
+			Collider[] list;
+			lock (Collider.all) { Collider.all.RemoveAll(c => c == null); list = Collider.all.ToArray(); }
+			foreach (var c in list) {
+				if (!c.live || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+				if (Hit(c, origin, direction, maxDistance, ref hit) && (!found || hit.distance < hitInfo.distance)) { hitInfo = hit; found = true; }
+			}
+			return found;
+		}
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) {
+			return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
+		}
+	}
+}

@@ -1,0 +1,179 @@
+// Stand-in for the Unity engine: blank placeholders for the missing scene and prefab data.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+namespace UnityEngine {
+	internal static class Placeholders {
+		const int MaxDepth = 3;
+
+		internal static GameObject NewObject(string name, Transform parent, int depth) {
+			GameObject g = new GameObject(name);
+			g.m_placeholder = true;
+			g.m_depth = depth;
+			if (parent != null) g.transform.SetParent(parent, false);
+			return g;
+		}
+
+		internal static bool IsSerialized(FieldInfo f) {
+			if (f.IsStatic || f.IsInitOnly || f.IsLiteral) return false;
+			if (f.IsDefined(typeof(SerializeField), true)) return true;
+			return f.IsPublic && !f.IsNotSerialized;
+		}
+
+		// Empty serialized references of a component the stand-in builds become placeholders.
+		internal static void Fill(Component c, int depth) {
+			for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly && t.Assembly.GetName().Name != "NGUI"; t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+					if (!IsSerialized(f) || f.GetValue(c) != null) continue;
+					object v = null;
+					try { v = Make(f.FieldType, f.Name, c.gameObject, depth); }
+					catch (Exception e) { Debug.LogException(e); }
+					if (v != null) f.SetValue(c, v);
+				}
+		}
+
+		static object Make(Type ft, string name, GameObject owner, int depth) {
+			if (ft == typeof(string)) return "";
+			if (ft.IsArray) return Array.CreateInstance(ft.GetElementType(), 0);
+			if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(ft);
+			if (ft.IsAbstract || ft.IsInterface || ft.ContainsGenericParameters) return null;
+			if (typeof(Object).IsAssignableFrom(ft)) {
+				if (depth >= MaxDepth) return null;
+				if (ft == typeof(GameObject)) return NewObject(name, owner.transform, depth + 1);
+				if (typeof(Component).IsAssignableFrom(ft)) {
+					if (ft == typeof(Component) || ft == typeof(Behaviour) || ft == typeof(MonoBehaviour)) return null;
+					GameObject child = NewObject(name, owner.transform, depth + 1);
+					return ft == typeof(Transform) ? (object)child.transform : child.AddComponentInternal(ft, true);
+				}
+				return Blank(ft, name);
+			}
+			if (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && ft.GetConstructor(Type.EmptyTypes) != null && !typeof(Delegate).IsAssignableFrom(ft))
+				return Activator.CreateInstance(ft);
+			return null;
+		}
+
+		internal static Object Blank(Type t, string name) {
+			Object o;
+			if (typeof(ScriptableObject).IsAssignableFrom(t)) o = ScriptableObject.CreateInstance(t);
+			else {
+				try { o = (Object)Activator.CreateInstance(t, true); }
+				catch (Exception) { return null; }
+			}
+			if (o != null) o.name = name;
+			return o;
+		}
+
+		// Objects under a loaded prefab are assets: out of the scene, never awake.
+		internal static void SetAsset(GameObject go, bool asset) {
+			if (go.m_asset == asset) return;
+			go.m_asset = asset;
+			if (asset) Engine.objects.Remove(go); else if (!go.destroyed) Engine.objects.Add(go);
+			foreach (Transform ch in go.transform.m_children) SetAsset(ch.gameObject, asset);
+		}
+	}
+
+	// Instantiate: copies the object tree and the scripts' serialized fields, references inside the tree remapped.
+	internal static class Cloning {
+		static readonly MethodInfo memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+
+		internal static Object Instantiate(Object original, Transform parent, bool worldStays, Vector3? position, Quaternion? rotation) {
+			if ((object)original == null || original.destroyed) throw new ArgumentException("The Object you want to instantiate is null.");
+			GameObject src = original as GameObject;
+			if (src == null && original is Component) src = ((Component)original).gameObject;
+			if (src == null) {
+				Object copy = (Object)memberwiseClone.Invoke(original, null);
+				copy.m_id = Object.NewId();
+				copy.name = original.name + "(Clone)";
+				return copy;
+			}
+			Dictionary<object, object> map = new Dictionary<object, object>();
+			List<KeyValuePair<Component, Component>> pairs = new List<KeyValuePair<Component, Component>>();
+			GameObject root = CloneTree(src, map, pairs, true);
+			root.name = src.name + "(Clone)";
+			foreach (KeyValuePair<Component, Component> p in pairs) CopyFields(p.Key, p.Value, map);
+			if (parent == null && src.transform.m_parent != null) { root.transform.localPosition = src.transform.position; root.transform.localRotation = src.transform.rotation; }
+			if (parent != null) {
+				if (worldStays) { root.transform.localPosition = src.transform.position; root.transform.localRotation = src.transform.rotation; root.transform.localScale = src.transform.lossyScale; }
+				root.transform.SetParent(parent, worldStays);
+			}
+			if (position.HasValue) root.transform.position = position.Value;
+			if (rotation.HasValue) root.transform.rotation = rotation.Value;
+			root.SetActive(src.m_active);
+			object result;
+			return map.TryGetValue(original, out result) ? (Object)result : root;
+		}
+
+		static GameObject CloneTree(GameObject src, Dictionary<object, object> map, List<KeyValuePair<Component, Component>> pairs, bool top) {
+			GameObject g = new GameObject(src.name);
+			g.m_active = top ? false : src.m_active;
+			g.tag = src.tag; g.layer = src.layer;
+			g.m_placeholder = src.m_placeholder; g.m_depth = src.m_depth;
+			Transform st = src.transform, gt = g.transform;
+			gt.localPosition = st.localPosition; gt.localRotation = st.localRotation; gt.localScale = st.localScale;
+			map[src] = g; map[st] = gt;
+			foreach (Component c in src.m_components) {
+				if (c is Transform || c.destroyed) continue;
+				Component d = (Component)Activator.CreateInstance(c.GetType(), true);
+				g.Attach(d);
+				if (c is Behaviour) ((Behaviour)d).m_enabled = ((Behaviour)c).m_enabled;
+				map[c] = d;
+				pairs.Add(new KeyValuePair<Component, Component>(c, d));
+			}
+			foreach (Transform ch in st.m_children) {
+				GameObject cg = CloneTree(ch.gameObject, map, pairs, false);
+				cg.transform.m_parent = gt;
+				gt.m_children.Add(cg.transform);
+			}
+			return g;
+		}
+
+		static void CopyFields(object src, object dst, Dictionary<object, object> map) {
+			for (Type t = src.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType) {
+				bool all = t.Assembly == typeof(Object).Assembly || t.Assembly.GetName().Name == "NGUI";
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+					if (f.IsInitOnly || f.IsLiteral) continue;
+					if (!all && !(Placeholders.IsSerialized(f) && Copyable(f.FieldType))) continue;
+					f.SetValue(dst, Remap(f.GetValue(src), map, 0));
+				}
+			}
+		}
+
+		static bool Copyable(Type t) {
+			if (t.IsPrimitive || t.IsEnum || t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
+			if (t.IsArray) return Copyable(t.GetElementType());
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Copyable(t.GetGenericArguments()[0]);
+			return UserSerializable(t) && !t.IsAbstract;
+		}
+
+		static bool UserSerializable(Type t) {
+			return t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t) && (t.Namespace == null || !t.Namespace.StartsWith("System"));
+		}
+
+		static object Remap(object v, Dictionary<object, object> map, int depth) {
+			if (v == null || v is string || v.GetType().IsPrimitive || v.GetType().IsEnum) return v;
+			object mapped;
+			if (v is Object) return map.TryGetValue(v, out mapped) ? mapped : v;
+			if (depth > 4) return v;
+			Array arr = v as Array;
+			if (arr != null) {
+				Array copy = Array.CreateInstance(arr.GetType().GetElementType(), arr.Length);
+				for (int i = 0; i < arr.Length; i++) copy.SetValue(Remap(arr.GetValue(i), map, depth + 1), i);
+				return copy;
+			}
+			Type vt = v.GetType();
+			if (vt.IsGenericType && vt.GetGenericTypeDefinition() == typeof(List<>)) {
+				IList list = (IList)Activator.CreateInstance(vt);
+				foreach (object e in (IList)v) list.Add(Remap(e, map, depth + 1));
+				return list;
+			}
+			if (UserSerializable(vt)) {
+				object copy = memberwiseClone.Invoke(v, null);
+				foreach (FieldInfo f in vt.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+					if (!f.IsInitOnly) f.SetValue(copy, Remap(f.GetValue(v), map, depth + 1));
+				return copy;
+			}
+			return v;
+		}
+	}
+}
