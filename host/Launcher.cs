@@ -3,6 +3,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -24,16 +25,17 @@ public static class Launcher {
 			UseShellExecute = false, RedirectStandardOutput = true
 		};
 		var server = Process.Start(info);
-		string line;
-		while ((line = server.StandardOutput.ReadLine()) != null) {
-			Console.WriteLine(line);
-			if (line.StartsWith("GameServer listening")) {
-				break;
+		var ready = new ManualResetEvent(false);
+		new Thread(() => {
+			string line;
+			while ((line = server.StandardOutput.ReadLine()) != null) {
+				Console.WriteLine(line);
+				if (line.StartsWith("GameServer listening")) {
+					ready.Set();
+				}
 			}
-		}
-		server.OutputDataReceived += (s, e) => { if (e.Data != null) Console.WriteLine(e.Data); };
-		server.BeginOutputReadLine();
-		AppDomain.CurrentDomain.ProcessExit += (s, e) => { if (!server.HasExited) server.Kill(); };
+		}) { IsBackground = true }.Start();
+		ready.WaitOne(TimeSpan.FromSeconds(60));
 		return server;
 	}
 
@@ -43,6 +45,7 @@ public static class Launcher {
 		Engine.StreamingAssetsPath = Path.Combine(data, "streaming");
 		Directory.CreateDirectory(Engine.PersistentDataPath);
 		Directory.CreateDirectory(Engine.StreamingAssetsPath);
+		File.Copy(Path.Combine(root, "Resources/Server/l10n.csv"), Path.Combine(Engine.StreamingAssetsPath, "l10n"), true);
 		Device.Register();
 		var game = typeof(SceneSplash).Assembly;
 		Engine.Scenes = CDSettings.config.scenes.ToList().Select(SceneInfo.GetSceneName).ToDictionary(name => name, name => game.GetType(name));

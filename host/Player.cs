@@ -1,6 +1,8 @@
 // The player's part: taps, presses and waits, and a look at the screen, one command a line.
 using System;
+using System.Diagnostics;
 using System.Globalization;
+using System.Threading;
 using System.Linq;
 using UnityEngine;
 
@@ -21,7 +23,7 @@ public static class Player {
 				Send(arg, "OnPress", false);
 				break;
 			case "wait":
-				Engine.Run(float.Parse(arg, CultureInfo.InvariantCulture));
+				Wait(float.Parse(arg, CultureInfo.InvariantCulture));
 				break;
 			case "screen":
 				Screen();
@@ -36,6 +38,21 @@ public static class Player {
 				break;
 		}
 		return true;
+	}
+
+	static readonly Stopwatch clock = Stopwatch.StartNew();
+
+	// Frames at the engine's fixed step, held back to the wall clock as a phone would be, so the game's
+	// clock checks against the server's time and its request timeouts see real time.
+	static void Wait(float seconds) {
+		float end = Time.time + seconds;
+		while (Time.time < end) {
+			Engine.Frame();
+			int ahead = (int)((Time.realtimeSinceStartup - clock.Elapsed.TotalSeconds) * 1000);
+			if (ahead > 0) {
+				Thread.Sleep(ahead);
+			}
+		}
 	}
 
 	static void Send(string name, string message, object value) {

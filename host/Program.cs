@@ -11,7 +11,8 @@ public static class Program {
 		string root = Launcher.FindRoot();
 		string data = args.Length > 1 && args[0] == "--data" ? args[1] : Path.Combine(root, ".run");
 		string input = args.Length > 0 && args[args.Length - 1] != data && !args[args.Length - 1].StartsWith("--") ? args[args.Length - 1] : null;
-		using (var server = Launcher.StartServer(root, data)) {
+		var server = Launcher.StartServer(root, data);
+		try {
 			Launcher.StartGame(root, data);
 			TextReader reader = input != null ? new StreamReader(input) : Console.In;
 			string line;
@@ -22,6 +23,8 @@ public static class Program {
 				}
 			}
 			Engine.Quit();
+		} finally {
+			server.Kill();
 		}
 		return 0;
 	}

@@ -131,3 +131,26 @@ INSERT INTO RaceRewards VALUES
 	(2, '@RANK_ONE|2', 2, 0, 20),
 	(3, '@RANK_RANGE|3~10', 2, 0, 10),
 	(4, '@RANK_PCT|0|50', 1, 0, 500);
+
+-- Inventory and quests (server job 12/13): a third car and pet collection whose reward unit (is_reward 1) the
+-- server grants on COLLECTION_GET once cond units are owned; its other unit is the reward of a quest. The new
+-- units reuse the models (mid) of units 1 and 2. Quest goals are the names' last argument.
+INSERT INTO Cars VALUES
+	(5, 1, 5, 3, 2, 0, '@CAR_5', '@CAR_5_LONG', '@CAR_5_SHORT', '@GET_QUEST', 'skill_boost'),
+	(6, 2, 6, 3, 3, 1, '@CAR_6', '@CAR_6_LONG', '@CAR_6_SHORT', '@GET_COLLECTION', 'skill_jump');
+INSERT INTO CarCollections VALUES (3, '5,6', 1, '@CAR_GROUP_3', '@CAR_GROUP_DESC');
+INSERT INTO CarCollectionSkills VALUES
+	(3, 0, 'skill_speed', '@SKILL_SPEED|0', 0, 'skill_coin', '@SKILL_COIN|0', 0),
+	(3, 1, 'skill_speed', '@SKILL_SPEED|5', 1, 'skill_coin', '@SKILL_COIN|0', 0),
+	(3, 2, 'skill_speed', '@SKILL_SPEED|10', 1, 'skill_coin', '@SKILL_COIN|20', 1);
+INSERT INTO Pets VALUES
+	(5, 1, 5, 3, 2, 0, '@PET_5', '@PET_5_LONG', '@PET_5_SHORT', '@GET_QUEST'),
+	(6, 2, 6, 3, 3, 1, '@PET_6', '@PET_6_LONG', '@PET_6_SHORT', '@GET_COLLECTION');
+INSERT INTO PetCollections VALUES (3, '5,6', 1, '@PET_GROUP_3', '@PET_GROUP_DESC');
+INSERT INTO PetCollectionSkills VALUES
+	(3, 0, 'skill_battery', '@SKILL_BATTERY|0', 0, 'skill_coin', '@SKILL_COIN|0', 0),
+	(3, 1, 'skill_battery', '@SKILL_BATTERY|5', 1, 'skill_coin', '@SKILL_COIN|0', 0),
+	(3, 2, 'skill_battery', '@SKILL_BATTERY|10', 1, 'skill_coin', '@SKILL_COIN|20', 1);
+INSERT INTO Quests VALUES
+	(4, 28, 4, '@QUEST_SCORE|3000', 41, 5, 1, ''),
+	(5, 16, 5, '@QUEST_ITEM|5', 42, 5, 1, '');

@@ -10,7 +10,7 @@ class GameData
 {
 	public int DbVersion, L10nVersion;
 	public byte[] Db, L10nZip, Promotion;
-	public string ServerDir = "", MapDir = "";
+	public string ServerDir = "", MapDir = "", DbFile = "";
 	public List<int> Cars = new(), Pets = new(), CrazyChapters = new();
 	public int LastChapter = 1, StagesPerChapter = 1;
 
@@ -31,7 +31,7 @@ class GameData
 			LastChapter = Math.Max(1, Ints(db, "SELECT IFNULL(MAX(id), 1) FROM Chapters")[0]);
 			StagesPerChapter = Math.Max(1, Ints(db, "SELECT IFNULL(MAX(stage_no), 1) FROM Stages")[0]);
 		}
-		Db = File.ReadAllBytes(dbFile);
+		Db = File.ReadAllBytes(DbFile = dbFile);
 
 		byte[] csv = File.ReadAllBytes(Path.Combine(dir, "l10n.csv"));
 		L10nVersion = Version(csv);

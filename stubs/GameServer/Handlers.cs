@@ -5,6 +5,7 @@ using System.Security.Cryptography;
 class Req
 {
 	public Dictionary<string, string> P = new();
+	public Dictionary<string, byte[]> Files = new();   // multipart file fields by name
 	public Account Me;
 	public State State;
 	public GameData Data;
@@ -25,6 +26,58 @@ static partial class Handlers
 		["check.php"] = ("CHECK", Check),
 		["init.php"] = ("INIT", Init),
 		["lobby_chapter.php"] = ("LOBBY_CHAPTER", LobbyChapter),
+		["game_stage_ready.php"] = ("GAME_STAGE_READY", GameStageReady),
+		["game_stage_init.php"] = ("GAME_STAGE_INIT", GameStageInit),
+		["game_stage_clear.php"] = ("GAME_STAGE_CLEAR", GameStageClear),
+		["game_stage_fail.php"] = ("GAME_STAGE_FAIL", GameStageFail),
+		["shopp_retry_revive.php"] = ("ITEM_BUY_RETRY_REVIVE", ItemBuyRetryRevive),
+		["watch_ad.php"] = ("WATCH_AD", WatchAd),
+		["z_stage_set.php"] = ("DEBUG_STAGE_OPEN", DebugStageOpen),
+		["lobby_crazy.php"] = ("LOBBY_CRAZY", LobbyCrazy),
+		["game_crazy_ready.php"] = ("GAME_CRAZY_READY", GameCrazyReady),
+		["game_crazy_init.php"] = ("GAME_CRAZY_INIT", GameCrazyInit),
+		["game_crazy_clear.php"] = ("GAME_CRAZY_CLEAR", GameCrazyClear),
+		["game_crazy_fail.php"] = ("GAME_CRAZY_FAIL", GameCrazyFail),
+		["shopp_retry_crazy.php"] = ("ITEM_BUY_RETRY_CRAZY", ItemBuyRetryCrazy),
+		["game_race2_ready.php"] = ("GAME_RACE2_READY", Race2Ready),
+		["game_race2_init.php"] = ("GAME_RACE2_INIT", Race2Init),
+		["game_race2_result.php"] = ("GAME_RACE2_RESULT", Race2Result),
+		["game_race5_ready.php"] = ("GAME_RACE5_READY", Race5Ready),
+		["game_race5_init.php"] = ("GAME_RACE5_INIT", Race5Init),
+		["game_race5_result.php"] = ("GAME_RACE5_RESULT", Race5Result),
+		["game_race_replay.php"] = ("GAME_RACE_REPLAY", RaceReplay),
+		["game_race_record.php"] = ("GAME_RACE_RECORD", RaceRecords),
+		["game_race_rank.php"] = ("GAME_RACE_RANK", RaceRanks),
+		["shop_cube.php"] = ("SHOP_CUBE", ShopCube),
+		["store_verify.php"] = ("STORE_VERIFY", StoreVerify),
+		["shop_coin.php"] = ("SHOP_COIN", ShopCoin),
+		["shopp_coin.php"] = ("BUY_COIN", BuyCoin),
+		["shopp_coin2.php"] = ("BUY_COIN_AMOUNT", BuyCoinAmount),
+		["shop_event.php"] = ("SHOP_EVENT", ShopEvent),
+		["shopp_event.php"] = ("BUY_EVENT", BuyEvent),
+		["shopp_battery.php"] = ("BUY_BATTERY", BuyBattery),
+		["shop_gatcha.php"] = ("SHOP_GATCHA", ShopGatcha),
+		["shopp_gatcha.php"] = ("BUY_GATCHA", BuyGatcha),
+		["battery_check.php"] = ("BATTREY_CHECK", BattreyCheck),
+		["spin.php"] = ("SPIN_GET", SpinGet),
+		["user_change_cpe.php"] = ("USER_CPE", UserCpe),
+		["collection_get.php"] = ("COLLECTION_GET", CollectionGet),
+		["quest_list.php"] = ("QUEST", QuestList),
+		["quest_get.php"] = ("QUEST_GET", QuestGet),
+		["event.php"] = ("EVENT", EventClaim),
+		["pot_claim.php"] = ("POT_GET", PotGet),
+		["xpromotion.php"] = ("X_PROMOTION", XPromotion),
+		["friend.php"] = ("FRIEND", FriendList),
+		["friend_invite.php"] = ("FRIEND_INVITE", FriendInvite),
+		["friend_send_battery.php"] = ("FRIEND_SEND_BATTERY", FriendSendBattery),
+		["friend_request_battery.php"] = ("FRIEND_REQUEST_BATTERY", FriendRequestBattery),
+		["mail_list.php"] = ("MAIL", MailList),
+		["mail_read.php"] = ("MAIL_READ", MailRead),
+		["user_change_alarm.php"] = ("USER_ALARM", UserAlarm),
+		["user_change_nick.php"] = ("USER_NICK", UserNick),
+		["coupon.php"] = ("COUPON", Coupon),
+		["user_unreg.php"] = ("USER_UNREG", UserUnreg),
+		["abusing.php"] = ("ABUSING_LOG", AbusingLog),
 	};
 
 	static Dictionary<string, object> Ping(Req r)
@@ -96,7 +149,7 @@ static partial class Handlers
 			["spc"] = r.Data.StagesPerChapter,
 			["account"] = AccountJson(r, a),
 			["kmx"] = KeyMax(r),
-			["friends"] = new List<object>(),
+			["friends"] = LobbyFriends(r, a),
 			["products"] = new List<object>(),
 			["tk"] = a.Token + "|0",
 			["_cui"] = new Dictionary<string, object> { ["user_type"] = a.LoginPt, ["device"] = platforms.FirstOrDefault()?.Pid ?? "" },
@@ -126,24 +179,31 @@ static partial class Handlers
 		var visit = new Dictionary<string, object> { ["first"] = a.LastVisitDay != today ? 1 : 0, ["today"] = today };
 		a.LastVisitDay = today;
 
-		long week = r.Now / 604800;
+		var rewardLeague = RaceLeagueNews(r, a);
 		var reply = new Dictionary<string, object> {
 			["adv"] = adv,
-			["rac"] = new Dictionary<string, object> {
-				["score"] = a.RaceScore, ["week"] = week, ["reset"] = (week + 1) * 604800,
-				["rank"] = 1 + r.State.Accounts.Count(x => x.RaceScore > a.RaceScore),
-			},
+			["rac"] = RaceLobbyJson(r, a),
 			["visit"] = visit,
-			["hasEvent"] = 0,
+			["hasEvent"] = LobbyEventOpen(r) ? 1 : 0,
+			["friends"] = LobbyFriends(r, a),
+			["badge"] = LobbyBadge(r, a),
 		};
+		// The day's attendance is taken on entering the lobby; the event then opens with the new stamp.
+		var attend = LobbyEventOpen(r) ? LobbyAttend(r, a, true) : null;
+		if (attend != null && ((List<object>)attend["new"]).Count > 0) {
+			reply["evdata"] = new List<object> { attend };
+			reply["account"] = LobbyAccount(r, a);
+		}
+		if (rewardLeague != null) reply["rewardLeague"] = rewardLeague;
 		var cra = Crazy(r, a, r.Int("crazy"));
 		if (cra != null) reply["cra"] = cra;
 		r.Result = $"chapter={chapter} opened={opened}";
 		return reply;
 	}
 
-	// Crazy chapters in table order: cleared ones (all stages done) are Clear (2), the first other one is Play (1),
-	// the rest Lock (0). The current one is the asked-for chapter when it is open, else the one in play.
+	// Crazy chapters in table order: cleared ones (all stages done) are Clear (2), the ones their ut/up rule opens
+	// (CrazyOpen) Play (1), the rest Lock (0). The current one is the asked-for chapter when it is open, else the
+	// first in play.
 	static Dictionary<string, object> Crazy(Req r, Account a, int asked)
 	{
 		var ids = r.Data.CrazyChapters;
@@ -151,16 +211,9 @@ static partial class Handlers
 		int total = r.Config.GetValue("crazyStages", 10);
 		var states = new Dictionary<int, int>();
 		foreach (int id in ids)
-			states[id] = a.CrazySteps.GetValueOrDefault(id) >= total ? 2 : states.ContainsValue(1) ? 0 : 1;
+			states[id] = a.CrazySteps.GetValueOrDefault(id) >= total ? 2 : CrazyOpen(r, a, id) ? 1 : 0;
 		int cur = states.GetValueOrDefault(asked) > 0 ? asked : states.FirstOrDefault(s => s.Value == 1, new(ids[^1], 2)).Key;
-		int step = Math.Min(a.CrazySteps.GetValueOrDefault(cur), total);
-		var curr = new Dictionary<string, object> {
-			["id"] = cur, ["total"] = total, ["step"] = step, ["pstep"] = 0,
-			["stage"] = new Dictionary<string, object> { ["id"] = (cur - 1) * total + Math.Min(step + 1, total) },
-		};
-		var map = r.Data.Map(40000 + cur, cur, true);
-		if (map != null) curr["map"] = map;
-		return new() { ["curr"] = curr, ["list"] = states.Select(s => (object)$"{s.Key}:{s.Value}").ToList() };
+		return new() { ["curr"] = CrazyCurr(r, a, cur), ["list"] = states.Select(s => (object)$"{s.Key}:{s.Value}").ToList() };
 	}
 
 	static List<object> KeyMax(Req r) => Enumerable.Range(0, 3).Select(i => (object)r.Config.GetSection("keyMax").Get<int[]>()[i]).ToList();

@@ -32,11 +32,8 @@ app.MapGet("/udw/check.php", () => Json(new Dictionary<string, object> {
 	["ext"] = $"{cdn}|{data.DbVersion}|{data.L10nVersion}",
 	["data"] = new Dictionary<string, object> { ["versionStatus"] = "1" },
 }));
-// No notices ship with the data, so the lists are empty and the newest stamp is 0.
-app.MapGet("/udw/lobbyinfo.php", () => Json(new { data = new { lobby_count = 0, latest_stamp = 0 } }));
-app.MapGet("/udw/GetNoticeList.php", () => Json(new { Event = new { List = Array.Empty<object>() }, Notice = new { List = Array.Empty<object>() } }));
-foreach (var page in new[] { "/udw/list.php", "/udw/lobbylist.php" })
-	app.MapGet(page, () => Results.Content("<html><body></body></html>", "text/html"));
+// The notices of appsettings.json: their lists, pages and images (HandlersLobby.cs).
+Handlers.MapNotices(app, config, host);
 app.MapGet("/promotion", () => Results.Bytes(data.Promotion, "application/json"));
 
 app.MapGet("/cdn/ldb/{file}", (string file) => file == data.DbVersion + ".png" ? Results.Bytes(data.Db, "image/png") : Results.NotFound());
@@ -63,6 +60,12 @@ app.MapPost("/api/{file}", async (string file, HttpRequest http) => {
 	foreach (var kv in text.Split('&')) {
 		int eq = kv.IndexOf('=');
 		if (eq > 0) r.P[kv[..eq]] = kv[(eq + 1)..];
+	}
+	// Multipart file fields (WWWForm.AddBinaryData, e.g. a race's ghost), as sent.
+	foreach (var f in form.Files) {
+		using var ms = new MemoryStream();
+		await f.CopyToAsync(ms);
+		r.Files[f.Name] = ms.ToArray();
 	}
 	Dictionary<string, object> reply;
 	lock (state) {

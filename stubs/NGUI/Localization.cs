@@ -25,7 +25,10 @@ public static class Localization
 		set {
 			EnsureLoaded();
 			if (mLanguage == value) return;
-			if (!SelectLanguage(value)) return;
+			if (!SelectLanguage(value)) {
+				mLanguageIndex = -1;
+				mLanguage = value;
+			}
 			PlayerPrefs.SetString("Language", mLanguage);
 			NGUITools.Broadcast("OnLocalize");
 		}

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: UnityEngine.Debug (one line per message on stdout) and UnityEngine.Assertions.
 using System;
+using System.Linq;
 namespace UnityEngine {
 	public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
 
@@ -27,7 +28,7 @@ namespace UnityEngine {
 		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception exception) {
 			Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace);
-			if (exception.StackTrace != null) lock (s_lock) Console.WriteLine("  at " + exception.StackTrace.Trim().Split('\n')[0].Trim().Replace("at ", ""));
+			if (exception.StackTrace != null) lock (s_lock) Console.WriteLine("  at " + string.Join(" < ", exception.StackTrace.Trim().Split('\n').Take(4).Select(l => l.Trim().Replace("at ", ""))));
 		}
 		public static void LogException(Exception exception, Object context) { LogException(exception); }
 	}
