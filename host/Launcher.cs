@@ -39,6 +39,16 @@ public static class Launcher {
 		return server;
 	}
 
+	// Every scene of the game is an NGUI scene: a "UI Root" with its camera, as the missing scene files hold.
+	static void BuildUIRoot(string scene) {
+		var root = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI Root"));
+		root.name = "UI Root";
+		root.GetComponent<UIRoot>();
+		Transform camera = root.transform.Find("Camera");
+		camera.GetComponent<Camera>();
+		camera.GetComponent<UICamera>();
+	}
+
 	public static void StartGame(string root, string data) {
 		Engine.ResourcesFolder = Path.Combine(root, "Resources");
 		Engine.PersistentDataPath = Path.Combine(data, "persistent");
@@ -49,6 +59,7 @@ public static class Launcher {
 		Device.Register();
 		var game = typeof(SceneSplash).Assembly;
 		Engine.Scenes = CDSettings.config.scenes.ToList().Select(SceneInfo.GetSceneName).ToDictionary(name => name, name => game.GetType(name));
+		Engine.SceneObjects = BuildUIRoot;
 		SceneManager.LoadScene(SceneInfo.GetSceneName(CDSettings.config.scenes.splash));
 		Engine.Frame();
 	}

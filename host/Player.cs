@@ -28,6 +28,10 @@ public static class Player {
 			case "screen":
 				Screen();
 				break;
+			case "objects":
+				foreach (GameObject go in Engine.AllObjects.Where(go => arg == "" ? go.transform.parent == null : go.transform.parent != null && go.transform.parent.name == arg))
+					Console.WriteLine("  " + go.name + (go.activeInHierarchy ? "" : " (inactive)") + " [" + string.Join(",", go.GetComponents<Component>().Select(c => c.GetType().Name)) + "] children=" + go.transform.childCount);
+				break;
 			case "quit":
 				return false;
 			case "":
@@ -55,8 +59,20 @@ public static class Player {
 		}
 	}
 
+	// A tap on an object goes to it as NGUI delivers it; "Script.Method" names a button's onClick target, which
+	// the missing prefab would have wired, and runs it through an EventDelegate as the button would.
 	static void Send(string name, string message, object value) {
 		GameObject target = Engine.AllObjects.LastOrDefault(go => go.activeInHierarchy && go.name == name);
+		int dot = name.LastIndexOf('.');
+		if (target == null && dot > 0) {
+			MonoBehaviour script = Engine.AllObjects.Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<MonoBehaviour>())
+				.LastOrDefault(c => c.GetType().Name == name.Substring(0, dot));
+			if (script != null && message == "OnClick") {
+				new EventDelegate(script, name.Substring(dot + 1)).Execute();
+				Engine.Frame();
+			}
+			return;
+		}
 		if (target == null) {
 			Console.WriteLine("no active object named " + name);
 			return;

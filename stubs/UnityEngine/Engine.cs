@@ -11,6 +11,8 @@ namespace UnityEngine {
 		public static string PersistentDataPath;
 		public static string StreamingAssetsPath;
 		public static Dictionary<string, Type> Scenes = new Dictionary<string, Type>();
+		// Builds the objects every scene holds beside its root script (the host hands it in); runs before the root.
+		public static Action<string> SceneObjects;
 		public static float FrameTime = 1f / 30f;
 		public static Dictionary<string, IJavaClass> JavaClasses = new Dictionary<string, IJavaClass>();
 

@@ -61,8 +61,10 @@ namespace UnityEngine {
 
 		// A placeholder answers a concrete component it is asked for, made the first time.
 		Component Placeholder(Type type) {
-			if (!m_placeholder || destroyed || type.IsAbstract || type.IsInterface || type.ContainsGenericParameters) return null;
+			if (!m_placeholder || destroyed || type.IsInterface || type.ContainsGenericParameters) return null;
 			if (!typeof(Component).IsAssignableFrom(type) || type == typeof(Component) || type == typeof(Behaviour) || type == typeof(MonoBehaviour)) return null;
+			type = Placeholders.Concrete(type);
+			if (type == null) return null;
 			return AddComponentInternal(type, true);
 		}
 

@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 namespace UnityEngine {
 	internal static class Placeholders {
@@ -37,7 +38,8 @@ namespace UnityEngine {
 			if (ft == typeof(string)) return "";
 			if (ft.IsArray) return Array.CreateInstance(ft.GetElementType(), 0);
 			if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(ft);
-			if (ft.IsAbstract || ft.IsInterface || ft.ContainsGenericParameters) return null;
+			if (typeof(Component).IsAssignableFrom(ft)) ft = Concrete(ft);
+			if (ft == null || ft.IsAbstract || ft.IsInterface || ft.ContainsGenericParameters) return null;
 			if (typeof(Object).IsAssignableFrom(ft)) {
 				if (depth >= MaxDepth) return null;
 				if (ft == typeof(GameObject)) return NewObject(name, owner.transform, depth + 1);
@@ -51,6 +53,13 @@ namespace UnityEngine {
 			if (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && ft.GetConstructor(Type.EmptyTypes) != null && !typeof(Delegate).IsAssignableFrom(ft))
 				return Activator.CreateInstance(ft);
 			return null;
+		}
+
+		// The scene would hold some concrete kind of an abstract component (a tween, a collider): the first by name.
+		internal static Type Concrete(Type t) {
+			if (!t.IsAbstract) return t;
+			return t.Assembly.GetTypes().Where(x => !x.IsAbstract && t.IsAssignableFrom(x) && x.GetConstructor(Type.EmptyTypes) != null)
+				.OrderBy(x => x.Name).FirstOrDefault();
 		}
 
 		internal static Object Blank(Type t, string name) {

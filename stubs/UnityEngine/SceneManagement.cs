@@ -72,6 +72,7 @@ namespace UnityEngine.SceneManagement {
 				s_active = shortName;
 				Time.LevelLoaded();
 			}
+			if (Engine.SceneObjects != null) Engine.SceneObjects(shortName);
 			GameObject root = new GameObject(shortName);
 			root.m_placeholder = true;
 			root.m_active = false;
