@@ -52,10 +52,8 @@ public static class Launcher {
 	public static void StartGame(string root, string data) {
 		Engine.ResourcesFolder = Path.Combine(root, "Resources");
 		Engine.PersistentDataPath = Path.Combine(data, "persistent");
-		Engine.StreamingAssetsPath = Path.Combine(data, "streaming");
+		Engine.StreamingAssetsPath = Path.Combine(root, "Resources/StreamingAssets");
 		Directory.CreateDirectory(Engine.PersistentDataPath);
-		Directory.CreateDirectory(Engine.StreamingAssetsPath);
-		File.Copy(Path.Combine(root, "Resources/Server/l10n.csv"), Path.Combine(Engine.StreamingAssetsPath, "l10n"), true);
 		Device.Register();
 		var game = typeof(SceneSplash).Assembly;
 		Engine.Scenes = CDSettings.config.scenes.ToList().Select(SceneInfo.GetSceneName).ToDictionary(name => name, name => game.GetType(name));

@@ -33,7 +33,7 @@ class GameData
 		}
 		Db = File.ReadAllBytes(DbFile = dbFile);
 
-		byte[] csv = File.ReadAllBytes(Path.Combine(dir, "l10n.csv"));
+		byte[] csv = File.ReadAllBytes(Path.Combine(dir, "../StreamingAssets/l10n"));
 		L10nVersion = Version(csv);
 		using (var ms = new MemoryStream()) {
 			using (var zip = new ZipArchive(ms, ZipArchiveMode.Create, true))
