@@ -8,7 +8,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 public static class Launcher {
-	public const int ServerPort = 47433;
+	// The settings asset points the game at this port; GAME_PORT moves both (tests and side-by-side runs).
+	public static int ServerPort = int.TryParse(Environment.GetEnvironmentVariable("GAME_PORT"), out int port) ? port : 47433;
 
 	public static string FindRoot() {
 		string dir = AppDomain.CurrentDomain.BaseDirectory;
@@ -57,6 +58,7 @@ public static class Launcher {
 		Device.Register();
 		var game = typeof(SceneSplash).Assembly;
 		Engine.Scenes = CDSettings.config.scenes.ToList().Select(SceneInfo.GetSceneName).ToDictionary(name => name, name => game.GetType(name));
+		CDSettings.current.udwServiceCheck = CDSettings.current.udwServiceCheck.Replace(":47433/", ":" + ServerPort + "/");
 		Engine.SceneObjects = BuildUIRoot;
 		SceneManager.LoadScene(SceneInfo.GetSceneName(CDSettings.config.scenes.splash));
 		Engine.Frame();
