@@ -14,7 +14,7 @@ class GameData
 	public List<int> Cars = new(), Pets = new(), CrazyChapters = new();
 	public int LastChapter = 1, StagesPerChapter = 1;
 
-	public GameData(string resources, string dataDir)
+	public GameData(string resources, string dataDir, int port)
 	{
 		string dir = ServerDir = Path.Combine(resources, "Server");
 		byte[] sql = File.ReadAllBytes(Path.Combine(dir, "db.sql"));
@@ -33,7 +33,8 @@ class GameData
 		}
 		Db = File.ReadAllBytes(DbFile = dbFile);
 
-		byte[] csv = File.ReadAllBytes(Path.Combine(dir, "../StreamingAssets/l10n"));
+		// The links in the texts name this machine's default port; a server on another port serves its own.
+		byte[] csv = Encoding.UTF8.GetBytes(File.ReadAllText(Path.Combine(dir, "../StreamingAssets/l10n")).Replace("localhost:47433/", "localhost:" + port + "/"));
 		L10nVersion = Version(csv);
 		using (var ms = new MemoryStream()) {
 			using (var zip = new ZipArchive(ms, ZipArchiveMode.Create, true))

@@ -13,7 +13,7 @@ int port = config.GetValue("port", 47433);
 string dataDir = Path.GetFullPath(config["data"] ?? "GameServerData");
 Directory.CreateDirectory(dataDir);
 Crypto.Key = Encoding.UTF8.GetBytes(config["salt"]);
-var data = new GameData(config["resources"] ?? "Resources", dataDir);
+var data = new GameData(config["resources"] ?? "Resources", dataDir, port);
 var state = State.Load(dataDir);
 
 var cert = MakeCertificate();
