@@ -44,7 +44,7 @@ class GameData
 		}
 
 		string promo = Path.Combine(dir, "promotion.json");
-		Promotion = File.Exists(promo) ? File.ReadAllBytes(promo) : Encoding.UTF8.GetBytes("[]");
+		Promotion = Encoding.UTF8.GetBytes(File.Exists(promo) ? File.ReadAllText(promo).Replace("localhost:47433/", "localhost:" + port + "/") : "[]");
 		MapDir = Path.Combine(dir, "mapc");
 	}
 

@@ -23,6 +23,8 @@ public class StartTests {
 			Assert.False(string.IsNullOrEmpty(UserStorage.User.userId));
 			Assert.True(G.isFirstAccessRegist);
 			Assert.True(new FileInfo(Path.Combine(Engine.PersistentDataPath, "unit5")).Length > 0);
+			// The server on another port serves texts whose links name it: the download was unzipped over the shipped copy.
+			Assert.Contains("localhost:47481/", File.ReadAllText(Path.Combine(Engine.PersistentDataPath, "l10n")));
 			Assert.Equal("Loading...", Localization.Get("@AD_0275"));
 		} finally {
 			server.Kill();
