@@ -95,7 +95,8 @@ namespace UnityEngine {
 				if (next == null) {
 					GameObject tg = t.gameObject;
 					if (!tg.m_placeholder || tg.destroyed) return null;
-					next = Placeholders.NewObject(part, t, tg.m_depth + 1).transform;
+					// Asked for by name, it is answered whole: the nesting bound counts only references filled in unasked.
+					next = Placeholders.NewObject(part, t, 0).transform;
 				}
 				t = next;
 			}
