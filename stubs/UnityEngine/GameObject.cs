@@ -53,6 +53,8 @@ namespace UnityEngine {
 			Component c = (Component)Activator.CreateInstance(type, true);
 			Attach(c);
 			if (fill) Placeholders.Fill(c, m_depth);
+			// The missing prefab's animation holds its clips: a blank default one.
+			if (fill && c is Animation) ((Animation)c).clip = new AnimationClip { name = name };
 			MonoBehaviour b = c as MonoBehaviour;
 			if (b != null && activeInHierarchy) Lifecycle.AwakeAndEnable(b);
 			return c;
@@ -179,7 +181,10 @@ namespace UnityEngine {
 		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 		public static GameObject FindGameObjectWithTag(string tag) {
 			foreach (GameObject g in Engine.objects) if (!g.destroyed && g.activeInHierarchy && g.tag == tag) return g;
-			return null;
+			// The scene that would hold it is missing: a placeholder with that tag.
+			GameObject p = Placeholders.NewObject(tag, null, 0);
+			p.tag = tag;
+			return p;
 		}
 		public static GameObject[] FindGameObjectsWithTag(string tag) {
 			List<GameObject> r = new List<GameObject>();

@@ -36,8 +36,11 @@ namespace UnityEngine {
 
 		static object Make(Type ft, string name, GameObject owner, int depth) {
 			if (ft == typeof(string)) return "";
-			if (ft.IsArray) return Array.CreateInstance(ft.GetElementType(), 0);
-			if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(ft);
+			// A list of the game's own scripts held its items: one blank item stands for them.
+			Type et = ft.IsArray ? ft.GetElementType() : ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : null;
+			object item = et != null && typeof(MonoBehaviour).IsAssignableFrom(et) && et.Assembly != typeof(Object).Assembly && et.Assembly.GetName().Name != "NGUI" ? Make(et, name, owner, depth) : null;
+			if (ft.IsArray) { Array a = Array.CreateInstance(et, item != null ? 1 : 0); if (item != null) a.SetValue(item, 0); return a; }
+			if (et != null) { IList l = (IList)Activator.CreateInstance(ft); if (item != null) l.Add(item); return l; }
 			if (typeof(Component).IsAssignableFrom(ft)) ft = Concrete(ft);
 			if (ft == null || ft.IsAbstract || ft.IsInterface || ft.ContainsGenericParameters) return null;
 			if (typeof(Object).IsAssignableFrom(ft)) {
@@ -50,8 +53,14 @@ namespace UnityEngine {
 				}
 				return Blank(ft, name);
 			}
-			if (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && ft.GetConstructor(Type.EmptyTypes) != null && !typeof(Delegate).IsAssignableFrom(ft))
-				return Activator.CreateInstance(ft);
+			if (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && ft.GetConstructor(Type.EmptyTypes) != null && !typeof(Delegate).IsAssignableFrom(ft)) {
+				// The serializer fills a serialized class's own fields as well (arrays empty, not null).
+				object o = Activator.CreateInstance(ft);
+				if (depth < MaxDepth)
+					foreach (FieldInfo f in ft.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+						if (IsSerialized(f) && f.GetValue(o) == null) f.SetValue(o, Make(f.FieldType, f.Name, owner, depth + 1));
+				return o;
+			}
 			return null;
 		}
 

@@ -38,7 +38,8 @@ namespace UnityEngine {
 			all.RemoveAll(c => c == null || c.gameObject == null);
 			return all.FindAll(c => c.enabled && c.gameObject.activeInHierarchy);
 		}
-		public static Camera main { get { return Live().Find(c => c.CompareTag("MainCamera")); } }
+		// The scene that would hold the main camera is missing: a placeholder's camera.
+		public static Camera main { get { return Live().Find(c => c.CompareTag("MainCamera")) ?? GameObject.FindGameObjectWithTag("MainCamera").GetComponent<Camera>(); } }
 
 		public float fieldOfView { get; set; } = 60f;
 		public bool orthographic { get; set; }
