@@ -12,7 +12,10 @@ public static class Launcher {
 	public static int ServerPort = int.TryParse(Environment.GetEnvironmentVariable("GAME_PORT"), out int port) ? port : 47433;
 
 	public static string FindRoot() {
-		string dir = AppDomain.CurrentDomain.BaseDirectory;
+		return Up(AppDomain.CurrentDomain.BaseDirectory) ?? Up(Environment.CurrentDirectory);
+	}
+
+	static string Up(string dir) {
 		while (dir != null && !File.Exists(Path.Combine(dir, "Game.slnx"))) {
 			dir = Path.GetDirectoryName(dir.TrimEnd('/'));
 		}
@@ -20,7 +23,9 @@ public static class Launcher {
 	}
 
 	public static Process StartServer(string root, string data) {
-		string dll = Directory.GetFiles(Path.Combine(root, "stubs/GameServer/bin"), "GameServer.dll", SearchOption.AllDirectories).First();
+		// Built beside the host (an artifacts folder) or in its own project folder.
+		string dll = new[] { Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../GameServer"), Path.Combine(root, "stubs/GameServer/bin") }
+			.Where(Directory.Exists).SelectMany(d => Directory.GetFiles(d, "GameServer.dll", SearchOption.AllDirectories)).First();
 		var info = new ProcessStartInfo("dotnet", string.Format("\"{0}\" --port {1} --data \"{2}\" --resources \"{3}\"",
 			dll, ServerPort, Path.Combine(data, "server"), Path.Combine(root, "Resources"))) {
 			UseShellExecute = false, RedirectStandardOutput = true
