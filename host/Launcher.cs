@@ -3,6 +3,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -55,6 +56,48 @@ public static class Launcher {
 		camera.GetComponent<UICamera>();
 	}
 
+	// A game scene holds its pause and result panels under an InGamePanelControl, listed by popup type.
+	static readonly TYPE_POPUP[] InGamePanels = { TYPE_POPUP.gamePauseStage, TYPE_POPUP.gameClearStage, TYPE_POPUP.gameFailStage,
+		TYPE_POPUP.gamePauseCrazy, TYPE_POPUP.gameClearCrazy, TYPE_POPUP.gameFailCrazy, TYPE_POPUP.gamePauseRace };
+	static void BuildInGamePanels(string scene) {
+		Type mode;
+		if (!Engine.Scenes.TryGetValue(scene, out mode) || mode == null || !typeof(GameModeBase).IsAssignableFrom(mode)) return;
+		var holder = new GameObject("InGamePanelControl");
+		holder.SetActive(false);
+		var control = holder.AddComponent<InGamePanelControl>();
+		FieldInfo field = typeof(InGamePanelControl).GetField("panelInfos", BindingFlags.Instance | BindingFlags.NonPublic);
+		var infos = (System.Collections.IList)Activator.CreateInstance(field.FieldType);
+		Type infoType = field.FieldType.GetGenericArguments()[0];
+		foreach (TYPE_POPUP type in InGamePanels) {
+			var panel = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>(Constants.PANELS[type]), holder.transform);
+			panel.name = Path.GetFileName(Constants.PANELS[type]);
+			object info = Activator.CreateInstance(infoType);
+			infoType.GetField("type").SetValue(info, type.ToString());
+			infoType.GetField("panel").SetValue(info, panel.GetComponent<BasePanel>());
+			infos.Add(info);
+		}
+		field.SetValue(control, infos);
+		holder.SetActive(true);
+	}
+
+	// The lobby holds its ready panels under a PanelGameReadyControl in its UI Root, one field per panel.
+	static readonly (string Field, TYPE_POPUP Type)[] ReadyPanels = { ("adv", TYPE_POPUP.gameReadyStage), ("crazy", TYPE_POPUP.gameReadyCrazy),
+		("race2", TYPE_POPUP.gameReadyRace2B), ("race5", TYPE_POPUP.gameReadyRace5B), ("race5Select", TYPE_POPUP.gameReadyRace5) };
+	static void BuildReadyPanels(string scene) {
+		if (scene != "SceneLobby") return;
+		var holder = new GameObject("PanelGameReadyControl");
+		holder.SetActive(false);
+		holder.transform.SetParent(Engine.AllObjects.Last(go => go.name == "UI Root").transform, false); // the scene's own, not the kept one
+		var control = holder.AddComponent<PanelGameReadyControl>();
+		foreach (var (field, type) in ReadyPanels) {
+			var panel = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>(Constants.PANELS[type]), holder.transform);
+			panel.name = Path.GetFileName(Constants.PANELS[type]);
+			FieldInfo f = typeof(PanelGameReadyControl).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic);
+			f.SetValue(control, panel.GetComponent(f.FieldType));
+		}
+		holder.SetActive(true);
+	}
+
 	public static void StartGame(string root, string data) {
 		Engine.ResourcesFolder = Path.Combine(root, "Resources");
 		Engine.PersistentDataPath = Path.Combine(data, "persistent");
@@ -64,7 +107,9 @@ public static class Launcher {
 		var game = typeof(SceneSplash).Assembly;
 		Engine.Scenes = CDSettings.config.scenes.ToList().Select(SceneInfo.GetSceneName).ToDictionary(name => name, name => game.GetType(name));
 		CDSettings.current.udwServiceCheck = CDSettings.current.udwServiceCheck.Replace(":47433/", ":" + ServerPort + "/");
-		Engine.SceneObjects = BuildUIRoot;
+		// A game scene's mode script sits on "_GamePlayCore", where the track builder, items and obstacles find it.
+		Engine.SceneRootNames = Engine.Scenes.Where(e => e.Value != null && typeof(GameModeBase).IsAssignableFrom(e.Value)).ToDictionary(e => e.Key, e => "_GamePlayCore");
+		Engine.SceneObjects = scene => { BuildUIRoot(scene); BuildInGamePanels(scene); BuildReadyPanels(scene); };
 		SceneManager.LoadScene(SceneInfo.GetSceneName(CDSettings.config.scenes.splash));
 		Engine.Frame();
 	}

@@ -25,6 +25,9 @@ public static class Player {
 			case "wait":
 				Wait(float.Parse(arg, CultureInfo.InvariantCulture));
 				break;
+			case "set":
+				Set(arg);
+				break;
 			case "screen":
 				Screen();
 				break;
@@ -62,13 +65,19 @@ public static class Player {
 	// A tap on an object goes to it as NGUI delivers it; "Script.Method" names a button's onClick target, which
 	// the missing prefab would have wired, and runs it through an EventDelegate as the button would.
 	static void Send(string name, string message, object value) {
-		GameObject target = Engine.AllObjects.LastOrDefault(go => go.activeInHierarchy && go.name == name);
+		// An object of that name, else the one carrying a script of that class (the button's own script, e.g. BtnJump).
+		GameObject target = Find(name)
+			?? Engine.AllObjects.LastOrDefault(go => go.activeInHierarchy && go.GetComponents<MonoBehaviour>().Any(c => c.GetType().Name == name));
 		int dot = name.LastIndexOf('.');
 		if (target == null && dot > 0) {
 			MonoBehaviour script = Engine.AllObjects.Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<MonoBehaviour>())
 				.LastOrDefault(c => c.GetType().Name == name.Substring(0, dot));
 			if (script != null && message == "OnClick") {
-				new EventDelegate(script, name.Substring(dot + 1)).Execute();
+				try {
+					new EventDelegate(script, name.Substring(dot + 1)).Execute();
+				} catch (Exception e) {
+					UnityEngine.Debug.LogException(e);
+				}
 				Engine.Frame();
 			}
 			return;
@@ -80,6 +89,29 @@ public static class Player {
 		UICamera.currentTouch = new UICamera.MouseOrTouch { current = target };
 		UICamera.Notify(target, message, value);
 		Engine.Frame();
+	}
+
+	// "set NAME VALUE": what the player types into the active input of that name, or where a slider is dragged to.
+	static void Set(string arg) {
+		string[] parts = arg.Split(new[] { ' ' }, 2);
+		GameObject target = Find(parts[0]);
+		UIInput input = target != null ? target.GetComponents<UIInput>().FirstOrDefault() : null;
+		UIProgressBar bar = target != null ? target.GetComponents<UIProgressBar>().FirstOrDefault() : null;
+		string value = parts.Length > 1 ? parts[1] : "";
+		if (input != null) {
+			input.value = value;
+		} else if (bar != null) {
+			bar.value = float.Parse(value, CultureInfo.InvariantCulture);
+		} else {
+			Console.WriteLine("no active input or slider named " + parts[0]);
+			return;
+		}
+		Engine.Frame();
+	}
+
+	// The last active object of that name, or whose path ends with it ("myFriendList/btnSelectAll").
+	static GameObject Find(string name) {
+		return Engine.AllObjects.LastOrDefault(go => go.activeInHierarchy && (go.name == name || name.Contains("/") && ("/" + Path(go.transform)).EndsWith("/" + name)));
 	}
 
 	static void Screen() {

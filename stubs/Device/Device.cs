@@ -18,7 +18,6 @@ public static class Device {
 	static JavaClass activity, packageManager, clipboardService, locale, timeZone;
 
 	public static void Register() {
-		callback = null;
 		clipboard = null;
 		activity = new JavaClass("activity") { call = Activity };
 		packageManager = new JavaClass("PackageManager") { call = PackageManager };

@@ -142,18 +142,29 @@ static partial class Handlers
 		a.Token = Convert.ToHexStringLower(RandomNumberGenerator.GetBytes(16));
 		r.Me = a;
 		r.Result = (isNew ? "new" : "known") + " uid=" + a.Uid;
-		return new() {
+		return StartReply(r, new() {
 			["new"] = isNew ? "1" : "0",
 			["uid"] = a.Uid.ToString(),
 			["lastChapter"] = r.Data.LastChapter,
 			["spc"] = r.Data.StagesPerChapter,
-			["account"] = AccountJson(r, a),
 			["kmx"] = KeyMax(r),
 			["friends"] = LobbyFriends(r, a),
 			["products"] = new List<object>(),
 			["tk"] = a.Token + "|0",
 			["_cui"] = new Dictionary<string, object> { ["user_type"] = a.LoginPt, ["device"] = platforms.FirstOrDefault()?.Pid ?? "" },
-		};
+		});
+	}
+
+	// What the game reads on signing in and entering the lobby: the account with the shops' items and charges
+	// (ShopAccountJson), the pot (LobbyAccount) and the race score (RaceAccountJson), the whole price table and the spin.
+	static Dictionary<string, object> StartReply(Req r, Dictionary<string, object> reply)
+	{
+		ShopReply(r, reply);
+		var account = (Dictionary<string, object>)reply["account"];
+		foreach (var part in new[] { LobbyAccount(r, r.Me), RaceAccountJson(r, r.Me) })
+			foreach (var e in part) account.TryAdd(e.Key, e.Value);
+		foreach (var e in Prices(r)) ((Dictionary<string, object>)reply["ppt"]).TryAdd(e.Key, e.Value);
+		return reply;
 	}
 
 	static Dictionary<string, object> LobbyChapter(Req r)
@@ -190,15 +201,12 @@ static partial class Handlers
 		};
 		// The day's attendance is taken on entering the lobby; the event then opens with the new stamp.
 		var attend = LobbyEventOpen(r) ? LobbyAttend(r, a, true) : null;
-		if (attend != null && ((List<object>)attend["new"]).Count > 0) {
-			reply["evdata"] = new List<object> { attend };
-			reply["account"] = LobbyAccount(r, a);
-		}
+		if (attend != null && ((List<object>)attend["new"]).Count > 0) reply["evdata"] = new List<object> { attend };
 		if (rewardLeague != null) reply["rewardLeague"] = rewardLeague;
 		var cra = Crazy(r, a, r.Int("crazy"));
 		if (cra != null) reply["cra"] = cra;
 		r.Result = $"chapter={chapter} opened={opened}";
-		return reply;
+		return StartReply(r, reply);
 	}
 
 	// Crazy chapters in table order: cleared ones (all stages done) are Clear (2), the ones their ut/up rule opens
@@ -208,7 +216,7 @@ static partial class Handlers
 	{
 		var ids = r.Data.CrazyChapters;
 		if (ids.Count == 0) return null;
-		int total = r.Config.GetValue("crazyStages", 10);
+		int total = r.Config.GetValue("crazyStages", 4);
 		var states = new Dictionary<int, int>();
 		foreach (int id in ids)
 			states[id] = a.CrazySteps.GetValueOrDefault(id) >= total ? 2 : CrazyOpen(r, a, id) ? 1 : 0;

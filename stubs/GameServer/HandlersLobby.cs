@@ -173,11 +173,11 @@ static partial class Handlers
 	// Quest progress from a run's result (stage, crazy and race results send these fields): score (max_score 28),
 	// lc = "signs,perfect,good,bad,hits,revives,combo" (turn3/2/1 24-26, hit_obs 29, max_combo 27) and the action log
 	// al, whose stats part counts "6|code" field items and pickables (get_item 16) and "9|tid" crashed obstacles
-	// (crash_obs 30). Quests that became finished go out in nqc. For the result handlers to call.
-	public static void QuestResult(Req r, Dictionary<string, object> reply)
+	// (crash_obs 30). Quests that became finished go out in nqc. The result handlers return the reply through it.
+	public static Dictionary<string, object> QuestResult(Req r, Dictionary<string, object> reply)
 	{
 		var a = r.Me;
-		if (a == null) return;
+		if (a == null) return reply;
 		var before = LobbyData(r).Quests.Where(q => QuestStatus(a, q) == 0).ToList();
 		var s = a.QuestScores;
 		void Add(int type, int n) => s[type] = s.GetValueOrDefault(type) + n;
@@ -199,6 +199,7 @@ static partial class Handlers
 		var done = before.Where(q => QuestStatus(a, q) == 1).Select(q => q.Id).ToList();
 		if (done.Count > 0) reply["nqc"] = string.Join(",", done);
 		reply["badge"] = LobbyBadge(r, a);
+		return reply;
 	}
 
 	// ---- attendance and events ----

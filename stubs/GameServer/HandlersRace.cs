@@ -315,10 +315,10 @@ static partial class Handlers
 		a.RacePlay = null;
 		int rankN = RaceRank(r, a);
 		r.Result = $"type={p.Type} rank={rank}/{places} cleared={cleared} time={time} points=+{points} score={a.RaceScore} rank {rankO}->{rankN} coin=+{coin}";
-		return new() {
+		return QuestResult(r, new() {
 			["rank"] = rank, ["coin"] = coin, ["rewardGame"] = new List<object>(), ["rankO"] = rankO, ["rankN"] = rankN,
 			["resetPeriod"] = reset ? "1" : "0", ["rac"] = RaceLobbyJson(r, a), ["account"] = RaceAccountJson(r, a),
-		};
+		});
 	}
 
 	// GAME_RACE_REPLAY: replayType 1 = an own record (rtid = its time), 2 = a race message (rtid = its id);

@@ -226,7 +226,7 @@ static partial class Handlers
 		reply["stage"] = StageJson(r, a, row, false);
 		reply["account"] = AccountJson(r, a);
 		r.Result = $"stage={id} score={score} stars={stars} mission={(mission ? 1 : 0)} coin={coin}{(first ? " first clear" : "")}";
-		return reply;
+		return QuestResult(r, reply);
 	}
 
 	// A fail keeps the coins picked up; retry is offered while a key is left (the retry starts a run again).
@@ -241,10 +241,10 @@ static partial class Handlers
 		a.PlayTx = "";
 		var account = AccountJson(r, a);
 		r.Result = $"stage={a.PlayId} score={r.Int("score")} coin={coin} keys={a.Keys[0]}";
-		return new() {
+		return QuestResult(r, new() {
 			["stage"] = StageJson(r, a, row, false), ["coin"] = coin, ["retry"] = a.Keys[0] > 0 ? "1" : "0",
 			["rewardGame"] = new List<object> { Coins(coin) }, ["account"] = account,
-		};
+		});
 	}
 
 	static Dictionary<string, object> Revive(Req r, Account a, bool paid)
@@ -286,11 +286,14 @@ static partial class Handlers
 
 	// A chapter as DCrazyLobby.UpdateCurrent reads it: step = stages cleared (the zero-based stage to play),
 	// pstep = the step of a failed run still waiting for a continue, reward = the chapter's completion reward.
+	// total is the lobby map's: four stage signs and the chest, one per CrazyMapBlock (CrazyMapBlockMover raises
+	// five). Stage ids count in tens per chapter (SceneLobby.IsFirstCrazyStageID: id % 10 == 1 is a chapter's
+	// first; the map's sign shows id % 10): chapter 2's stages are 11-14, as its map's signs say.
 	static Dictionary<string, object> CrazyCurr(Req r, Account a, int id, int? step = null)
 	{
-		int total = r.Config.GetValue("crazyStages", 10);
+		int total = r.Config.GetValue("crazyStages", 4);
 		int s = step ?? Math.Min(a.CrazySteps.GetValueOrDefault(id), total);
-		int stage = (id - 1) * total + Math.Min(s + 1, total);
+		int stage = (id - 1) * 10 + Math.Min(s + 1, total);
 		var curr = new Dictionary<string, object> {
 			["id"] = id, ["total"] = total, ["step"] = s, ["pstep"] = a.CrazyFailed.GetValueOrDefault(id),
 			["reward"] = new Dictionary<string, object> { ["rt"] = 2, ["rp"] = 0, ["ra"] = 5 * id },
@@ -312,7 +315,7 @@ static partial class Handlers
 	}
 
 	static bool CrazyPlayable(Req r, Account a, int id) =>
-		a != null && r.Data.CrazyChapters.Contains(id) && CrazyOpen(r, a, id) && a.CrazySteps.GetValueOrDefault(id) < r.Config.GetValue("crazyStages", 10);
+		a != null && r.Data.CrazyChapters.Contains(id) && CrazyOpen(r, a, id) && a.CrazySteps.GetValueOrDefault(id) < r.Config.GetValue("crazyStages", 4);
 
 	static Dictionary<string, object> GameCrazyReady(Req r)
 	{
@@ -338,7 +341,7 @@ static partial class Handlers
 	{
 		var a = r.Me;
 		if (!InRun(r, a, "crazy") || r.Int("crazy") != a.PlayId) return Refuse(r, a, "no such run");
-		int id = a.PlayId, step = a.CrazySteps.GetValueOrDefault(id), total = r.Config.GetValue("crazyStages", 10);
+		int id = a.PlayId, step = a.CrazySteps.GetValueOrDefault(id), total = r.Config.GetValue("crazyStages", 4);
 		int coin = RunCoins(r, "stage_normal");
 		a.Coin += coin;
 		var stage = CrazyCurr(r, a, id, step);
@@ -346,7 +349,7 @@ static partial class Handlers
 		if (step + 1 >= total) a.Cube += 5 * id;
 		a.PlayTx = "";
 		r.Result = $"crazy={id} step={step + 1}/{total} coin={coin}{(step + 1 >= total ? " chapter complete" : "")}";
-		return new() { ["stage"] = stage, ["coin"] = coin, ["rewardGame"] = new List<object> { Coins(coin) }, ["account"] = AccountJson(r, a) };
+		return QuestResult(r, new() { ["stage"] = stage, ["coin"] = coin, ["rewardGame"] = new List<object> { Coins(coin) }, ["account"] = AccountJson(r, a) });
 	}
 
 	// A fail waits for a continue (ITEM_BUY_RETRY_CRAZY or an ad) that keeps the steps; the next start without
@@ -361,7 +364,7 @@ static partial class Handlers
 		if (step > 0) a.CrazyFailed[id] = step;
 		a.PlayTx = "";
 		r.Result = $"crazy={id} failed at step {step} coin={coin}";
-		return new() { ["stage"] = CrazyCurr(r, a, id), ["coin"] = coin, ["rewardGame"] = new List<object> { Coins(coin) }, ["account"] = AccountJson(r, a) };
+		return QuestResult(r, new() { ["stage"] = CrazyCurr(r, a, id), ["coin"] = coin, ["rewardGame"] = new List<object> { Coins(coin) }, ["account"] = AccountJson(r, a) });
 	}
 
 	static Dictionary<string, object> CrazyContinue(Req r, Account a, bool paid)

@@ -61,6 +61,9 @@ app.MapPost("/api/{file}", async (string file, HttpRequest http) => {
 		int eq = kv.IndexOf('=');
 		if (eq > 0) r.P[kv[..eq]] = kv[(eq + 1)..];
 	}
+	// Plain form fields beside _p (DRequestParam.form.AddField, e.g. a result's action log al), as sent.
+	foreach (var kv in form)
+		if (kv.Key != "_p") r.P[kv.Key] = kv.Value.ToString();
 	// Multipart file fields (WWWForm.AddBinaryData, e.g. a race's ghost), as sent.
 	foreach (var f in form.Files) {
 		using var ms = new MemoryStream();

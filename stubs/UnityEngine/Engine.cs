@@ -13,6 +13,8 @@ namespace UnityEngine {
 		public static Dictionary<string, Type> Scenes = new Dictionary<string, Type>();
 		// Builds the objects every scene holds beside its root script (the host hands it in); runs before the root.
 		public static Action<string> SceneObjects;
+		// The name of the object carrying a scene's root script, where the scene names it otherwise than the scene.
+		public static Dictionary<string, string> SceneRootNames = new Dictionary<string, string>();
 		public static float FrameTime = 1f / 30f;
 		public static Dictionary<string, IJavaClass> JavaClasses = new Dictionary<string, IJavaClass>();
 
@@ -55,6 +57,7 @@ namespace UnityEngine {
 					if (r is IEnumerator) b.StartCoroutine((IEnumerator)r);
 				}
 			RunMessage("FixedUpdate");
+			Safe(Physics.Step);
 			RunMessage("Update");
 			RunInvokes();
 			RunCoroutines(false);

@@ -55,6 +55,8 @@ namespace UnityEngine {
 			if (fill) Placeholders.Fill(c, m_depth);
 			// The missing prefab's animation holds its clips: a blank default one.
 			if (fill && c is Animation) ((Animation)c).clip = new AnimationClip { name = name };
+			// A collider of unknown shape neither carries nor stops anything: it only senses (a prefab descriptor gives shapes).
+			if (fill && c is Collider) ((Collider)c).isTrigger = true;
 			MonoBehaviour b = c as MonoBehaviour;
 			if (b != null && activeInHierarchy) Lifecycle.AwakeAndEnable(b);
 			return c;
@@ -65,6 +67,8 @@ namespace UnityEngine {
 		Component Placeholder(Type type) {
 			if (!m_placeholder || destroyed || type.IsInterface || type.ContainsGenericParameters) return null;
 			if (!typeof(Component).IsAssignableFrom(type) || type == typeof(Component) || type == typeof(Behaviour) || type == typeof(MonoBehaviour)) return null;
+			// A prefab carries one collider: one it has already stands for the others.
+			if (typeof(Collider).IsAssignableFrom(type) && m_components.Exists(c => c is Collider && !c.destroyed)) return null;
 			type = Placeholders.Concrete(type);
 			if (type == null) return null;
 			return AddComponentInternal(type, true);
@@ -95,7 +99,8 @@ namespace UnityEngine {
 			for (Transform t = m_transform; t != null; t = t.m_parent)
 				if (t.gameObject.ActiveForSearch)
 					foreach (Component c in t.gameObject.m_components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
-			return null;
+			// The missing prefab held it somewhere above: a placeholder answers it itself.
+			return Placeholder(type);
 		}
 		public T[] GetComponents<T>() { List<T> r = new List<T>(); GetComponents(r); return r.ToArray(); }
 		public void GetComponents<T>(List<T> results) {

@@ -24,7 +24,7 @@ namespace UnityEngine {
 		public static implicit operator bool(Object o) { return o != null; }
 		public override bool Equals(object other) {
 			Object o = other as Object;
-			if (other != null && o == null) return false;
+			if (other != null && (object)o == null) return false;
 			return this == o;
 		}
 		public override int GetHashCode() { return m_id; }

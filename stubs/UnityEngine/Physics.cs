@@ -8,14 +8,16 @@ namespace UnityEngine {
 	public class PhysicMaterial : Object {
 	}
 
-	public class Collider : Component {
+	public abstract class Collider : Component {
 		internal static readonly List<Collider> all = new List<Collider>();
 		public Collider() { lock (all) all.Add(this); }
 		public bool enabled { get; set; } = true;
+		public bool isTrigger { get; set; }
 		PhysicMaterial m_material;
 		public PhysicMaterial sharedMaterial { get { return m_material; } set { m_material = value; } }
 		public PhysicMaterial material { get { return m_material ?? (m_material = new PhysicMaterial()); } set { m_material = value; } }
 		internal bool live { get { return this != null && gameObject != null && enabled && gameObject.activeInHierarchy; } }
+		internal bool solid { get { Vector3 c, h; return live && LocalBox(out c, out h); } }
 		// The collider's box in its own (unscaled local) space; an empty box for a bare Collider.
 		internal virtual bool LocalBox(out Vector3 center, out Vector3 half) { center = half = Vector3.zero; return false; }
 		internal virtual bool AxisAligned { get { return false; } }
@@ -86,13 +88,20 @@ namespace UnityEngine {
 				}
 				if (found) { target.y = best.point.y - foot; flags |= CollisionFlags.Below; }
 			}
+			// A solid collider met above the step height stops the sideways motion.
+			Bounds box = bounds; box.center += target - start;
+			box.SetMinMax(box.min + Vector3.up * stepOffset, box.max);
+			lock (all) foreach (var c in all.ToArray()) {
+				if (c == this || c.isTrigger || !c.solid || Below(c.transform, tf) || !Physics.Meet(box, c.bounds)) continue;
+				target.x = start.x; target.z = start.z; flags |= CollisionFlags.Sides; break;
+			}
 			tf.position = target;
 			collisionFlags = flags;
 			float dt = Time.deltaTime;
 			velocity = dt > 0f ? (target - start) / dt : Vector3.zero;
 			return flags;
 		}
-		static bool Below(Transform t, Transform root) { for (; t != null; t = t.parent) if (t == root) return true; return false; }
+		internal static bool Below(Transform t, Transform root) { for (; t != null; t = t.parent) if (t == root) return true; return false; }
 	}
 
 	public class Rigidbody : Component {
@@ -135,6 +144,36 @@ namespace UnityEngine {
 			{ var ln = Vector3.zero; ln[axis] = sign / s[axis]; hit.normal = (r * ln).normalized; }
 			hit.distance = tmin; hit.point = origin + dir * tmin; hit.collider = c;
 			return true;
+		}
+
+		internal static bool Meet(Bounds a, Bounds b) {
+			Vector3 amin = a.min, amax = a.max, bmin = b.min, bmax = b.max;
+			return amin.x <= bmax.x && amax.x >= bmin.x && amin.y <= bmax.y && amax.y >= bmin.y && amin.z <= bmax.z && amax.z >= bmin.z;
+		}
+
+		// Trigger messages, once a frame: a moving collider (a CharacterController, or one on an object with a
+		// Rigidbody) and a collider where either is a trigger, whose bounds meet: OnTriggerEnter, then OnTriggerStay
+		// each frame, then OnTriggerExit, sent to the scripts of both objects with the other collider.
+		static HashSet<KeyValuePair<Collider, Collider>> s_touching = new HashSet<KeyValuePair<Collider, Collider>>();
+		internal static void Step() {
+			Collider[] list;
+			lock (Collider.all) { Collider.all.RemoveAll(c => c == null); list = Collider.all.ToArray(); }
+			var now = new HashSet<KeyValuePair<Collider, Collider>>();
+			foreach (var m in list) {
+				if (!m.solid || !(m is CharacterController || m.gameObject.m_components.Exists(x => x is Rigidbody))) continue;
+				Bounds mb = m.bounds;
+				foreach (var o in list)
+					if (o != m && (o.isTrigger || m.isTrigger) && o.solid && !CharacterController.Below(o.transform, m.transform)
+						&& !CharacterController.Below(m.transform, o.transform) && !now.Contains(new KeyValuePair<Collider, Collider>(o, m)) && Meet(mb, o.bounds))
+						now.Add(new KeyValuePair<Collider, Collider>(m, o));
+			}
+			var was = s_touching; s_touching = now;
+			foreach (var p in now) if (p.Key.live && p.Value.live) Tell(p, was.Contains(p) ? "OnTriggerStay" : "OnTriggerEnter");
+			foreach (var p in was) if (!now.Contains(p) && p.Key != null && p.Value != null) Tell(p, "OnTriggerExit");
+		}
+		static void Tell(KeyValuePair<Collider, Collider> p, string message) {
+			foreach (var c in p.Value.gameObject.m_components.ToArray()) if (c is MonoBehaviour && !c.destroyed) Messages.Send(c, message, p.Key, true);
+			foreach (var c in p.Key.gameObject.m_components.ToArray()) if (c is MonoBehaviour && !c.destroyed) Messages.Send(c, message, p.Value, true);
 		}
 
 		// Triggers are hit too, as the engine does by default.

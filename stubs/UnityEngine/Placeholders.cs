@@ -6,7 +6,7 @@ using System.Linq;
 using System.Reflection;
 namespace UnityEngine {
 	internal static class Placeholders {
-		const int MaxDepth = 3;
+		const int MaxDepth = 4;
 
 		internal static GameObject NewObject(string name, Transform parent, int depth) {
 			GameObject g = new GameObject(name);
@@ -28,20 +28,26 @@ namespace UnityEngine {
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
 					if (!IsSerialized(f) || f.GetValue(c) != null) continue;
 					object v = null;
-					try { v = Make(f.FieldType, f.Name, c.gameObject, depth); }
+					try { v = Make(f.FieldType, f.Name, c.gameObject, depth, c.GetType().Name + " " + c.transform.root.gameObject.name); }
 					catch (Exception e) { Debug.LogException(e); }
 					if (v != null) f.SetValue(c, v);
 				}
 		}
 
-		static object Make(Type ft, string name, GameObject owner, int depth) {
+		static object Make(Type ft, string name, GameObject owner, int depth, string kin = null) {
 			if (ft == typeof(string)) return "";
-			// A list of the game's own scripts held its items: one blank item stands for them.
+			// A list of the game's own scripts held its items: one blank item stands for them, or as many as the
+			// scene object's descriptor says the scene held.
 			Type et = ft.IsArray ? ft.GetElementType() : ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : null;
-			object item = et != null && typeof(MonoBehaviour).IsAssignableFrom(et) && et.Assembly != typeof(Object).Assembly && et.Assembly.GetName().Name != "NGUI" ? Make(et, name, owner, depth) : null;
-			if (ft.IsArray) { Array a = Array.CreateInstance(et, item != null ? 1 : 0); if (item != null) a.SetValue(item, 0); return a; }
-			if (et != null) { IList l = (IList)Activator.CreateInstance(ft); if (item != null) l.Add(item); return l; }
-			if (typeof(Component).IsAssignableFrom(ft)) ft = Concrete(ft);
+			// Other components', objects' and serialized classes' lists are empty unless a descriptor gives their count.
+			int n = et == null || !typeof(Component).IsAssignableFrom(et) && et != typeof(GameObject) && !(et.IsClass && et.IsDefined(typeof(SerializableAttribute), false)) ? 0
+				: Items(owner, name, typeof(MonoBehaviour).IsAssignableFrom(et) && et.Assembly != typeof(Object).Assembly && et.Assembly.GetName().Name != "NGUI" ? 1 : 0);
+			if (et != null) {
+				IList l = ft.IsArray ? (IList)Array.CreateInstance(et, n) : (IList)Activator.CreateInstance(ft);
+				for (int i = 0; i < n; i++) { object item = Make(et, name, owner, depth, kin); if (ft.IsArray) l[i] = item; else l.Add(item); }
+				return l;
+			}
+			if (typeof(Component).IsAssignableFrom(ft)) ft = Concrete(ft, kin);
 			if (ft == null || ft.IsAbstract || ft.IsInterface || ft.ContainsGenericParameters) return null;
 			if (typeof(Object).IsAssignableFrom(ft)) {
 				if (depth >= MaxDepth) return null;
@@ -64,11 +70,43 @@ namespace UnityEngine {
 			return null;
 		}
 
-		// The scene would hold some concrete kind of an abstract component (a tween, a collider): the first by name.
-		internal static Type Concrete(Type t) {
+		// A scene object's descriptor, Resources/Scenes/<scene>/<path>.json = {"items": {"field": 5}}, says how many
+		// items a serialized list of the game's scripts held where the code relies on the count; a prefab's descriptor
+		// may say the same of the prefab's objects, by their path in it ({"items": {"lblDay": 2, "tabView/tabInfoList": 3}}).
+		[ThreadStatic] internal static Dictionary<string, object> PrefabItems;
+
+		static int Items(GameObject owner, string field, int none) {
+			if (PrefabItems != null) {
+				string key = field;
+				for (Transform t = owner.transform; t.parent != null; t = t.parent) key = t.gameObject.name + "/" + key;
+				return PrefabItems.ContainsKey(key) ? Convert.ToInt32(PrefabItems[key]) : none;
+			}
+			string path = owner.name;
+			for (Transform t = owner.transform.parent; t != null; t = t.parent) path = t.gameObject.name + "/" + path;
+			string file = System.IO.Path.Combine(Engine.ResourcesFolder ?? "Resources", "Scenes", path + ".json");
+			if (!System.IO.File.Exists(file)) return none;
+			Dictionary<string, object> items = ((Dictionary<string, object>)MiniJsonReader.Parse(System.IO.File.ReadAllText(file)))["items"] as Dictionary<string, object>;
+			return items != null && items.ContainsKey(field) ? Convert.ToInt32(items[field]) : none;
+		}
+
+		// The scene would hold some concrete kind of an abstract component (a tween, a collider): the first by name,
+		// or for a script's field the kind whose name ends in the same words as the script's or its prefab's (the pet
+		// panel's list is the pet list; kin = "ScriptName PrefabName").
+		internal static Type Concrete(Type t, string kin = null) {
 			if (!t.IsAbstract) return t;
 			return t.Assembly.GetTypes().Where(x => !x.IsAbstract && t.IsAssignableFrom(x) && x.GetConstructor(Type.EmptyTypes) != null)
-				.OrderBy(x => x.Name).FirstOrDefault();
+				.OrderByDescending(x => (kin ?? "").Split(' ').Max(k => SameEnd(x.Name, k))).ThenBy(x => x.Name).FirstOrDefault();
+		}
+
+		// The length of the words two names end in alike ("InvenGroupListPet", "PanelInvenPet": 3).
+		static int SameEnd(string a, string b) {
+			int n = 0;
+			while (b != null && n < a.Length && n < b.Length && a[a.Length - 1 - n] == b[b.Length - 1 - n]) n++;
+			while (n > 0 && !char.IsUpper(a[a.Length - n])) n--;
+			// or the words it starts with, where the other name ends in them ("StageBooster", "PanelGameReadyStage": 5)
+			for (int i = a.Length - 1; i > n; i--)
+				if (char.IsUpper(a[i]) && b != null && b.EndsWith(a.Substring(0, i), StringComparison.Ordinal)) return i;
+			return n;
 		}
 
 		internal static Object Blank(Type t, string name) {

@@ -73,7 +73,8 @@ namespace UnityEngine.SceneManagement {
 				Time.LevelLoaded();
 			}
 			if (Engine.SceneObjects != null) Engine.SceneObjects(shortName);
-			GameObject root = new GameObject(shortName);
+			string rootName;
+			GameObject root = new GameObject(Engine.SceneRootNames.TryGetValue(shortName, out rootName) ? rootName : shortName);
 			root.m_placeholder = true;
 			root.m_active = false;
 			if (script != null) root.AddComponentInternal(script, true);

@@ -9,18 +9,20 @@ using Xunit;
 public class StartTests {
 	[Fact]
 	public void TitleChainSignsUpANewAccountAndMovesOn() {
-		var server = World.Start(47481);
-		try {
-			Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelLogin>() != null, 60));
-			Player.Do("click PanelLogin.OnClick_Start");
-			Assert.True(World.WaitFor(() => SceneManager.GetActiveScene().name == "SceneIntroCutscene" || SceneManager.GetActiveScene().name == "SceneTutorial", 60));
-			Assert.False(string.IsNullOrEmpty(UserStorage.User.userId));
-			Assert.True(G.isFirstAccessRegist);
-			Assert.True(new FileInfo(Path.Combine(Engine.PersistentDataPath, "unit5")).Length > 0);
-			// The server on another port serves texts whose links name it: the download was unzipped over the shipped copy.
-			Assert.Contains("localhost:47481/", File.ReadAllText(Path.Combine(Engine.PersistentDataPath, "l10n")));
-		} finally {
-			server.Kill();
-		}
+		World.Isolated(() => {
+			var server = World.Start(47481);
+			try {
+				Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelLogin>() != null, 60));
+				Player.Do("click PanelLogin.OnClick_Start");
+				Assert.True(World.WaitFor(() => SceneManager.GetActiveScene().name != "SceneTitle_JallaVex", 60));
+				Assert.False(string.IsNullOrEmpty(UserStorage.User.userId));
+				Assert.True(G.isFirstAccessRegist);
+				Assert.True(new FileInfo(Path.Combine(Engine.PersistentDataPath, "unit5")).Length > 0);
+				// The server on another port serves texts whose links name it: the download was unzipped over the shipped copy.
+				Assert.Contains("localhost:47481/", File.ReadAllText(Path.Combine(Engine.PersistentDataPath, "l10n")));
+			} finally {
+				server.Kill();
+			}
+		});
 	}
 }

@@ -25,6 +25,30 @@ public static class World {
 		return server;
 	}
 
+	// A job's test runs in a domain of its own, as a fresh start of the program would: the game's static state
+	// (hosts, sign-in, caches) does not carry over from another test. The body captures nothing.
+	public static void Isolated(CrossAppDomainDelegate body) {
+		AppDomain domain = AppDomain.CreateDomain("game", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
+		try {
+			domain.SetData("body", body);
+			domain.DoCallBack(RunBody);
+			string failure = (string)domain.GetData("failure");
+			if (failure != null) {
+				throw new Xunit.Sdk.XunitException(failure);
+			}
+		} finally {
+			AppDomain.Unload(domain);
+		}
+	}
+
+	static void RunBody() {
+		try {
+			((CrossAppDomainDelegate)AppDomain.CurrentDomain.GetData("body"))();
+		} catch (Exception e) {
+			AppDomain.CurrentDomain.SetData("failure", e.ToString());
+		}
+	}
+
 	public static bool WaitFor(Func<bool> done, int seconds) {
 		for (int i = 0; i < seconds * 2 && !done(); i++) {
 			Player.Do("wait 0.5");

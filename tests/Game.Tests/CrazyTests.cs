@@ -1,0 +1,127 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// Crazy mode through the game's own requests against the server stand-in: the ready and start calls, the clear
+// and fail reports (RequestCrazyClear, CrazyFailInfoRequest), the continue purchase and the lobby's chapter list.
+[Collection("Engine")]
+public class CrazyTests {
+	static Dictionary<string, object> Call(Action<Action<Dictionary<string, object>>, Action<TYPE_ERROR_MSG>> api) {
+		Dictionary<string, object> got = null;
+		bool failed = false;
+		api(json => got = json, e => failed = true);
+		Assert.True(World.WaitFor(() => got != null || failed, 30));
+		return got;
+	}
+
+	static DRequestParam Crazy(string boost = null) {
+		var p = new DRequestParam();
+		p.Add("crazy", G.LOBBY_CRA.id);
+		if (boost != null) p.Add("boost", boost);
+		return p;
+	}
+
+	static void SignIn() {
+		Assert.True(World.WaitFor(() => UnityEngine.Object.FindObjectOfType<PanelLogin>() != null, 60));
+		Player.Do("click PanelLogin.OnClick_Start");
+		Assert.True(World.WaitFor(() => SceneManager.GetActiveScene().name.StartsWith("GameMode"), 60));
+		Lobby(1);
+	}
+
+	static void Lobby(int chapter) {
+		var p = new DRequestParam();
+		p.Add("crazy", chapter);
+		G.LOBBY_CRA.UpdateByJson(Call((ok, err) => GSApi.impl.GetCrazyLobby(p, ok, err))["cra"] as Dictionary<string, object>);
+	}
+
+	// One crazy stage as the ready panel starts it and GameModeCrazy reports it; answers the report's reply.
+	static Dictionary<string, object> Run(bool clear) {
+		G.LOBBY_CRA.UpdateByJson(Call((ok, err) => GSApi.impl.PrepareCrazyMode(Crazy(), ok, err))["stage"] as Dictionary<string, object>);
+		var start = Call((ok, err) => GSApi.impl.StartCrazyMode(Crazy("000"), ok, err));
+		G.LOBBY_CRA.UpdateByJson(start["stage"] as Dictionary<string, object>);
+		Game.InitData(G.LOBBY_CRA.stage.map, G.LOBBY_CRA.stage.heart, start);
+		Game.result.Init(new FinalGameScore(), 20f, 5, 3);
+		if (!clear) {
+			// PanelGameFailCrazy refreshes the lobby's chapter from the fail reply.
+			var fail = Call((ok, err) => CrazyFailInfoRequest.Request(ok));
+			G.LOBBY_CRA.UpdateByJson(fail["stage"] as Dictionary<string, object>);
+			return fail;
+		}
+		var before = RequestCrazyClear.response;
+		RequestCrazyClear.RequestInfo();
+		Assert.True(World.WaitFor(() => RequestCrazyClear.response != before, 30));
+		return RequestCrazyClear.response;
+	}
+
+	static void ClearStage(int stage) {
+		var p = new DRequestParam();
+		p.Add("stage", stage);
+		p.Add("boost", "000");
+		Game.InitData(null, 6, Call((ok, err) => GSApi.impl.StartAdventureMode(false, p, ok, err)));
+		var r = new DRequestParam();
+		r.Add("tx", Game.txData);
+		r.Add("score", 900);
+		r.Add("coin", 0);
+		Assert.NotNull(Call((ok, err) => GSApi.impl.ReportAdventureModeResult(true, r, ok, err)));
+	}
+
+	// Chapter 1: two stages cleared, the third fails and is continued (a cube price, the steps kept), the last
+	// two clear it (the clear panel's rule: no next stage after the last, the chapter's reward in cubes); six
+	// adventure stars then open chapter 2 in the lobby's list.
+	[Fact]
+	public void ChapterIsClearedAfterAContinueAndTheNextOpensByStars() {
+		World.Isolated(() => {
+			var server = World.Start(47661);
+			try {
+				SignIn();
+				Assert.Equal(4, G.LOBBY_CRA.stageLimit);
+				Assert.Equal(CrazyChapterState.Lock, G.LOBBY_CRA.GetState(2));
+				Run(true);
+				Run(true);
+				Run(false);
+				Assert.Equal(2, G.LOBBY_CRA.stageToClear);
+				Assert.Equal(2, G.LOBBY_CRA.lastFailedStage);
+				Assert.Equal(3, G.LOBBY_CRA.stage.id);
+				int cube = G.MONEY.cube;
+				Assert.NotNull(Call((ok, err) => GSApi.impl.BuyRetryCrazyMode(Crazy(), ok, err)));
+				Assert.Equal(cube - 5, G.MONEY.cube);
+				Run(true);
+				Assert.True(G.LOBBY_CRA.stageToClear + 1 < G.LOBBY_CRA.stageLimit);
+				Run(true);
+				Assert.False(G.LOBBY_CRA.stageToClear + 1 < G.LOBBY_CRA.stageLimit);
+				Assert.Equal(cube - 5 + 5, G.MONEY.cube);
+
+				ClearStage(1);
+				ClearStage(2);
+				Lobby(2);
+				Assert.Equal(CrazyChapterState.Clear, G.LOBBY_CRA.GetState(1));
+				Assert.Equal(CrazyChapterState.Play, G.LOBBY_CRA.GetState(2));
+				Assert.Equal(2, G.LOBBY_CRA.id);
+				Assert.Equal(11, G.LOBBY_CRA.stage.id);
+			} finally {
+				server.Kill();
+				server.WaitForExit();
+			}
+		});
+	}
+
+	// A fail after the first stage waits for a continue; a new start that leaves it unanswered begins the chapter again.
+	[Fact]
+	public void ContinueKeepsTheStepsOnlyForAFailedRun() {
+		World.Isolated(() => {
+			var server = World.Start(47661);
+			try {
+				SignIn();
+				Run(true);
+				Run(false);
+				Assert.Equal(1, G.LOBBY_CRA.lastFailedStage);
+				Run(true);
+				Assert.Equal(0, G.LOBBY_CRA.stageToClear);
+			} finally {
+				server.Kill();
+				server.WaitForExit();
+			}
+		});
+	}
+}

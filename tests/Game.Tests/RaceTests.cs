@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[Collection("Engine")]
+public class RaceTests {
+	// Calls one of the game's server requests and runs the loop until it answers.
+	static Dictionary<string, object> Call(Action<Action<Dictionary<string, object>>, Action<TYPE_ERROR_MSG>> api) {
+		Dictionary<string, object> got = null;
+		bool failed = false;
+		api(json => got = json, e => failed = true);
+		Assert.True(World.WaitFor(() => got != null || failed, 30));
+		Assert.NotNull(got);
+		return got;
+	}
+
+	// A run recorded by the game's recorder on the lap clock is uploaded with a 5-car result, kept by the server,
+	// handed back by the race replay and replayed by the race replay scene: the ghost passes the recorded turns
+	// and ends where and when the run ended.
+	[Fact]
+	public void RecordedGhostIsReplayedOnTheSamePath() {
+		World.Isolated(() => {
+			var server = World.Start(47671);
+			try {
+				Assert.True(World.WaitFor(() => UnityEngine.Object.FindObjectOfType<PanelLogin>() != null, 60));
+				Player.Do("click PanelLogin.OnClick_Start");
+				Assert.True(World.WaitFor(() => SceneManager.GetActiveScene().name == "SceneTutorial" || SceneManager.GetActiveScene().name.StartsWith("GameMode"), 60));
+
+				var p = new DRequestParam();
+				p.Add("league", 1);
+				p.Add("boost", "000");
+				var init = Call((ok, err) => GSApi.impl.StartRace5Mode(p, ok, err));
+				G.LOBBY_RAC.UpdateByJson(init["rac"] as Dictionary<string, object>);
+				Game.InitData(G.LOBBY_RAC.stage.map, G.LOBBY_RAC.stage.heart, init);
+
+				Game.gameMode = TYPE_GAME_MODE.race;
+				Game.gameRule = CDSettings.GetGameRule(Game.gameMode);
+				var lap = new LapManager(null);
+				var rec = new GhostRecorder(lap);
+				rec.Start();
+				rec.AddAction(TYPE_GHOST_ACTION.gameInit, string.Format("{0}|{1}|{2}", G.ME.car.mid, G.ME.pet.mid, Game.map.hash));
+				rec.AddAction(TYPE_GHOST_ACTION.gameStart, new WorldEnvironment() + "|" + new CarSetting(true));
+				var path = new[] { new Vector3(0f, 0f, 2f), new Vector3(2f, 0f, 2f), new Vector3(2f, 0f, 5f), new Vector3(-1f, 0f, 5f) };
+				for (int i = 0; i < path.Length - 1; i++) {
+					lap.IncrTime(1f);
+					rec.AddAction(TYPE_GHOST_ACTION.actTurn, path[i], string.Format("1.5|{0}|1|{1}|1.5,1.5,0,0,0,1,1.5|1.7,1,5.18", (i + 1) % 4, i));
+				}
+				lap.IncrTime(0.5f);
+				rec.AddAction(TYPE_GHOST_ACTION.gameEnd, path[3]);
+				rec.Stop();
+
+				Game.result.Init(new FinalGameScore(), lap.time, 0, 3);
+				Game.result.rank = 1;
+				Game.result.ghost = System.Text.Encoding.UTF8.GetBytes(rec.GetGhostData());
+				Call((ok, err) => RequestRace5Clear.Request(ok, err));
+
+				var records = Call((ok, err) => GSApi.impl.GetRaceRecords(ok, err));
+				var record = (records["records"] as List<object>)[0] as Dictionary<string, object>;
+				var rp = new DRequestParam();
+				rp.Add("replayType", 1);
+				rp.Add("rtid", record["recorded"].ToString());
+				var replay = Call((ok, err) => GSApi.impl.GetRaceReplay(rp, ok, err));
+				G.LOBBY_RAC.UpdateByJson(replay["rac"] as Dictionary<string, object>);
+				Game.InitData(G.LOBBY_RAC.stage.map, G.LOBBY_RAC.stage.heart, replay);
+				Assert.Equal(G.ME.car.mid, G.LOBBY_RAC.stage.ghostUsers[0].carMid);
+				Game.gameMode = TYPE_GAME_MODE.raceReplay;
+				SceneChanger.ChangeToGameLoading();
+
+				Assert.True(World.WaitFor(() => UnityEngine.Object.FindObjectOfType<PanelGameLoadingRaceReplay>() != null, 60));
+				World.WaitFor(() => false, 3);
+				Player.Do("click PanelGameLoadingRaceReplay.OnClick_Screen");
+				CarGhost ghost = null;
+				var seen = new List<Vector3>();
+				Assert.True(World.WaitFor(() => (ghost = UnityEngine.Object.FindObjectOfType<CarGhost>()) != null && ghost.isReady, 30));
+				for (int i = 0; i < 400 && !ghost.isFinish; i++) {
+					Engine.Frame();
+					seen.Add(ghost.compTransform.position);
+				}
+				Assert.True(ghost.isFinish);
+				Assert.Equal(3.5f, ghost.lapTime, 1);
+				Assert.Equal(path[3], ghost.compTransform.position);
+				foreach (var turn in path.Take(3)) {
+					Assert.Contains(seen, pos => Vector3.Distance(pos, turn) < 0.2f);
+				}
+			} finally {
+				server.Kill();
+			}
+		});
+	}
+}

@@ -1,0 +1,59 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The lobby's other screens, opened as their buttons open them, on one signed-up account against the server
+// stand-in: attendance, friends' keys and mail, and the coupon.
+[Collection("Engine")]
+public class ScreensTests {
+	static T Open<T>(TYPE_POPUP type) where T : BasePanel {
+		var panel = PopupControl.OpenPopup(type) as T;
+		Player.Do("wait 2");
+		return panel;
+	}
+
+	[Fact]
+	public void LobbyScreensRunAgainstTheAccount() {
+		World.Isolated(() => {
+			var server = World.Start(47651);
+			try {
+				Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelLogin>() != null, 60));
+				Player.Do("click PanelLogin.OnClick_Start");
+				Assert.True(World.WaitFor(() => G.ME != null && !string.IsNullOrEmpty(G.ME.uid) && SceneManager.GetActiveScene().name != "SceneTitle_JallaVex", 60));
+
+				// Attendance: the day's reward once, then refused (no new step) the same day.
+				long coin = G.MONEY.coin;
+				Open<PanelEvent>(TYPE_POPUP.events).Init(_isAutoOpen: false);
+				Assert.True(World.WaitFor(() => G.MONEY.coin > coin, 10));
+				coin = G.MONEY.coin;
+				Open<PanelEvent>(TYPE_POPUP.events).Init(_isAutoOpen: false);
+				Player.Do("wait 3");
+				Assert.Equal(coin, G.MONEY.coin);
+
+				// A key to the held friend; a key asked of it comes back as mail, whose reward is read into the account.
+				Open<PanelFriendList>(TYPE_POPUP.friends);
+				Assert.True(World.WaitFor(() => Object.FindObjectOfType<ItemMyFriendList>() != null, 10));
+				foreach (string tap in new[] { "myFriendList/toggleSelectAll", "myFriendList/btnSelectAll", "myFriendList/btnSendKey" }) Player.Do("click " + tap);
+				Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelKeySendConfirm>() != null, 10));
+				Open<PanelKeyAsk>(TYPE_POPUP.keyAsk);
+				Assert.True(World.WaitFor(() => Object.FindObjectOfType<ItemKeyAskList>() != null, 10));
+				foreach (string tap in new[] { "keyAskList/toggleSelectAll", "keyAskList/btnSelectAll", "keyAskList/btnAskKey" }) Player.Do("click " + tap);
+				Player.Do("wait 3");
+				Open<PanelMessage>(TYPE_POPUP.message);
+				Assert.True(World.WaitFor(() => Object.FindObjectOfType<ItemMessageList>() != null, 10));
+				Assert.Equal(1, G.BADGE.gift);
+				Player.Do("click btnConfirm");
+				Assert.True(World.WaitFor(() => G.BADGE.gift == 0, 10));
+
+				// A wrong coupon is refused with its message.
+				Open<PanelCoupon>(TYPE_POPUP.coupon);
+				for (int i = 1; i <= 4; i++) Player.Do("set lblField" + i + " ZZZZ");
+				Player.Do("click PanelCoupon.OnClick_Submit");
+				Assert.True(World.WaitFor(() => Object.FindObjectOfType<CommonErrorPanel>() != null, 10));
+
+			} finally {
+				server.Kill();
+			}
+		});
+	}
+}
