@@ -1,0 +1,82 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class StageTests {
+	// A new account's tutorial stage, raced through the game's own code: the car runs the track, the player taps
+	// the jump button on each turn sign and to jump the block, picks up the coins and crosses the end sign; the
+	// game's clear counts the coins, score and stars, and its next-stage button takes the player to the lobby.
+	[Fact]
+	public void TutorialStageIsRacedToAClear() {
+		World.Isolated(() => {
+			var server = World.Start(47621);
+			try {
+				Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelLogin>() != null, 60));
+				Player.Do("click PanelLogin.OnClick_Start");
+				Assert.True(World.WaitFor(() => { var g = Object.FindObjectOfType<GameModeStage>(); return g != null && g.ctlCar != null && g.ctlCar.isReady; }, 90));
+				var car = Object.FindObjectOfType<GameModeStage>().ctlCar;
+				SignBase tapped = null;
+				int turns = 0;
+				World.WaitFor(() => {
+					Vector3 dir = car.ctlParam.move.dir;
+					bool blockAhead = Object.FindObjectsOfType<Obstacle>().Any(o => {
+						float ahead = Vector3.Dot(o.transform.position - car.pos, dir);
+						return ahead > 0.5f && ahead < 1f && (o.transform.position - car.pos - dir * ahead).magnitude < 0.5f;
+					});
+					if (Game.triggeredSign is SignTurn && Game.triggeredSign != tapped || blockAhead && car.isGrounded) {
+						if (Game.triggeredSign is SignTurn) { tapped = Game.triggeredSign; turns++; }
+						Player.Do("press BtnJump");
+						Player.Do("release BtnJump");
+					}
+					return !car.isReady;
+				}, 30);
+				Assert.Equal(2, turns);
+				Assert.False(car.isDead);
+				Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelGameClearAdv>() != null, 30));
+				Assert.Equal(5, Game.result.coin);
+				Assert.True(Game.result.finalScore.score > 0);
+				Assert.Equal(G.LOBBY_ADV.stage.starMission.Count(s => s <= Game.result.finalScore.score), Game.result.star);
+				Player.Do("wait 6");
+				Player.Do("click btnNextStage");
+				Assert.True(World.WaitFor(() => Object.FindObjectOfType<SceneLobby>() != null, 30));
+			} finally {
+				server.Kill();
+			}
+		});
+	}
+
+	// The combo grows by one on each first touch of a great action, breaks on any other result unless a combo
+	// shield takes the break; the final score adds the hearts left (two energy a heart) and the turn bonus, then
+	// scales the whole.
+	[Fact]
+	public void ComboAndFinalScoreFollowTheRules() {
+		World.Reset();
+		G.ED = new EventDispatcher();
+		var car = new GameObject("car").AddComponent<CarControl>();
+		var p = new ParamControl(car) { setting = new CarSetting(true) };
+		p.combo = new ComboParam(p);
+		p.combo.CalcCombo(2, true);
+		p.combo.CalcCombo(2, true);
+		p.combo.CalcCombo(2, false);
+		Assert.Equal(1, p.combo.count);
+		p.combo.CalcCombo(1, true);
+		Assert.Equal(-1, p.combo.count);
+		p.setting.comboCancelIgnoreCount = 1;
+		p.combo.CalcCombo(0, true);
+		Assert.Equal(0, p.combo.count);
+		Assert.Equal(0, p.setting.comboCancelIgnoreCount);
+
+		Game.scores = new Dictionary<int, DScore> {
+			[(int)TYPE_SCORE.heart] = new DScore(new Dictionary<string, object> { ["id"] = (int)TYPE_SCORE.heart, ["sa"] = 100 }),
+			[(int)TYPE_SCORE.turnFinal] = new DScore(new Dictionary<string, object> { ["id"] = (int)TYPE_SCORE.turnFinal, ["sa"] = 50 }),
+		};
+		p.energy = new EnergyParam(p) { remains = 5 };
+		p.setting.energyScoreIncr = 0;
+		p.setting.finalScoreScaleIncr = 0.2f;
+		FinalGameScore s = p.CalcFinalScore(1000, 30, 2);
+		Assert.Equal(200, s.heartScore);
+		Assert.Equal(1596, s.score);
+	}
+}
