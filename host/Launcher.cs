@@ -58,7 +58,8 @@ public static class Launcher {
 
 	// A game scene holds its pause and result panels under an InGamePanelControl, listed by popup type.
 	static readonly TYPE_POPUP[] InGamePanels = { TYPE_POPUP.gamePauseStage, TYPE_POPUP.gameClearStage, TYPE_POPUP.gameFailStage,
-		TYPE_POPUP.gamePauseCrazy, TYPE_POPUP.gameClearCrazy, TYPE_POPUP.gameFailCrazy, TYPE_POPUP.gamePauseRace };
+		TYPE_POPUP.gamePauseCrazy, TYPE_POPUP.gameClearCrazy, TYPE_POPUP.gameFailCrazy, TYPE_POPUP.gamePauseRace,
+		TYPE_POPUP.gameClearRace5, TYPE_POPUP.gameFailRace5, TYPE_POPUP.gameClearRace2, TYPE_POPUP.gameFailRace2 };
 	static void BuildInGamePanels(string scene) {
 		Type mode;
 		if (!Engine.Scenes.TryGetValue(scene, out mode) || mode == null || !typeof(GameModeBase).IsAssignableFrom(mode)) return;

@@ -86,6 +86,18 @@ public static class Player {
 			Console.WriteLine("no active object named " + name);
 			return;
 		}
+		// A 3D object in the world (a collider, no widget): the finger lands on its point on the screen through the
+		// camera that sees it; no widget takes the touch, so NGUI hands it to the scene's root (its fall-through).
+		Collider body = target.GetComponents<Collider>().FirstOrDefault();
+		Camera eye = body == null || target.GetComponents<UIWidget>().Length > 0 ? null : UnityEngine.Object.FindObjectsOfType<Camera>()
+			.Where(c => c.enabled && c.GetComponents<UICamera>().Length == 0).FirstOrDefault(c => InView(c.WorldToViewportPoint(body.bounds.center), c));
+		if (eye != null) {
+			string scene = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name, root;
+			UICamera.currentTouch = new UICamera.MouseOrTouch { pos = eye.WorldToScreenPoint(body.bounds.center), current = target };
+			UICamera.Notify(GameObject.Find(Engine.SceneRootNames.TryGetValue(scene, out root) ? root : scene), message, value);
+			Engine.Frame();
+			return;
+		}
 		UICamera.currentTouch = new UICamera.MouseOrTouch { current = target };
 		UICamera.Notify(target, message, value);
 		Engine.Frame();
@@ -109,8 +121,16 @@ public static class Player {
 		Engine.Frame();
 	}
 
-	// The last active object of that name, or whose path ends with it ("myFriendList/btnSelectAll").
+	static bool InView(Vector3 v, Camera c) {
+		return v.z > c.nearClipPlane && v.x >= 0 && v.x <= 1 && v.y >= 0 && v.y <= 1;
+	}
+
+	// The last active object of that name, or whose path ends with it ("myFriendList/btnSelectAll"); "NAME#N" is
+	// the Nth active one of that name, as made (the map's second stage block: "P_SM_StageMapUnit#2").
 	static GameObject Find(string name) {
+		int hash = name.LastIndexOf('#');
+		if (hash > 0)
+			return Engine.AllObjects.Where(go => go.activeInHierarchy && go.name == name.Substring(0, hash)).ElementAtOrDefault(int.Parse(name.Substring(hash + 1)) - 1);
 		return Engine.AllObjects.LastOrDefault(go => go.activeInHierarchy && (go.name == name || name.Contains("/") && ("/" + Path(go.transform)).EndsWith("/" + name)));
 	}
 

@@ -12,9 +12,9 @@ public class LobbyLeagueRestartOpener : MonoBehaviour
 	public void Open(Action _onComplete)
 	{
 		onComplete = _onComplete;
-		// The restart popup is skipped when race is not locked or no restart is pending. In that
+		// The restart popup is skipped when race is locked or no restart is pending. In that
 		// case the flow completes at once.
-		if (!TG.IsLocked(LOCK_NAV.RaceBronze) || !G.leagueRestart)
+		if (TG.IsLocked(LOCK_NAV.RaceBronze) || !G.leagueRestart)
 		{
 			OpenLeagueRestart_End();
 			return;

@@ -10,9 +10,9 @@ public class LobbyLeagueRewardOpener : MonoBehaviour
 	public void Open(Action _onComplete)
 	{
 		onComplete = _onComplete;
-		// Like the restart opener, this runs only when race is locked and a reward is pending. The
+		// Like the restart opener, this runs only when race is open and a reward is pending. The
 		// flag is cleared before the popup opens, so the popup shows once.
-		if (!TG.IsLocked(LOCK_NAV.RaceBronze) || !G.leagueRewardOpen)
+		if (TG.IsLocked(LOCK_NAV.RaceBronze) || !G.leagueRewardOpen)
 		{
 			OpenLeagueReward_End();
 			return;

@@ -175,6 +175,8 @@ public sealed class SocialGameServiceJallaVex : SocialServiceImpl, ISocialGameSe
 
     public override void LogOut(Action<bool> onComplete)
     {
+        // The SDK has no logout; the session ends here, so isLoggedIn reads false after it.
+        UserStorage.Social.gameConnected = gameConnected = false;
         onComplete(false);
     }
 

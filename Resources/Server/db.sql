@@ -154,3 +154,32 @@ INSERT INTO PetCollectionSkills VALUES
 INSERT INTO Quests VALUES
 	(4, 28, 4, '@QUEST_SCORE|3000', 41, 5, 1, ''),
 	(5, 16, 5, '@QUEST_ITEM|5', 42, 5, 1, '');
+
+-- Chapters 3-8 (stages 9-32): the lobby's locks need these stages to exist (TG.IsLocked: race at 15 cleared,
+-- silver league at 20, crazy at 25, gold league at 30).
+INSERT INTO Chapters VALUES (3, '@CHAPTER_3', '3'), (4, '@CHAPTER_4', '4'), (5, '@CHAPTER_5', '5'), (6, '@CHAPTER_6', '6'), (7, '@CHAPTER_7', '7'), (8, '@CHAPTER_8', '8');
+INSERT INTO Stages VALUES
+	(9, 3, 1, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|40'),
+	(10, 3, 2, 11, 1, 0, '@STAGE_DESC', '@MISSION_SCORE|5000'),
+	(11, 3, 3, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|60'),
+	(12, 3, 4, 12, 2, 2, '@STAGE_DESC_BOSS', '@MISSION_BOSS'),
+	(13, 4, 1, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|50'),
+	(14, 4, 2, 11, 1, 0, '@STAGE_DESC', '@MISSION_SCORE|6000'),
+	(15, 4, 3, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|70'),
+	(16, 4, 4, 12, 2, 2, '@STAGE_DESC_BOSS', '@MISSION_BOSS'),
+	(17, 5, 1, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|60'),
+	(18, 5, 2, 11, 1, 0, '@STAGE_DESC', '@MISSION_SCORE|7000'),
+	(19, 5, 3, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|80'),
+	(20, 5, 4, 12, 2, 2, '@STAGE_DESC_BOSS', '@MISSION_BOSS'),
+	(21, 6, 1, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|70'),
+	(22, 6, 2, 11, 1, 0, '@STAGE_DESC', '@MISSION_SCORE|8000'),
+	(23, 6, 3, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|90'),
+	(24, 6, 4, 12, 2, 2, '@STAGE_DESC_BOSS', '@MISSION_BOSS'),
+	(25, 7, 1, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|80'),
+	(26, 7, 2, 11, 1, 0, '@STAGE_DESC', '@MISSION_SCORE|9000'),
+	(27, 7, 3, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|100'),
+	(28, 7, 4, 12, 2, 2, '@STAGE_DESC_BOSS', '@MISSION_BOSS'),
+	(29, 8, 1, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|90'),
+	(30, 8, 2, 11, 1, 0, '@STAGE_DESC', '@MISSION_SCORE|10000'),
+	(31, 8, 3, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|110'),
+	(32, 8, 4, 12, 2, 2, '@STAGE_DESC_BOSS', '@MISSION_BOSS');

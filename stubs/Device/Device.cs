@@ -81,7 +81,9 @@ public static class Device {
 		case "initY2DataSDK": case "initY2AdSDK": case "reportY2Data":
 			Debug.Log("Device: " + m + " " + string.Join(" ", a.Select(Describe).ToArray()));
 			return null;
-		case "showAd": Answer(AD_EVENT_NO_PLAYABLE_AD, (string)a[0]); Answer(AD_EVENT_FAIL, (string)a[0]); return null;
+		case "showAd":
+			Debug.Log("Device: showAd '" + a[0] + "' -> none available");
+			Answer(AD_EVENT_NO_PLAYABLE_AD, (string)a[0]); Answer(AD_EVENT_FAIL, (string)a[0]); return null;
 		}
 		return Unknown("activity", m);
 	}

@@ -12,6 +12,8 @@ class GameData
 	public byte[] Db, L10nZip, Promotion;
 	public string ServerDir = "", MapDir = "", DbFile = "";
 	public List<int> Cars = new(), Pets = new(), CrazyChapters = new();
+	// The model bundles of the cars and pets (the game's names carkit/car<mid>, petkit/pet<mid>), served by the CDN.
+	public List<string> Bundles = new();
 	public int LastChapter = 1, StagesPerChapter = 1;
 
 	public GameData(string resources, string dataDir, int port)
@@ -27,6 +29,8 @@ class GameData
 			Exec(db, Encoding.UTF8.GetString(sql));
 			Cars = Ints(db, "SELECT pid FROM Cars ORDER BY pid");
 			Pets = Ints(db, "SELECT pid FROM Pets ORDER BY pid");
+			Bundles = Ints(db, "SELECT DISTINCT mid FROM Cars").ConvertAll(m => "carkit/car" + m);
+			Bundles.AddRange(Ints(db, "SELECT DISTINCT mid FROM Pets").ConvertAll(m => "petkit/pet" + m));
 			CrazyChapters = Ints(db, "SELECT id FROM CrazyChapters ORDER BY id");
 			LastChapter = Math.Max(1, Ints(db, "SELECT IFNULL(MAX(id), 1) FROM Chapters")[0]);
 			StagesPerChapter = Math.Max(1, Ints(db, "SELECT IFNULL(MAX(stage_no), 1) FROM Stages")[0]);

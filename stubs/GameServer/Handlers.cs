@@ -88,7 +88,7 @@ static partial class Handlers
 
 	// Sent before the account holders exist on the game's side, so no account, badge, price or event fields.
 	static Dictionary<string, object> Bundle(Req r) => new() {
-		["bundle"] = new List<object>(),
+		["bundle"] = r.Data.Bundles.Select(b => (object)new Dictionary<string, object> { ["file"] = b, ["ver"] = 1 }).ToList(),
 		["sv"] = r.Data.DbVersion.ToString(),
 	};
 

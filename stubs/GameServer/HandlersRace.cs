@@ -85,7 +85,8 @@ static partial class Handlers
 	{
 		var stage = new Dictionary<string, object> {
 			["id"] = p.Track, ["heart"] = r.Config.GetValue("raceHeart", 3), ["type"] = p.Type, ["turn"] = p.Turn,
-			["ghostMax"] = ghostMax, ["gfiles"] = string.Join("|", p.Ghosts.Select(g => g.File)),
+			// ghostMax is the number of ghosts in this race (the game's places are 1..ghostMax + 1; a fail is the last).
+			["ghostMax"] = Math.Min(ghostMax, p.Ghosts.Count), ["gfiles"] = string.Join("|", p.Ghosts.Select(g => g.File)),
 			["ghosts"] = p.Ghosts.Select(g => (object)RaceGhostJson(r, g)).ToList(),
 			["map"] = RaceMap(r, p.Track),
 		};
@@ -261,7 +262,11 @@ static partial class Handlers
 		var rac = RaceLobbyJson(r, a);
 		rac["stage"] = RaceStageJson(r, p, ghostMax);
 		r.Result = $"type={p.Type} track={p.Track} league={p.League} ghosts={string.Join(",", p.Ghosts.Select(g => g.Uid + ":" + g.File))}";
-		return new() { ["rac"] = rac, ["tx"] = p.Tx, ["boost"] = r.Get("boost", "000"), ["account"] = RaceAccountJson(r, a) };
+		// The run's car, pet and item settings as a stage start hands them (Game.InitData reads them), with the race lobby.
+		var reply = PlayInfo(r, a, r.Get("boost", "000"), p.Tx);
+		reply["rac"] = rac;
+		reply["account"] = RaceAccountJson(r, a);
+		return reply;
 	}
 
 	// Rank points by place (the last place, also a failed run's, gets the last value).

@@ -38,6 +38,9 @@ app.MapGet("/promotion", () => Results.Bytes(data.Promotion, "application/json")
 
 app.MapGet("/cdn/ldb/{file}", (string file) => file == data.DbVersion + ".png" ? Results.Bytes(data.Db, "image/png") : Results.NotFound());
 app.MapGet("/cdn/loc/{file}", (string file) => file == data.L10nVersion + ".zip" ? Results.Bytes(data.L10nZip, "application/zip") : Results.NotFound());
+// A bundle of the list (version 1) carries only its name here: its assets ship under Resources/<bundle name>/.
+app.MapGet("/cdn/bundle/android/{**file}", (string file) => file.EndsWith("_v1") && data.Bundles.Contains(file[..^3])
+	? Results.Bytes(Encoding.UTF8.GetBytes(file[..^3]), "application/octet-stream") : Results.NotFound());
 // Lobby maps (mapc) and stage tracks (maps) as shipped.
 app.MapGet("/cdn/{dir:regex(^(mapc|maps)$)}/{file}", (string dir, string file) => {
 	string path = Path.Combine(data.ServerDir, dir, Path.GetFileName(file));

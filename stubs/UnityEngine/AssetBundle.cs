@@ -1,10 +1,11 @@
-// Stand-in for the Unity engine: asset bundles (keep their bytes; assets looked up like Resources.Load) and Caching.
+// Stand-in for the Unity engine: asset bundles (keep their bytes, which name the bundle: a served bundle carries only its
+// name; assets looked up like Resources.Load) and Caching.
 using System;
 
 namespace UnityEngine {
 	public class AssetBundle : Object {
 		internal byte[] bytes;
-		public static AssetBundle LoadFromMemory(byte[] binary) { return binary == null ? null : new AssetBundle { bytes = binary, name = "" }; }
+		public static AssetBundle LoadFromMemory(byte[] binary) { return binary == null ? null : new AssetBundle { bytes = binary, name = System.Text.Encoding.UTF8.GetString(binary) }; }
 		public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
 		public T LoadAsset<T>(string name) where T : Object { return LoadAsset(name, typeof(T)) as T; }
 		public Object LoadAsset(string name, Type type) { return string.IsNullOrEmpty(name) ? null : Resources.Load(name, type); }

@@ -1,6 +1,8 @@
 // Stand-in for the Unity engine: UnityEngine.GameObject (components, active flags, tags, find, messages).
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 namespace UnityEngine {
 	public sealed class GameObject : Object {
 		internal readonly List<Component> m_components = new List<Component>();
@@ -70,8 +72,15 @@ namespace UnityEngine {
 			// A prefab carries one collider: one it has already stands for the others.
 			if (typeof(Collider).IsAssignableFrom(type) && m_components.Exists(c => c is Collider && !c.destroyed)) return null;
 			type = Placeholders.Concrete(type);
-			if (type == null) return null;
+			if (type == null || Marker(type)) return null;
 			return AddComponentInternal(type, true);
+		}
+
+		// A script with nothing of its own but the engine's messages (DontDestroy) only marks an object: asked for,
+		// it is a question whether the missing data carried it, which a placeholder can't answer yes to.
+		static bool Marker(Type t) {
+			return t.BaseType == typeof(MonoBehaviour) && t.GetMembers(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly)
+				.All(m => m is ConstructorInfo || m is MethodInfo && ((MethodInfo)m).IsPrivate);
 		}
 
 		public T GetComponent<T>() {

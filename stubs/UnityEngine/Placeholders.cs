@@ -54,7 +54,10 @@ namespace UnityEngine {
 				if (ft == typeof(GameObject)) return NewObject(name, owner.transform, depth + 1);
 				if (typeof(Component).IsAssignableFrom(ft)) {
 					if (ft == typeof(Component) || ft == typeof(Behaviour) || ft == typeof(MonoBehaviour)) return null;
-					GameObject child = NewObject(name, owner.transform, depth + 1);
+					// A prefab's descriptor may name the row object that held the field's object, where the code reads its
+					// parent ({"items": {"gameSetting/toggleFps": "rowFps"}}).
+					string row = Row(owner, name);
+					GameObject child = NewObject(name, row == null ? owner.transform : NewObject(row, owner.transform, depth + 1).transform, depth + 1);
 					return ft == typeof(Transform) ? (object)child.transform : child.AddComponentInternal(ft, true);
 				}
 				return Blank(ft, name);
@@ -75,6 +78,13 @@ namespace UnityEngine {
 		// may say the same of the prefab's objects, by their path in it ({"items": {"lblDay": 2, "tabView/tabInfoList": 3}}).
 		[ThreadStatic] internal static Dictionary<string, object> PrefabItems;
 
+		static string Row(GameObject owner, string field) {
+			if (PrefabItems == null) return null;
+			string key = field;
+			for (Transform t = owner.transform; t.parent != null; t = t.parent) key = t.gameObject.name + "/" + key;
+			return PrefabItems.ContainsKey(key) ? PrefabItems[key] as string : null;
+		}
+
 		static int Items(GameObject owner, string field, int none) {
 			if (PrefabItems != null) {
 				string key = field;
@@ -85,8 +95,22 @@ namespace UnityEngine {
 			for (Transform t = owner.transform.parent; t != null; t = t.parent) path = t.gameObject.name + "/" + path;
 			string file = System.IO.Path.Combine(Engine.ResourcesFolder ?? "Resources", "Scenes", path + ".json");
 			if (!System.IO.File.Exists(file)) return none;
-			Dictionary<string, object> items = ((Dictionary<string, object>)MiniJsonReader.Parse(System.IO.File.ReadAllText(file)))["items"] as Dictionary<string, object>;
+			object items0;
+			((Dictionary<string, object>)MiniJsonReader.Parse(System.IO.File.ReadAllText(file))).TryGetValue("items", out items0);
+			Dictionary<string, object> items = items0 as Dictionary<string, object>;
 			return items != null && items.ContainsKey(field) ? Convert.ToInt32(items[field]) : none;
+		}
+
+		// A scene object's descriptor may also say where the scene put it: {"localPosition": {"x": 0, "y": 9, "z": -9},
+		// "localEulerAngles": {"x": 45, "y": 0, "z": 0}} (e.g. the lobby's camera above its maps).
+		internal static void Place(Transform t) {
+			string path = t.name;
+			for (Transform p = t.parent; p != null; p = p.parent) path = p.gameObject.name + "/" + path;
+			string file = System.IO.Path.Combine(Engine.ResourcesFolder ?? "Resources", "Scenes", path + ".json");
+			if (!System.IO.File.Exists(file)) return;
+			var d = (Dictionary<string, object>)MiniJsonReader.Parse(System.IO.File.ReadAllText(file));
+			if (d.ContainsKey("localPosition")) t.localPosition = (Vector3)JsonAssets.Bind(d["localPosition"], typeof(Vector3), path);
+			if (d.ContainsKey("localEulerAngles")) t.localEulerAngles = (Vector3)JsonAssets.Bind(d["localEulerAngles"], typeof(Vector3), path);
 		}
 
 		// The scene would hold some concrete kind of an abstract component (a tween, a collider): the first by name,
@@ -95,7 +119,13 @@ namespace UnityEngine {
 		internal static Type Concrete(Type t, string kin = null) {
 			if (!t.IsAbstract) return t;
 			return t.Assembly.GetTypes().Where(x => !x.IsAbstract && t.IsAssignableFrom(x) && x.GetConstructor(Type.EmptyTypes) != null)
-				.OrderByDescending(x => (kin ?? "").Split(' ').Max(k => SameEnd(x.Name, k))).ThenBy(x => x.Name).FirstOrDefault();
+				.OrderByDescending(x => (kin ?? "").Split(' ').Max(k => SameEnd(x.Name, k)))
+				.ThenByDescending(x => Words(x.Name).Intersect((kin ?? "").Split(' ').SelectMany(Words)).Count()).ThenBy(x => x.Name).FirstOrDefault();
+		}
+
+		// Else the kind sharing the most words with them, in any order (PanelGameFailCrazy's act is ResultActCrazyFail).
+		static IEnumerable<string> Words(string name) {
+			return System.Text.RegularExpressions.Regex.Matches(name, "[A-Z][^A-Z]*").Cast<System.Text.RegularExpressions.Match>().Select(m => m.Value);
 		}
 
 		// The length of the words two names end in alike ("InvenGroupListPet", "PanelInvenPet": 3).

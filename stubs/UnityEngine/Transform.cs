@@ -97,6 +97,7 @@ namespace UnityEngine {
 					if (!tg.m_placeholder || tg.destroyed) return null;
 					// Asked for by name, it is answered whole: the nesting bound counts only references filled in unasked.
 					next = Placeholders.NewObject(part, t, 0).transform;
+					Placeholders.Place(next);
 				}
 				t = next;
 			}

@@ -8,7 +8,8 @@ using Object = UnityEngine.Object;
 
 // The inventory and quests from the lobby: the tutorial run's clear report (the game's own request, its action log
 // made by the game's logger) finishes quests; the achievement panel takes a quest's reward, the character and pet
-// panels list the owned units, take a collection's reward and choose another car, which the lobby sends.
+// panels list the owned units, take a collection's reward and choose another car and pet, which the lobby sends
+// and shows.
 [Collection("Engine")]
 public class InventoryTests {
 	static bool Active(string name) => Engine.AllObjects.Any(g => g.name == name && g.activeInHierarchy);
@@ -83,6 +84,17 @@ public class InventoryTests {
 				Player.Do("click PanelInvenSolvonor.Close");
 				Player.Do("wait 2");
 				Assert.Equal(6, G.ME.car.pid);
+				// The lobby's car is the chosen one's model, from its bundle.
+				Assert.True(World.WaitFor(() => Engine.AllObjects.Any(g => g.name.StartsWith(PrefabUtil.GetCarModel(G.ME.car.mid, TYPE_CP_MODEL.lobby)) && g.activeInHierarchy), 5));
+
+				// The pets: the item quest's pet, of the third set, is chosen.
+				Player.Do("click LobbyHomeMgr.OnClick_Pet");
+				Player.Do("wait 1");
+				Run<InvenGroupListItemBase>(i => i.IsSame(3), "OnClickBtn");
+				Player.Do("click InvenDetailInfoPet.OnClick_Select");
+				Player.Do("click PanelInvenPet.Close");
+				Player.Do("wait 2");
+				Assert.Equal(5, G.ME.pet.pid);
 
 			} finally {
 				server.Kill();

@@ -90,4 +90,43 @@ public class RaceTests {
 			}
 		});
 	}
+	// The lobby's rewardLeague after a weekly restart: a league player is told of the restart and of the past week's
+	// rank, score and reward row once a week; the reward popup waits while races are locked.
+	[Fact]
+	public void LeagueRestartAndRewardAreShownOncePerWeek() {
+		World.Isolated(() => {
+			var server = World.Start(47671);
+			try {
+				Assert.True(World.WaitFor(() => UnityEngine.Object.FindObjectOfType<PanelLogin>() != null, 60));
+				Player.Do("click PanelLogin.OnClick_Start");
+				Assert.True(World.WaitFor(() => SceneManager.GetActiveScene().name.StartsWith("GameMode"), 60));
+				var p = new DRequestParam();
+				p.Add("chapter", 1);
+				p.Add("crazy", 1);
+				var lobby = Call((ok, err) => GSApi.impl.GetGameLobby(p, ok, err));
+				lobby["rewardLeague"] = new Dictionary<string, object> { ["new"] = 1, ["reward"] = "120|2|2" };
+				var handle = typeof(ChapterInfoRequest).GetMethod("OnSuccess_ChapterInfoRequest", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+				UserStorage.Game.leaguePlay = true;
+				handle.Invoke(new ChapterInfoRequest(), new object[] { lobby });
+				Assert.True(G.leagueRestart);
+				Assert.True(G.leagueRewardOpen);
+				Assert.Equal(2, G.prevLeagueRank);
+				Assert.Equal(120, G.prevLeagueScore);
+				Assert.NotNull(G.prevLeagueReward);
+
+				// Races locked (stage 15 not cleared): the reward waits, the lobby's schedule goes on.
+				bool done = false;
+				G.ME.finalClearedStageId = 14;
+				new GameObject("opener").AddComponent<LobbyLeagueRewardOpener>().Open(() => done = true);
+				Assert.True(done && G.leagueRewardOpen);
+
+				UserStorage.Game.leagueRewardOpen = true;
+				UserStorage.Game.leagueRewardWeek = G.LOBBY_RAC.week;
+				handle.Invoke(new ChapterInfoRequest(), new object[] { lobby });
+				Assert.False(G.leagueRewardOpen);
+			} finally {
+				server.Kill();
+			}
+		});
+	}
 }

@@ -1,52 +1,84 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// The gacha panel opened as the lobby's gacha button opens it (LobbyHomeMgr.OnClick_Gacha), once the new account
-// is signed in, against the server stand-in: a draw bought with coins shows its card pack, a draw the coins can't
-// pay opens the need-coin panel, a store purchase nothing paid for is refused and grants nothing, an ad answers
-// none available.
+// From the lobby, against the server stand-in: coins buy a key refill; an ad answers none available; the gacha draw
+// the coins can't pay opens the need-coin panel, whose cubes buy the shortfall, and the draw shows its card pack; a
+// spin shows its reward; an event package the cubes can't pay opens the need-cube panel; a cube store purchase
+// nothing paid for is refused and grants nothing.
 [Collection("Engine")]
 public class ShopTests {
+	static bool Active(string name) => Engine.AllObjects.Any(g => g.name == name && g.activeInHierarchy);
+
+	static string Label(string name) => Object.FindObjectsOfType<UILabel>().Last(l => l.name == name).text;
+
+	static void Click(string target) {
+		Player.Do("click " + target);
+		Player.Do("wait 2");
+	}
+
 	[Fact]
-	public void CoinsBuyADrawTheShortfallAsksForCoinsAndAnUnpaidPurchaseGrantsNothing() {
+	public void CoinsBuyKeysAndADrawTheShortfallAsksForCubesAndAnUnpaidPurchaseGrantsNothing() {
 		World.Isolated(() => {
 			var server = World.Start(47631);
 			try {
-				Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelLogin>() != null, 60));
-				Player.Do("click PanelLogin.OnClick_Start");
-				Assert.True(World.WaitFor(() => SceneManager.GetActiveScene().name == "GameModeStage", 60));
-				Assert.Equal(1000, G.MONEY.coin);
+				for (int start = 0; start < 2; start++) {
+					if (start == 1) {
+						Engine.Reset();
+						Launcher.StartGame(World.Root, System.IO.Path.GetDirectoryName(Engine.PersistentDataPath));
+					}
+					Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelLogin>() != null, 60));
+					Player.Do("click PanelLogin.OnClick_Start");
+					Assert.True(World.WaitFor(() => SceneManager.GetActiveScene().name.StartsWith(start == 0 ? "GameMode" : "SceneLobby"), 60));
+				}
+				foreach (var (panel, close) in new[] { ("PanelEvents", "PanelEvent.OnClickClose"), ("PanelNotice", "PanelNotice.OnClickClose"), ("PanelWebView", "btnClose") }) {
+					Assert.True(World.WaitFor(() => Active(panel), 30));
+					Player.Do("click " + close);
+				}
+				Player.Do("wait 5");
 
-				(PopupControl.OpenPopup(TYPE_POPUP.gatcha) as PanelGatcha).Init((type, id) => {});
-				Player.Do("wait 3");
-				Player.Do("click PanelGatcha.OnClick_Solvonor");
-				Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelResultCardpackCar>() != null, 10));
-				Assert.Equal(0, G.MONEY.coin);
+				// The refill's 300 coins of the price table, five keys more.
+				Click("LobbyBattery.OnClick_Battery");
+				Click("PanelKeyAdventure.OnClick_Buy");
+				Click("PanelBuyConfirm.OnClick_Buy");
+				Assert.True(World.WaitFor(() => Label("textCoin") == "800", 10));
+				Assert.Equal("10/5", Label("Lbl"));
 
-				Player.Do("click PanelResultCardpackCar.Close");
-				(PopupControl.OpenPopup(TYPE_POPUP.gatcha) as PanelGatcha).Init((type, id) => {});
-				Player.Do("wait 3");
-				Player.Do("click PanelGatcha.OnClick_Pet");
-				Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelNeedCoin>() != null, 5));
-				// The shortfall of 1000 coins at the price table's 100 coins a cube: 10 cubes buy them and the draw goes on.
-				Assert.True(World.WaitFor(() => System.Array.Exists(Object.FindObjectsOfType<UILabel>(), l => l.name == "lbCubePrice" && l.text == "10"), 5));
-				Player.Do("click PanelNeedCoin.ClickBtn_Buy");
-				Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelResultCardpackPet>() != null, 10));
-				Assert.Equal(0, G.MONEY.coin);
-				Assert.Equal(0, G.MONEY.cube);
+				Click("PanelKeyPurchaseConfirm.OnClick_Close");
+				Click("LobbyBattery.OnClick_Battery");
+				Click("PanelKeyAdventure.OnClick_Watch");
+				Assert.True(World.WaitFor(() => Active("PanelAdError"), 5));
+				Click("PanelKeyAdventure.Close");
 
-				bool? paid = null;
-				StoreControl.Purchase("cube_10", ok => paid = ok);
+				// The event shop's car package costs 30 cubes, more than the account holds.
+				Click("EventShopButton.OnClick_Shop");
+				Click("eventShopList/wrapContent/02/btnBuy");
+				Click("PanelPackagePurchaseConfirm.OnClick_Buy");
+				Assert.True(Active("PanelNeedCube"));
+				foreach (string close in new[] { "PanelNeedCube.OnClickClose", "PanelPackagePurchaseConfirm.OnClick_Close", "PanelEventShop.OnClick_Close" })
+					Click(close);
+
+				// 1000 coins a draw: the shortfall of 200 at 100 coins a cube costs 2 cubes.
+				Click("LobbyHomeMgr.OnClick_Gacha");
+				Click("PanelGatcha.OnClick_Solvonor");
+				Assert.True(World.WaitFor(() => Active("PanelNeedCoin") && Label("lbCubePrice") == "2", 5));
+				Click("PanelNeedCoin.ClickBtn_Buy");
+				Assert.True(World.WaitFor(() => Active("newRewardInfos"), 15));
+				Assert.Equal(("0", "8"), (Label("textCoin"), Label("textCube")));
+				Click("PanelResultCardpackCar.Close");
+
+				Click("LobbyHomeMgr.OnClick_DailyReward");
+				Click("PanelRewardSpin.OnClick_Spin");
+				Assert.True(World.WaitFor(() => Active("PanelSpinRewardConfirm"), 15));
+				Click("PanelRewardSpin.OnClick_Close");
+
+				int cubes = G.MONEY.cube;
+				Click("LobbyCubistal.OnClick_Cubistal");
+				Click("ItemShopCube.OnClick_Buy");
 				Assert.True(World.WaitFor(() => Object.FindObjectOfType<CommonErrorPanel>() != null, 10));
-				Assert.NotEqual(true, paid);
 				Assert.NotEqual(TYPE_PURCHASE.success, StoreControl.lastPurchaseState);
-				Assert.Equal(0, G.MONEY.cube);
-
-				AdService.AdResultType? ad = null;
-				AdService.impl.WatchAd(r => ad = r);
-				Assert.True(World.WaitFor(() => ad != null, 5));
-				Assert.Equal(AdService.AdResultType.Error, ad);
+				Assert.Equal(cubes, G.MONEY.cube);
 			} finally {
 				server.Kill();
 			}
