@@ -1,9 +1,11 @@
+using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
 // The lobby's other screens, opened as their buttons open them, on one signed-up account against the server
-// stand-in: attendance, friends' keys and mail, and the coupon.
+// stand-in: attendance, friends' keys and mail, the coupon; then, from the lobby of a second start, the settings.
 [Collection("Engine")]
 public class ScreensTests {
 	static T Open<T>(TYPE_POPUP type) where T : BasePanel {
@@ -11,6 +13,31 @@ public class ScreensTests {
 		Player.Do("wait 2");
 		return panel;
 	}
+
+	// A first start makes the account (tutorial stage); a second start signs in to the lobby, whose day's
+	// attendance, notice and web notice are closed.
+	static void ToLobby() {
+		Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelLogin>() != null, 60));
+		Player.Do("click PanelLogin.OnClick_Start");
+		Assert.True(World.WaitFor(() => SceneManager.GetActiveScene().name != "SceneTitle_JallaVex", 60));
+		Restart();
+		Assert.True(World.WaitFor(() => Active("PanelEvents"), 30));
+		Play("click PanelEvent.OnClickClose", "wait 2", "click PanelNotice.OnClickClose", "wait 2", "click btnClose", "wait 2");
+	}
+
+	static void Restart() {
+		Engine.Reset();
+		Launcher.StartGame(World.Root, Path.GetDirectoryName(Engine.PersistentDataPath));
+		Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelLogin>() != null, 60));
+		Player.Do("click PanelLogin.OnClick_Start");
+		Assert.True(World.WaitFor(() => SceneManager.GetActiveScene().name == "SceneLobby", 60));
+	}
+
+	static void Play(params string[] lines) {
+		foreach (string line in lines) Player.Do(line);
+	}
+
+	static bool Active(string name) => Engine.AllObjects.Any(g => g.name == name && g.activeInHierarchy);
 
 	[Fact]
 	public void LobbyScreensRunAgainstTheAccount() {
@@ -51,6 +78,46 @@ public class ScreensTests {
 				Player.Do("click PanelCoupon.OnClick_Submit");
 				Assert.True(World.WaitFor(() => Object.FindObjectOfType<CommonErrorPanel>() != null, 10));
 
+			} finally {
+				server.Kill();
+			}
+		});
+	}
+
+	// The bgm bar's value is kept across a restart; a picked language reloads the title, and the lobby shows it.
+	[Fact]
+	public void SoundIsKeptAndTheLanguageReloadsTheTitle() {
+		World.Isolated(() => {
+			var server = World.Start(47681);
+			try {
+				ToLobby();
+				Play("click LobbyCommonMgr.OnClick_Setting", "wait 2", "set bgmBar/slider 0.25", "wait 1",
+					"click btnLanguage/btnLanguage", "wait 2", "click wrapContent/01");
+				Assert.True(World.WaitFor(() => SceneManager.GetActiveScene().name == "SceneTitle_JallaVex" && Localization.language == "ko", 30));
+
+				Restart();
+				Assert.Equal(0.25f, UserStorage.Setting.bgmVolume);
+				Assert.True(World.WaitFor(() => Object.FindObjectsOfType<UILabel>().Any(l => l.text == "초록 농장"), 30));
+			} finally {
+				server.Kill();
+			}
+		});
+	}
+
+	// Unregistering sends USER_UNREG and returns to the title; the next start makes a new account.
+	[Fact]
+	public void UnregisteringReturnsToTheTitleAndTheNextStartMakesANewAccount() {
+		World.Isolated(() => {
+			var server = World.Start(47681);
+			try {
+				ToLobby();
+				string uid = G.ME.uid;
+				Play("click LobbyCommonMgr.OnClick_Setting", "wait 2", "click AccountSetting.OnClick_DeletingAccount", "wait 2", "click PanelUnregist.OnClick_Yes");
+				Assert.True(World.WaitFor(() => SceneManager.GetActiveScene().name == "SceneTitle_JallaVex", 10));
+				Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelLogin>() != null, 60));
+				Player.Do("click PanelLogin.OnClick_Start");
+				Assert.True(World.WaitFor(() => SceneManager.GetActiveScene().name != "SceneTitle_JallaVex", 60));
+				Assert.NotEqual(uid, G.ME.uid);
 			} finally {
 				server.Kill();
 			}
