@@ -73,7 +73,17 @@ namespace UnityEngine {
 			if (typeof(Collider).IsAssignableFrom(type) && m_components.Exists(c => c is Collider && !c.destroyed)) return null;
 			type = Placeholders.Concrete(type);
 			if (type == null || Marker(type)) return null;
-			return AddComponentInternal(type, true);
+			Component c = AddComponentInternal(type, true);
+			// A script asked of a game scene's root after its first frame was in the scene since the load: its Start has
+			// run (GameModeStage10 zooms its camera in at once, in the frame that first finds it).
+			MonoBehaviour b = c as MonoBehaviour;
+			if (b != null && transform.parent == null && Engine.SceneRootNames != null && Engine.SceneRootNames.ContainsValue(name)
+				&& Time.timeSinceLevelLoad > 0 && b.m_awoken && !b.m_started && b.isActiveAndEnabled) {
+				b.m_started = true;
+				object r = Messages.Call(b, "Start");
+				if (r is System.Collections.IEnumerator) b.StartCoroutine((System.Collections.IEnumerator)r);
+			}
+			return c;
 		}
 
 		// A script with nothing of its own but the engine's messages (DontDestroy) only marks an object: asked for,

@@ -41,6 +41,36 @@ public class StageTests {
 				Player.Do("wait 6");
 				Player.Do("click btnNextStage");
 				Assert.True(World.WaitFor(() => Object.FindObjectOfType<SceneLobby>() != null, 30));
+				// The server keeps the clear: the lobby's map opens the next stage and no further.
+				Assert.True(World.WaitFor(() => Usable(2) == true, 30));
+				Assert.False(Usable(3));
+			} finally {
+				server.Kill();
+			}
+		});
+	}
+
+	static bool? Usable(int stage) {
+		return Object.FindObjectsOfType<LobbyStageMapBlock>().FirstOrDefault(b => b.StageID == stage && b.GetComponentInParent<CrazyMapBlock>() == null)?.Usable;
+	}
+
+	// A run whose hearts run out is a fail, not a clear: the server keeps no clear, offers the retry while a key is
+	// left, and the retry starts the stage again.
+	[Fact]
+	public void StageRunOutOfHeartsFailsAndIsRetried() {
+		World.Isolated(() => {
+			var server = World.Start(47621);
+			try {
+				Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelLogin>() != null, 60));
+				Player.Do("click PanelLogin.OnClick_Start");
+				Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelGameRetry>() != null, 120));
+				Assert.NotNull(Object.FindObjectOfType<PanelGameFailStage>());
+				Assert.Null(Object.FindObjectOfType<PanelGameClearAdv>());
+				Assert.Equal(0, Object.FindObjectOfType<GameModeStage>().ctlCar.ctlParam.energy.remains);
+				Assert.Equal(0, G.ME.finalClearedStageId);
+				Assert.Equal(0, G.LOBBY_ADV.GetStageStar(1));
+				Player.Do("click PanelGameRetry.OnClick_Retry");
+				Assert.True(World.WaitFor(() => { var g = Object.FindObjectOfType<GameModeStage>(); return g != null && g.ctlCar != null && g.ctlCar.isReady; }, 60));
 			} finally {
 				server.Kill();
 			}
