@@ -63,7 +63,11 @@ public class StageTests {
 			try {
 				Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelLogin>() != null, 60));
 				Player.Do("click PanelLogin.OnClick_Start");
-				Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelGameRetry>() != null, 120));
+				// The revive offer, if the fall brings it, is declined as a player without cubes would.
+				Assert.True(World.WaitFor(() => {
+					if (Object.FindObjectOfType<PanelGameRollbackBuyConfirm>() != null) Player.Do("click PanelGameRollbackBuyConfirm.OnClick_Close");
+					return Object.FindObjectOfType<PanelGameRetry>() != null;
+				}, 150));
 				Assert.NotNull(Object.FindObjectOfType<PanelGameFailStage>());
 				Assert.Null(Object.FindObjectOfType<PanelGameClearAdv>());
 				Assert.Equal(0, Object.FindObjectOfType<GameModeStage>().ctlCar.ctlParam.energy.remains);
