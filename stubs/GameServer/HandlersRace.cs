@@ -95,23 +95,6 @@ static partial class Handlers
 		return stage;
 	}
 
-	static List<Dictionary<string, object>> RaceDb(Req r, string sql)
-	{
-		var rows = new List<Dictionary<string, object>>();
-		string file = Path.Combine(Path.GetFullPath(r.Config["data"] ?? "GameServerData"), "ldb", r.Data.DbVersion + ".sqlite");
-		using var db = new SqliteConnection("Data Source=" + file + ";Mode=ReadOnly;Pooling=False");
-		db.Open();
-		using var cmd = db.CreateCommand();
-		cmd.CommandText = sql;
-		using var rd = cmd.ExecuteReader();
-		while (rd.Read()) {
-			var row = new Dictionary<string, object>();
-			for (int i = 0; i < rd.FieldCount; i++) row[rd.GetName(i)] = rd.GetValue(i);
-			rows.Add(row);
-		}
-		return rows;
-	}
-
 	// The first RaceRewards row (in id order) whose name range holds the rank, read as the game's
 	// RankRewardList reads it: "@key|a~b" rank <= b, "@key|n" rank == n, "@key|x|p" rank/total*100 <= p.
 	static int RaceRewardRow(IEnumerable<(int Id, string Name)> rows, int rank, int total)
@@ -147,7 +130,7 @@ static partial class Handlers
 		var scores = r.State.Accounts.Where(x => x.RaceWeek == old).Select(x => x.RaceScore)
 			.Concat(r.State.Accounts.Where(x => x.RaceWeek != old && x.LeagueWeek == old).Select(x => x.LeagueScore)).ToList();
 		int rank = 1 + scores.Count(s => s > a.RaceScore);
-		var rows = RaceDb(r, "SELECT id, name, reward_type, reward_amount FROM RaceRewards ORDER BY id");
+		var rows = Rows(r, "SELECT id, name, reward_type, reward_amount FROM RaceRewards ORDER BY id");
 		int id = RaceRewardRow(rows.Select(x => (Convert.ToInt32(x["id"]), x["name"].ToString())), rank, scores.Count);
 		var row = rows.Find(x => Convert.ToInt32(x["id"]) == id);
 		if (row != null) RaceGrant(a, Convert.ToInt32(row["reward_type"]), Convert.ToInt32(row["reward_amount"]));
@@ -239,7 +222,7 @@ static partial class Handlers
 		if (a == null) return RaceRefuse(r, "unknown uid");
 		RaceSettle(r, a);
 		int league = r.Int("league", 1);
-		if (RaceDb(r, "SELECT id FROM RaceLeagues").All(x => Convert.ToInt32(x["id"]) != league))
+		if (Rows(r, "SELECT id FROM RaceLeagues").All(x => Convert.ToInt32(x["id"]) != league))
 			return RaceRefuse(r, "no league " + league);
 		AccountJson(r, a);
 		if (a.Keys[2] <= 0) return RaceRefuse(r, "no race key");
