@@ -48,7 +48,7 @@ public abstract class ResultRewardAdFail : ResultRewardAdBase
 		}
 		
 		// Picks one of the first six icons, so the list needs at least six entries.
-		txSolvonorList[NGUITools.RandomRange(0, 6)].gameObject.SetActive(true);
+		txSolvonorList[NGUITools.RandomRange(0, 5)].gameObject.SetActive(true);
 	}
 	#endregion
 }

@@ -100,8 +100,7 @@ public class CrazyTests {
 				Assert.Equal(2, G.LOBBY_CRA.id);
 				Assert.Equal(11, G.LOBBY_CRA.stage.id);
 			} finally {
-				server.Kill();
-				server.WaitForExit();
+				World.Stop(server);
 			}
 		});
 	}
@@ -119,8 +118,7 @@ public class CrazyTests {
 				Run(true);
 				Assert.Equal(0, G.LOBBY_CRA.stageToClear);
 			} finally {
-				server.Kill();
-				server.WaitForExit();
+				World.Stop(server);
 			}
 		});
 	}

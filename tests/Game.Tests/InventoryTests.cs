@@ -97,7 +97,7 @@ public class InventoryTests {
 				Assert.Equal(5, G.ME.pet.pid);
 
 			} finally {
-				server.Kill();
+				World.Stop(server);
 			}
 		});
 	}

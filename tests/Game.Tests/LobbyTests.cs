@@ -44,7 +44,7 @@ public class LobbyTests {
 				Assert.Equal("10", Label("textCube"));
 				Assert.Equal("5/5", Label("Lbl"));
 			} finally {
-				server.Kill();
+				World.Stop(server);
 			}
 		});
 	}

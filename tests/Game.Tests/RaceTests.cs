@@ -86,7 +86,7 @@ public class RaceTests {
 					Assert.Contains(seen, pos => Vector3.Distance(pos, turn) < 0.2f);
 				}
 			} finally {
-				server.Kill();
+				World.Stop(server);
 			}
 		});
 	}
@@ -125,7 +125,7 @@ public class RaceTests {
 				handle.Invoke(new ChapterInfoRequest(), new object[] { lobby });
 				Assert.False(G.leagueRewardOpen);
 			} finally {
-				server.Kill();
+				World.Stop(server);
 			}
 		});
 	}

@@ -79,7 +79,7 @@ public class ScreensTests {
 				Assert.True(World.WaitFor(() => Object.FindObjectOfType<CommonErrorPanel>() != null, 10));
 
 			} finally {
-				server.Kill();
+				World.Stop(server);
 			}
 		});
 	}
@@ -99,7 +99,7 @@ public class ScreensTests {
 				Assert.Equal(0.25f, UserStorage.Setting.bgmVolume);
 				Assert.True(World.WaitFor(() => Object.FindObjectsOfType<UILabel>().Any(l => l.text == "초록 농장"), 30));
 			} finally {
-				server.Kill();
+				World.Stop(server);
 			}
 		});
 	}
@@ -119,7 +119,7 @@ public class ScreensTests {
 				Assert.True(World.WaitFor(() => SceneManager.GetActiveScene().name != "SceneTitle_JallaVex", 60));
 				Assert.NotEqual(uid, G.ME.uid);
 			} finally {
-				server.Kill();
+				World.Stop(server);
 			}
 		});
 	}

@@ -80,7 +80,7 @@ public class ShopTests {
 				Assert.NotEqual(TYPE_PURCHASE.success, StoreControl.lastPurchaseState);
 				Assert.Equal(cubes, G.MONEY.cube);
 			} finally {
-				server.Kill();
+				World.Stop(server);
 			}
 		});
 	}

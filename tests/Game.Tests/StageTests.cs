@@ -45,7 +45,7 @@ public class StageTests {
 				Assert.True(World.WaitFor(() => Usable(2) == true, 30));
 				Assert.False(Usable(3));
 			} finally {
-				server.Kill();
+				World.Stop(server);
 			}
 		});
 	}
@@ -76,7 +76,7 @@ public class StageTests {
 				Player.Do("click PanelGameRetry.OnClick_Retry");
 				Assert.True(World.WaitFor(() => { var g = Object.FindObjectOfType<GameModeStage>(); return g != null && g.ctlCar != null && g.ctlCar.isReady; }, 60));
 			} finally {
-				server.Kill();
+				World.Stop(server);
 			}
 		});
 	}

@@ -21,7 +21,7 @@ public class StartTests {
 				// The server on another port serves texts whose links name it: the download was unzipped over the shipped copy.
 				Assert.Contains("localhost:47481/", File.ReadAllText(Path.Combine(Engine.PersistentDataPath, "l10n")));
 			} finally {
-				server.Kill();
+				World.Stop(server);
 			}
 		});
 	}

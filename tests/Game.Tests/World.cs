@@ -25,6 +25,12 @@ public static class World {
 		return server;
 	}
 
+	// The next test's server takes the port only once this one has let it go.
+	public static void Stop(Process server) {
+		server.Kill();
+		server.WaitForExit();
+	}
+
 	// A job's test runs in a domain of its own, as a fresh start of the program would: the game's static state
 	// (hosts, sign-in, caches) does not carry over from another test. The body captures nothing.
 	public static void Isolated(CrossAppDomainDelegate body) {
