@@ -25,6 +25,9 @@ public static class Player {
 			case "wait":
 				Wait(float.Parse(arg, CultureInfo.InvariantCulture));
 				break;
+			case "until":
+				Until(arg);
+				break;
 			case "set":
 				Set(arg);
 				break;
@@ -62,12 +65,24 @@ public static class Player {
 		}
 	}
 
+	// "until NAME [SECONDS]": frames run until the active object NAME is there, as a player waits to see a panel, at
+	// most SECONDS (60) of game time; what follows then counts from that frame.
+	static void Until(string arg) {
+		string[] parts = arg.Split(' ');
+		float end = Time.time + (parts.Length > 1 ? float.Parse(parts[1], CultureInfo.InvariantCulture) : 60);
+		while (Target(parts[0]) == null && Time.time < end) Wait(0.001f);
+		if (Target(parts[0]) == null) Console.WriteLine("no active object named " + parts[0]);
+	}
+
+	// An object of that name, else the one carrying a script of that class (the button's own script, e.g. BtnJump).
+	static GameObject Target(string name) {
+		return Find(name) ?? Engine.AllObjects.LastOrDefault(go => go.activeInHierarchy && go.GetComponents<MonoBehaviour>().Any(c => c.GetType().Name == name));
+	}
+
 	// A tap on an object goes to it as NGUI delivers it; "Script.Method" names a button's onClick target, which
 	// the missing prefab would have wired, and runs it through an EventDelegate as the button would.
 	static void Send(string name, string message, object value) {
-		// An object of that name, else the one carrying a script of that class (the button's own script, e.g. BtnJump).
-		GameObject target = Find(name)
-			?? Engine.AllObjects.LastOrDefault(go => go.activeInHierarchy && go.GetComponents<MonoBehaviour>().Any(c => c.GetType().Name == name));
+		GameObject target = Target(name);
 		int dot = name.LastIndexOf('.');
 		if (target == null && dot > 0) {
 			MonoBehaviour script = Engine.AllObjects.Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<MonoBehaviour>())

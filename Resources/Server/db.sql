@@ -183,3 +183,6 @@ INSERT INTO Stages VALUES
 	(30, 8, 2, 11, 1, 0, '@STAGE_DESC', '@MISSION_SCORE|10000'),
 	(31, 8, 3, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|110'),
 	(32, 8, 4, 12, 2, 2, '@STAGE_DESC_BOSS', '@MISSION_BOSS');
+
+-- Stage 2's coin mission asks what its track (Server/maps/stage_normal.json) holds: five coins.
+UPDATE Stages SET desc_mission = '@MISSION_COIN|5' WHERE id = 2;

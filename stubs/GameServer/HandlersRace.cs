@@ -184,7 +184,7 @@ static partial class Handlers
 
 	// GAME_RACE2_INIT: challenge (rtid = the friend's uid, "-uid" when racing the friend's ghost): the friend's
 	// newest ghost, or the friend with no ghost; revenge (rtid = message id): the run that message holds;
-	// vs5 (rtid = a record's time): the other racers of that record.
+	// vs5 (rtid = a record's time): the other racers of that record (an earlier run of this account among them).
 	static Dictionary<string, object> Race2Init(Req r)
 	{
 		var a = r.Me;
@@ -202,7 +202,7 @@ static partial class Handlers
 			var rec = a.RaceRecords.Find(x => x.Recorded.ToString() == rtid);
 			if (rec == null) return RaceRefuse(r, "no record " + rtid);
 			p.Track = rec.Track; p.League = rec.League;
-			p.Ghosts = rec.Racers.Where(x => x.Uid != a.Uid && x.File != "-").ToList();
+			p.Ghosts = rec.Racers.Take(rec.Racers.Count - 1).Where(x => x.File != "-").ToList();   // the last racer is the record's own run
 		} else {
 			var friend = int.TryParse(rtid.TrimStart('-'), out int uid) ? r.State.Find(uid) : null;
 			if (friend == null || friend == a) return RaceRefuse(r, "no friend " + rtid);
@@ -302,7 +302,8 @@ static partial class Handlers
 		}
 		a.RacePlay = null;
 		int rankN = RaceRank(r, a);
-		r.Result = $"type={p.Type} rank={rank}/{places} cleared={cleared} time={time} points=+{points} score={a.RaceScore} rank {rankO}->{rankN} coin=+{coin}";
+		r.Result = $"type={p.Type} rank={rank}/{places} cleared={cleared} time={time} points=+{points} score={a.RaceScore} rank {rankO}->{rankN} coin=+{coin}"
+			+ (opp != null ? $" message to {opp.Uid}" : "");
 		return QuestResult(r, new() {
 			["rank"] = rank, ["coin"] = coin, ["rewardGame"] = new List<object>(), ["rankO"] = rankO, ["rankN"] = rankN,
 			["resetPeriod"] = reset ? "1" : "0", ["rac"] = RaceLobbyJson(r, a), ["account"] = RaceAccountJson(r, a),

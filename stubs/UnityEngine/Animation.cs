@@ -57,15 +57,21 @@ namespace UnityEngine {
 		WrapMode m_wrap;
 		public WrapMode wrapMode { get { return m_wrap; } set { m_wrap = value; foreach (var s in states) s.ownerWrap = value; } }
 		public AnimationCullingType cullingType { get; set; }
+		// The clips the prefab held, listed by a prefab descriptor: {"components": {"anim/Animation": {"m_Animations": ["Intro", "Idle"]}}}.
+		AnimationClip[] m_Animations = new AnimationClip[0];
 		// A state the missing prefab data would have held is made, with a blank clip, the first time it is named.
 		AnimationState State(string name, AnimationClip c = null) {
-			foreach (var s in states) if (s.name == name) return s;
+			foreach (var s in States()) if (s.name == name) return s;
 			var st = new AnimationState { name = name, clip = c ?? new AnimationClip { name = name }, ownerWrap = m_wrap };
 			states.Add(st);
 			return st;
 		}
 		public AnimationState this[string name] { get { return name == null ? null : State(name); } }
-		public IEnumerator GetEnumerator() { return new List<AnimationState>(states).GetEnumerator(); }
+		List<AnimationState> States() {
+			foreach (var c in m_Animations) if (c != null && !states.Exists(s => s.name == c.name)) states.Add(new AnimationState { name = c.name, clip = c, ownerWrap = m_wrap });
+			return states;
+		}
+		public IEnumerator GetEnumerator() { return new List<AnimationState>(States()).GetEnumerator(); }
 		public bool isPlaying { get { foreach (var s in states) if (s.playing) return true; return false; } }
 		public bool IsPlaying(string name) { foreach (var s in states) if (s.name == name) return s.playing; return false; }
 		public bool Play() { return m_clip != null && Play(m_clip.name); }

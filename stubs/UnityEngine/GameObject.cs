@@ -11,6 +11,7 @@ namespace UnityEngine {
 		internal bool m_asset;          // a loaded prefab: not in the scene, never awake
 		internal bool m_placeholder;    // stands for missing scene/prefab data
 		internal int m_depth;           // placeholder nesting depth
+		internal bool m_scriptsListed;  // a prefab descriptor named its game scripts: it carries no others
 		internal bool m_dontDestroy;
 
 		public GameObject() : this("New Game Object") { }
@@ -95,10 +96,15 @@ namespace UnityEngine {
 
 		public T GetComponent<T>() {
 			foreach (Component c in m_components) if (c is T && !c.destroyed) return (T)(object)c;
-			return (T)(object)Placeholder(typeof(T));
+			return (T)(object)Own(typeof(T));
 		}
 		public Component GetComponent(Type type) {
 			foreach (Component c in m_components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
+			return Own(type);
+		}
+		// A prefab whose descriptor named its game scripts carries no other on itself (its children may).
+		Component Own(Type type) {
+			if (m_scriptsListed && typeof(MonoBehaviour).IsAssignableFrom(type) && type.Assembly != typeof(Object).Assembly && type.Assembly.GetName().Name != "NGUI") return null;
 			return Placeholder(type);
 		}
 		public Component GetComponent(string type) {

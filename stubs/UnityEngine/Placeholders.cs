@@ -194,7 +194,7 @@ namespace UnityEngine {
 			GameObject g = new GameObject(src.name);
 			g.m_active = top ? false : src.m_active;
 			g.tag = src.tag; g.layer = src.layer;
-			g.m_placeholder = src.m_placeholder; g.m_depth = src.m_depth;
+			g.m_placeholder = src.m_placeholder; g.m_depth = src.m_depth; g.m_scriptsListed = src.m_scriptsListed;
 			Transform st = src.transform, gt = g.transform;
 			gt.localPosition = st.localPosition; gt.localRotation = st.localRotation; gt.localScale = st.localScale;
 			map[src] = g; map[st] = gt;

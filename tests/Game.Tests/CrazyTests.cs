@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using Object = UnityEngine.Object;
 
 // Crazy mode through the game's own requests against the server stand-in: the ready and start calls, the clear
 // and fail reports (RequestCrazyClear, CrazyFailInfoRequest), the continue purchase and the lobby's chapter list.
@@ -117,6 +120,60 @@ public class CrazyTests {
 				Assert.Equal(1, G.LOBBY_CRA.lastFailedStage);
 				Run(true);
 				Assert.Equal(0, G.LOBBY_CRA.stageToClear);
+			} finally {
+				World.Stop(server);
+			}
+		});
+	}
+
+	// From the lobby's crazy map: the chapter list picks the open chapter, the car on the map opens the ready panel,
+	// and the run is raced with a tap of the jump button on each turn sign to the end sign; the server keeps the
+	// cleared step and the clear panel offers the next stage.
+	[Fact]
+	public void CrazyStageIsRacedFromTheLobbyToAClear() {
+		World.Isolated(() => {
+			var server = World.Start(47701);
+			try {
+				for (int start = 0; start < 2; start++) {
+					if (start == 1) {
+						Engine.Reset();
+						Launcher.StartGame(World.Root, System.IO.Path.GetDirectoryName(Engine.PersistentDataPath));
+					}
+					Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelLogin>() != null, 60));
+					Player.Do("click PanelLogin.OnClick_Start");
+					Assert.True(World.WaitFor(() => SceneManager.GetActiveScene().name.StartsWith(start == 0 ? "GameMode" : "SceneLobby"), 60));
+				}
+				Player.Do("wait 5");
+				Player.Do("click BtnCrazy");
+				Player.Do("wait 2");
+				Player.Do("click P_a00_Btn_Crazymap");
+				Assert.True(World.WaitFor(() => Engine.AllObjects.Any(g => g.name == "00" && g.activeInHierarchy), 10));
+				Player.Do("click wrapContent/00");
+				Player.Do("wait 2");
+				Player.Do("click " + LobbyCrazyMgr.GetCharacter().name);
+				Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelGameReadyCrazy>() != null, 10));
+				Player.Do("wait 2");
+				Player.Do("click btnStart");
+				Assert.True(World.WaitFor(() => { var g = Object.FindObjectOfType<GameModeCrazy>(); return g != null && g.ctlCar != null && g.ctlCar.isReady; }, 90));
+				var car = Object.FindObjectOfType<GameModeCrazy>().ctlCar;
+				SignBase tapped = null;
+				int turns = 0;
+				for (int frame = 0; frame < 900 && car.isReady; frame++) {
+					if (Game.triggeredSign is SignTurn && Game.triggeredSign != tapped) {
+						tapped = Game.triggeredSign;
+						turns++;
+						Player.Do("press BtnJump");
+						Player.Do("release BtnJump");
+					}
+					Player.Do("wait 0.01");
+				}
+				Assert.Equal(2, turns);
+				Assert.False(car.isDead);
+				Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelGameClearCrazy>() != null, 30));
+				Assert.Equal(5, Game.result.coin);
+				Assert.Equal(5, Convert.ToInt32(RequestCrazyClear.response["coin"]));
+				Player.Do("wait 5");
+				Assert.Contains(Engine.AllObjects, g => g.name == "btnNextStage" && g.activeInHierarchy);
 			} finally {
 				World.Stop(server);
 			}

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -124,6 +126,51 @@ public class RaceTests {
 				UserStorage.Game.leagueRewardWeek = G.LOBBY_RAC.week;
 				handle.Invoke(new ChapterInfoRequest(), new object[] { lobby });
 				Assert.False(G.leagueRewardOpen);
+			} finally {
+				World.Stop(server);
+			}
+		});
+	}
+
+	// A league week ends: the server ranks the score the week's race results earned, grants the RaceRewards row of
+	// that rank and restarts the score; the lobby's reply tells the game the past week's rank, score and reward.
+	[Fact]
+	public void LeagueWeekEndsWithTheRewardOfTheRankEarned() {
+		World.Isolated(() => {
+			var server = World.Start(47711);
+			try {
+				Assert.True(World.WaitFor(() => UnityEngine.Object.FindObjectOfType<PanelLogin>() != null, 60));
+				Player.Do("click PanelLogin.OnClick_Start");
+				Assert.True(World.WaitFor(() => SceneManager.GetActiveScene().name.StartsWith("GameMode"), 60));
+				var p = new DRequestParam();
+				p.Add("league", 1);
+				p.Add("boost", "000");
+				var init = Call((ok, err) => GSApi.impl.StartRace5Mode(p, ok, err));
+				G.LOBBY_RAC.UpdateByJson(init["rac"] as Dictionary<string, object>);
+				Game.InitData(G.LOBBY_RAC.stage.map, G.LOBBY_RAC.stage.heart, init);
+				UserStorage.Game.leaguePlay = true;
+				Game.result.Init(new FinalGameScore(), 9f, 0, 3);
+				Game.result.rank = 2;
+				Call((ok, err) => RequestRace5Clear.Request(ok, err));
+				Assert.Equal(20, G.ME.racScore);
+
+				// A week later: the server starts again with the race's week behind its clock.
+				World.Stop(server);
+				string data = Path.GetDirectoryName(Engine.PersistentDataPath), state = Path.Combine(data, "server", "state.json");
+				File.WriteAllText(state, Regex.Replace(File.ReadAllText(state), "\"RaceWeek\": ([1-9][0-9]*)", m => "\"RaceWeek\": " + (long.Parse(m.Groups[1].Value) - 1)));
+				server = Launcher.StartServer(World.Root, data);
+				long cube = G.MONEY.cube;
+				var q = new DRequestParam();
+				q.Add("chapter", 1);
+				var lobby = Call((ok, err) => GSApi.impl.GetGameLobby(q, ok, err));
+				typeof(ChapterInfoRequest).GetMethod("OnSuccess_ChapterInfoRequest", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+					.Invoke(new ChapterInfoRequest(), new object[] { lobby });
+				Assert.True(G.leagueRestart && G.leagueRewardOpen);
+				Assert.Equal(1, G.prevLeagueRank);
+				Assert.Equal(20, G.prevLeagueScore);
+				Assert.Equal("@RANK_ONE|1", G.prevLeagueReward.nameKey);
+				Assert.Equal(cube + G.prevLeagueReward.rewardAmount, G.MONEY.cube);
+				Assert.Equal(0, G.ME.racScore);
 			} finally {
 				World.Stop(server);
 			}

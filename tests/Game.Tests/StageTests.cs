@@ -113,4 +113,74 @@ public class StageTests {
 		Assert.Equal(200, s.heartScore);
 		Assert.Equal(1596, s.score);
 	}
+
+	// The fever charges after its combos (comboCount); using it starts a cooldown as long as the fever, in
+	// which combos are dropped, and after it the count starts again from none.
+	[Fact]
+	public void FeverRechargesAfterItsCombosButNotInItsCooldown() {
+		World.Reset();
+		G.ED = new EventDispatcher();
+		var car = new GameObject("car").AddComponent<CarActionRecevier>();
+		car.gameObject.SetActive(false);
+		car.ctlLogger = new ActionLogger();
+		car.ctlParam = new ParamControl(car) { setting = new CarSetting(true) };
+		car.ctlParam.fever = new FeverParam(car.ctlParam);
+		var abilities = new AbilityManager(car);
+		abilities.Init((int)TYPE_ABILITY_RECHARGE.comboCount, 3);
+		System.Action<int> combos = n => { for (int i = 0; i < n; i++) G.ED.DispatchEvent(EventCreator.ActionComboEvent(Vector3.zero, i + 1)); };
+		combos(2);
+		Assert.False(abilities.activeAbility.available);
+		combos(1);
+		Assert.True(abilities.activeAbility.available);
+		abilities.activeAbility.Execute();
+		Assert.True(car.ctlParam.fever.active);
+		combos(3);
+		for (int i = 0; i < 90; i++) { Engine.Frame(); abilities.Update(); }
+		Assert.False(abilities.activeAbility.available);
+		combos(2);
+		Assert.False(abilities.activeAbility.available);
+		combos(1);
+		Assert.True(abilities.activeAbility.available);
+	}
+
+	// A boss stage, from the lobby of an account whose stages the game's debug call opened: the car turns at the
+	// signs and takes the attack sign to the boss; the boss's health at none is the clear, the clear act opens
+	// the clear panel.
+	[Fact]
+	public void BossStageIsClearedByTheAttackThatEndsTheBoss() {
+		World.Isolated(() => {
+			var server = World.Start(47691);
+			try {
+				Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelLogin>() != null, 60));
+				Player.Do("click PanelLogin.OnClick_Start");
+				Assert.True(World.WaitFor(() => Object.FindObjectOfType<GameModeStage>() != null, 90));
+				bool opened = false;
+				GSApi.impl.UnlockAllStage(_ => opened = true, null);
+				Assert.True(World.WaitFor(() => opened, 30));
+				Engine.Reset();
+				Launcher.StartGame(World.Root, System.IO.Path.GetDirectoryName(Engine.PersistentDataPath));
+				Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelLogin>() != null, 60));
+				Player.Do("click PanelLogin.OnClick_Start");
+				Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelEvent>() != null, 60));
+				foreach (string line in new[] { "click PanelEvent.OnClickClose", "wait 2", "click PanelNotice.OnClickClose", "wait 2", "click btnClose", "wait 2", "click P_SM_StageMapUnit#4", "wait 5", "click btnStart" })
+					Player.Do(line);
+				Assert.True(World.WaitFor(() => { var g = Object.FindObjectOfType<GameModeStage10>(); return g != null && g.ctlCar != null && g.ctlCar.isReady; }, 60));
+				var game = Object.FindObjectOfType<GameModeStage10>();
+				Assert.Equal(TYPE_GAME_MODE.adventureBoss, G.LOBBY_ADV.stage.gameMode);
+				SignBase tapped = null;
+				for (int i = 0; i < 900 && game.ctlCar.isReady; i++) {
+					Player.Do("wait 0.03");
+					if (Game.triggeredSign != null && Game.triggeredSign != tapped) {
+						tapped = Game.triggeredSign;
+						Player.Do("press BtnJump");
+						Player.Do("release BtnJump");
+					}
+				}
+				Assert.Equal(0, game.mgrTrack.boss.health);
+				Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelGameClearAdv>() != null, 30));
+			} finally {
+				World.Stop(server);
+			}
+		});
+	}
 }

@@ -27,7 +27,7 @@ public static class World {
 
 	// The next test's server takes the port only once this one has let it go.
 	public static void Stop(Process server) {
-		server.Kill();
+		if (!server.HasExited) server.Kill();
 		server.WaitForExit();
 	}
 
