@@ -64,7 +64,7 @@ CREATE TABLE Stages (id INTEGER PRIMARY KEY, chapter_no INTEGER, stage_no INTEGE
 	"desc" TEXT, desc_mission TEXT);
 INSERT INTO Stages VALUES
 	(1, 1, 1, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|10'),
-	(2, 1, 2, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|20'),
+	(2, 1, 2, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|5'),
 	(3, 1, 3, 11, 1, 0, '@STAGE_DESC', '@MISSION_SCORE|3000'),
 	(4, 1, 4, 12, 2, 2, '@STAGE_DESC_BOSS', '@MISSION_BOSS'),
 	(5, 2, 1, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|30'),
@@ -183,6 +183,3 @@ INSERT INTO Stages VALUES
 	(30, 8, 2, 11, 1, 0, '@STAGE_DESC', '@MISSION_SCORE|10000'),
 	(31, 8, 3, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|110'),
 	(32, 8, 4, 12, 2, 2, '@STAGE_DESC_BOSS', '@MISSION_BOSS');
-
--- Stage 2's coin mission asks what its track (Server/maps/stage_normal.json) holds: five coins.
-UPDATE Stages SET desc_mission = '@MISSION_COIN|5' WHERE id = 2;
