@@ -26,8 +26,7 @@ public class CrazyTests {
 	}
 
 	static void SignIn() {
-		Assert.True(World.WaitFor(() => UnityEngine.Object.FindObjectOfType<PanelLogin>() != null, 60));
-		Player.Do("click PanelLogin.OnClick_Start");
+		World.SignIn();
 		Assert.True(World.WaitFor(() => SceneManager.GetActiveScene().name.StartsWith("GameMode"), 60));
 		Lobby(1);
 	}
@@ -136,11 +135,9 @@ public class CrazyTests {
 			try {
 				for (int start = 0; start < 2; start++) {
 					if (start == 1) {
-						Engine.Reset();
-						Launcher.StartGame(World.Root, System.IO.Path.GetDirectoryName(Engine.PersistentDataPath));
+						World.Restart();
 					}
-					Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelLogin>() != null, 60));
-					Player.Do("click PanelLogin.OnClick_Start");
+					World.SignIn();
 					Assert.True(World.WaitFor(() => SceneManager.GetActiveScene().name.StartsWith(start == 0 ? "GameMode" : "SceneLobby"), 60));
 				}
 				Player.Do("wait 5");

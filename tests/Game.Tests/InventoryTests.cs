@@ -24,8 +24,7 @@ public class InventoryTests {
 	}
 
 	static void SignIn(string scene) {
-		Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelLogin>() != null, 60));
-		Player.Do("click PanelLogin.OnClick_Start");
+		World.SignIn();
 		Assert.True(World.WaitFor(() => SceneManager.GetActiveScene().name.StartsWith(scene), 60));
 	}
 
@@ -48,8 +47,7 @@ public class InventoryTests {
 				Assert.True(World.WaitFor(() => clear != null, 30));
 				Assert.Equal("2,4,5", clear["nqc"]);
 
-				Engine.Reset();
-				Launcher.StartGame(World.Root, System.IO.Path.GetDirectoryName(Engine.PersistentDataPath));
+				World.Restart();
 				SignIn("SceneLobby");
 				Assert.True(World.WaitFor(() => Active("PanelEvents"), 30));
 				Assert.Equal("10", Label("cube/textCube"));

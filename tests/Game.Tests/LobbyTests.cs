@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -17,14 +16,11 @@ public class LobbyTests {
 		World.Isolated(() => {
 			var server = World.Start(47611);
 			try {
-				Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelLogin>() != null, 60));
-				Player.Do("click PanelLogin.OnClick_Start");
+				World.SignIn();
 				Assert.True(World.WaitFor(() => SceneManager.GetActiveScene().name != "SceneTitle_JallaVex", 60));
 
-				Engine.Reset();
-				Launcher.StartGame(World.Root, Path.GetDirectoryName(Engine.PersistentDataPath));
-				Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelLogin>() != null, 60));
-				Player.Do("click PanelLogin.OnClick_Start");
+				World.Restart();
+				World.SignIn();
 				Assert.True(World.WaitFor(() => SceneManager.GetActiveScene().name == "SceneLobby", 60));
 				bool done = false;
 				G.ED.AddEventListener<EUIEvent>(SolvonorEventType.COMPLETE_LOBBY_INIT_ALL, e => done = true);

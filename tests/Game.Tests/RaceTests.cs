@@ -19,6 +19,16 @@ public class RaceTests {
 		return got;
 	}
 
+	// A 5-car race in league 1 as the ready panel starts it, taken in as the game takes the reply.
+	static void StartLeagueRace() {
+		var p = new DRequestParam();
+		p.Add("league", 1);
+		p.Add("boost", "000");
+		var init = Call((ok, err) => GSApi.impl.StartRace5Mode(p, ok, err));
+		G.LOBBY_RAC.UpdateByJson(init["rac"] as Dictionary<string, object>);
+		Game.InitData(G.LOBBY_RAC.stage.map, G.LOBBY_RAC.stage.heart, init);
+	}
+
 	// A run recorded by the game's recorder on the lap clock is uploaded with a 5-car result, kept by the server,
 	// handed back by the race replay and replayed by the race replay scene: the ghost passes the recorded turns
 	// and ends where and when the run ended.
@@ -27,16 +37,10 @@ public class RaceTests {
 		World.Isolated(() => {
 			var server = World.Start(47671);
 			try {
-				Assert.True(World.WaitFor(() => UnityEngine.Object.FindObjectOfType<PanelLogin>() != null, 60));
-				Player.Do("click PanelLogin.OnClick_Start");
+				World.SignIn();
 				Assert.True(World.WaitFor(() => SceneManager.GetActiveScene().name == "SceneTutorial" || SceneManager.GetActiveScene().name.StartsWith("GameMode"), 60));
 
-				var p = new DRequestParam();
-				p.Add("league", 1);
-				p.Add("boost", "000");
-				var init = Call((ok, err) => GSApi.impl.StartRace5Mode(p, ok, err));
-				G.LOBBY_RAC.UpdateByJson(init["rac"] as Dictionary<string, object>);
-				Game.InitData(G.LOBBY_RAC.stage.map, G.LOBBY_RAC.stage.heart, init);
+				StartLeagueRace();
 
 				Game.gameMode = TYPE_GAME_MODE.race;
 				Game.gameRule = CDSettings.GetGameRule(Game.gameMode);
@@ -99,8 +103,7 @@ public class RaceTests {
 		World.Isolated(() => {
 			var server = World.Start(47671);
 			try {
-				Assert.True(World.WaitFor(() => UnityEngine.Object.FindObjectOfType<PanelLogin>() != null, 60));
-				Player.Do("click PanelLogin.OnClick_Start");
+				World.SignIn();
 				Assert.True(World.WaitFor(() => SceneManager.GetActiveScene().name.StartsWith("GameMode"), 60));
 				var p = new DRequestParam();
 				p.Add("chapter", 1);
@@ -139,15 +142,9 @@ public class RaceTests {
 		World.Isolated(() => {
 			var server = World.Start(47711);
 			try {
-				Assert.True(World.WaitFor(() => UnityEngine.Object.FindObjectOfType<PanelLogin>() != null, 60));
-				Player.Do("click PanelLogin.OnClick_Start");
+				World.SignIn();
 				Assert.True(World.WaitFor(() => SceneManager.GetActiveScene().name.StartsWith("GameMode"), 60));
-				var p = new DRequestParam();
-				p.Add("league", 1);
-				p.Add("boost", "000");
-				var init = Call((ok, err) => GSApi.impl.StartRace5Mode(p, ok, err));
-				G.LOBBY_RAC.UpdateByJson(init["rac"] as Dictionary<string, object>);
-				Game.InitData(G.LOBBY_RAC.stage.map, G.LOBBY_RAC.stage.heart, init);
+				StartLeagueRace();
 				UserStorage.Game.leaguePlay = true;
 				Game.result.Init(new FinalGameScore(), 9f, 0, 3);
 				Game.result.rank = 2;

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -17,8 +16,7 @@ public class ScreensTests {
 	// A first start makes the account (tutorial stage); a second start signs in to the lobby, whose day's
 	// attendance, notice and web notice are closed.
 	static void ToLobby() {
-		Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelLogin>() != null, 60));
-		Player.Do("click PanelLogin.OnClick_Start");
+		World.SignIn();
 		Assert.True(World.WaitFor(() => SceneManager.GetActiveScene().name != "SceneTitle_JallaVex", 60));
 		Restart();
 		Assert.True(World.WaitFor(() => Active("PanelEvents"), 30));
@@ -26,10 +24,8 @@ public class ScreensTests {
 	}
 
 	static void Restart() {
-		Engine.Reset();
-		Launcher.StartGame(World.Root, Path.GetDirectoryName(Engine.PersistentDataPath));
-		Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelLogin>() != null, 60));
-		Player.Do("click PanelLogin.OnClick_Start");
+		World.Restart();
+		World.SignIn();
 		Assert.True(World.WaitFor(() => SceneManager.GetActiveScene().name == "SceneLobby", 60));
 	}
 
@@ -44,8 +40,7 @@ public class ScreensTests {
 		World.Isolated(() => {
 			var server = World.Start(47651);
 			try {
-				Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelLogin>() != null, 60));
-				Player.Do("click PanelLogin.OnClick_Start");
+				World.SignIn();
 				Assert.True(World.WaitFor(() => G.ME != null && !string.IsNullOrEmpty(G.ME.uid) && SceneManager.GetActiveScene().name != "SceneTitle_JallaVex", 60));
 
 				// Attendance: the day's reward once, then refused (no new step) the same day.
@@ -114,8 +109,7 @@ public class ScreensTests {
 				string uid = G.ME.uid;
 				Play("click LobbyCommonMgr.OnClick_Setting", "wait 2", "click AccountSetting.OnClick_DeletingAccount", "wait 2", "click PanelUnregist.OnClick_Yes");
 				Assert.True(World.WaitFor(() => SceneManager.GetActiveScene().name == "SceneTitle_JallaVex", 10));
-				Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelLogin>() != null, 60));
-				Player.Do("click PanelLogin.OnClick_Start");
+				World.SignIn();
 				Assert.True(World.WaitFor(() => SceneManager.GetActiveScene().name != "SceneTitle_JallaVex", 60));
 				Assert.NotEqual(uid, G.ME.uid);
 			} finally {

@@ -25,11 +25,9 @@ public class ShopTests {
 			try {
 				for (int start = 0; start < 2; start++) {
 					if (start == 1) {
-						Engine.Reset();
-						Launcher.StartGame(World.Root, System.IO.Path.GetDirectoryName(Engine.PersistentDataPath));
+						World.Restart();
 					}
-					Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelLogin>() != null, 60));
-					Player.Do("click PanelLogin.OnClick_Start");
+					World.SignIn();
 					Assert.True(World.WaitFor(() => SceneManager.GetActiveScene().name.StartsWith(start == 0 ? "GameMode" : "SceneLobby"), 60));
 				}
 				foreach (var (panel, close) in new[] { ("PanelEvents", "PanelEvent.OnClickClose"), ("PanelNotice", "PanelNotice.OnClickClose"), ("PanelWebView", "btnClose") }) {

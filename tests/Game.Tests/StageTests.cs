@@ -13,8 +13,7 @@ public class StageTests {
 		World.Isolated(() => {
 			var server = World.Start(47621);
 			try {
-				Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelLogin>() != null, 60));
-				Player.Do("click PanelLogin.OnClick_Start");
+				World.SignIn();
 				Assert.True(World.WaitFor(() => { var g = Object.FindObjectOfType<GameModeStage>(); return g != null && g.ctlCar != null && g.ctlCar.isReady; }, 90));
 				var car = Object.FindObjectOfType<GameModeStage>().ctlCar;
 				SignBase tapped = null;
@@ -61,8 +60,7 @@ public class StageTests {
 		World.Isolated(() => {
 			var server = World.Start(47621);
 			try {
-				Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelLogin>() != null, 60));
-				Player.Do("click PanelLogin.OnClick_Start");
+				World.SignIn();
 				// The revive offer, if the fall brings it, is declined as a player without cubes would.
 				Assert.True(World.WaitFor(() => {
 					if (Object.FindObjectOfType<PanelGameRollbackBuyConfirm>() != null) Player.Do("click PanelGameRollbackBuyConfirm.OnClick_Close");
@@ -151,16 +149,13 @@ public class StageTests {
 		World.Isolated(() => {
 			var server = World.Start(47691);
 			try {
-				Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelLogin>() != null, 60));
-				Player.Do("click PanelLogin.OnClick_Start");
+				World.SignIn();
 				Assert.True(World.WaitFor(() => Object.FindObjectOfType<GameModeStage>() != null, 90));
 				bool opened = false;
 				GSApi.impl.UnlockAllStage(_ => opened = true, null);
 				Assert.True(World.WaitFor(() => opened, 30));
-				Engine.Reset();
-				Launcher.StartGame(World.Root, System.IO.Path.GetDirectoryName(Engine.PersistentDataPath));
-				Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelLogin>() != null, 60));
-				Player.Do("click PanelLogin.OnClick_Start");
+				World.Restart();
+				World.SignIn();
 				Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelEvent>() != null, 60));
 				foreach (string line in new[] { "click PanelEvent.OnClickClose", "wait 2", "click PanelNotice.OnClickClose", "wait 2", "click btnClose", "wait 2", "click P_SM_StageMapUnit#4", "wait 5", "click btnStart" })
 					Player.Do(line);

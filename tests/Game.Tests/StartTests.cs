@@ -12,8 +12,7 @@ public class StartTests {
 		World.Isolated(() => {
 			var server = World.Start(47481);
 			try {
-				Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelLogin>() != null, 60));
-				Player.Do("click PanelLogin.OnClick_Start");
+				World.SignIn();
 				Assert.True(World.WaitFor(() => SceneManager.GetActiveScene().name != "SceneTitle_JallaVex", 60));
 				Assert.False(string.IsNullOrEmpty(UserStorage.User.userId));
 				Assert.True(G.isFirstAccessRegist);

@@ -25,6 +25,18 @@ public static class World {
 		return server;
 	}
 
+	// The title's login panel, and the player's tap on start.
+	public static void SignIn() {
+		Xunit.Assert.True(WaitFor(() => UnityEngine.Object.FindObjectOfType<PanelLogin>() != null, 60));
+		Player.Do("click PanelLogin.OnClick_Start");
+	}
+
+	// The program started again on the same data (its PlayerPrefs, downloads and the server's accounts).
+	public static void Restart() {
+		Engine.Reset();
+		Launcher.StartGame(Root, Path.GetDirectoryName(Engine.PersistentDataPath));
+	}
+
 	// The next test's server takes the port only once this one has let it go.
 	public static void Stop(Process server) {
 		if (!server.HasExited) server.Kill();
