@@ -31,6 +31,15 @@ public static class Player {
 			case "set":
 				Set(arg);
 				break;
+			case "back":
+				Engine.KeyDown(KeyCode.Escape);
+				Engine.Frame();
+				break;
+			case "pause":
+			case "resume":
+				Engine.Pause(words[0] == "pause");
+				Engine.Frame();
+				break;
 			case "screen":
 				Screen();
 				break;
@@ -80,16 +89,18 @@ public static class Player {
 	}
 
 	// A tap on an object goes to it as NGUI delivers it; "Script.Method" names a button's onClick target, which
-	// the missing prefab would have wired, and runs it through an EventDelegate as the button would.
+	// the missing prefab would have wired, and runs it through an EventDelegate as the button would
+	// ("Script.Method#N" on the Nth active object carrying the script, as made; else the last).
 	static void Send(string name, string message, object value) {
 		GameObject target = Target(name);
-		int dot = name.LastIndexOf('.');
+		int dot = name.LastIndexOf('.'), hash = name.LastIndexOf('#');
 		if (target == null && dot > 0) {
-			MonoBehaviour script = Engine.AllObjects.Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<MonoBehaviour>())
-				.LastOrDefault(c => c.GetType().Name == name.Substring(0, dot));
+			MonoBehaviour[] scripts = Engine.AllObjects.Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<MonoBehaviour>())
+				.Where(c => c.GetType().Name == name.Substring(0, dot)).ToArray();
+			MonoBehaviour script = hash > dot ? scripts.ElementAtOrDefault(int.Parse(name.Substring(hash + 1)) - 1) : scripts.LastOrDefault();
 			if (script != null && message == "OnClick") {
 				try {
-					new EventDelegate(script, name.Substring(dot + 1)).Execute();
+					new EventDelegate(script, hash > dot ? name.Substring(dot + 1, hash - dot - 1) : name.Substring(dot + 1)).Execute();
 				} catch (Exception e) {
 					UnityEngine.Debug.LogException(e);
 				}

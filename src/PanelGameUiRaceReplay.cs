@@ -34,11 +34,10 @@ public class PanelGameUiRaceReplay : PanelGameUiBase
         lapTime.Init(ctlGame.mgrLap.totalLap);
 		pvpRank.Init(ctlGame, _userCars);
 
-        // The result is -1 if the player is not among the cars; FocusUser gets that value as
-        // given.
+        // The result is -1 if the player is not among the cars; the first car is focused then.
         int idx = _userCars.FindIndex(e => e.userInfo.uid == G.ME.uid);
         
-        pvpRank.FocusUser(idx);
+        pvpRank.FocusUser(Mathf.Max(idx, 0));
 
         // Replay controls stay hidden until LazyInit.
         for (int i = 0; i < replayControlButtonList.Count; i++)

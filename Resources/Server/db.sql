@@ -60,16 +60,17 @@ CREATE TABLE Chapters (id INTEGER PRIMARY KEY, name TEXT, "desc" TEXT);
 INSERT INTO Chapters VALUES (1, '@CHAPTER_1', '1'), (2, '@CHAPTER_2', '2');
 
 -- Stage 1 is Game.tutorialStageId; stages 4 and 8 are the chapters' boss stages; clear_rt is the clear reward's TYPE_REWARD (0: none).
+-- Every normal stage races Server/maps/stage_normal.json (five coins, about 700 points for a clean run); the missions ask for that.
 CREATE TABLE Stages (id INTEGER PRIMARY KEY, chapter_no INTEGER, stage_no INTEGER, mode INTEGER, icon INTEGER, clear_rt INTEGER,
 	"desc" TEXT, desc_mission TEXT);
 INSERT INTO Stages VALUES
-	(1, 1, 1, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|10'),
+	(1, 1, 1, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|5'),
 	(2, 1, 2, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|5'),
-	(3, 1, 3, 11, 1, 0, '@STAGE_DESC', '@MISSION_SCORE|3000'),
+	(3, 1, 3, 11, 1, 0, '@STAGE_DESC', '@MISSION_SCORE|600'),
 	(4, 1, 4, 12, 2, 2, '@STAGE_DESC_BOSS', '@MISSION_BOSS'),
-	(5, 2, 1, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|30'),
-	(6, 2, 2, 11, 1, 0, '@STAGE_DESC', '@MISSION_SCORE|5000'),
-	(7, 2, 3, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|40'),
+	(5, 2, 1, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|5'),
+	(6, 2, 2, 11, 1, 0, '@STAGE_DESC', '@MISSION_SCORE|600'),
+	(7, 2, 3, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|5'),
 	(8, 2, 4, 12, 2, 2, '@STAGE_DESC_BOSS', '@MISSION_BOSS');
 
 -- ut: unlock type (0: open, 1: adventure stars), up: its parameter (the star count shown on the lock).
@@ -159,27 +160,27 @@ INSERT INTO Quests VALUES
 -- silver league at 20, crazy at 25, gold league at 30).
 INSERT INTO Chapters VALUES (3, '@CHAPTER_3', '3'), (4, '@CHAPTER_4', '4'), (5, '@CHAPTER_5', '5'), (6, '@CHAPTER_6', '6'), (7, '@CHAPTER_7', '7'), (8, '@CHAPTER_8', '8');
 INSERT INTO Stages VALUES
-	(9, 3, 1, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|40'),
-	(10, 3, 2, 11, 1, 0, '@STAGE_DESC', '@MISSION_SCORE|5000'),
-	(11, 3, 3, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|60'),
+	(9, 3, 1, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|5'),
+	(10, 3, 2, 11, 1, 0, '@STAGE_DESC', '@MISSION_SCORE|600'),
+	(11, 3, 3, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|5'),
 	(12, 3, 4, 12, 2, 2, '@STAGE_DESC_BOSS', '@MISSION_BOSS'),
-	(13, 4, 1, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|50'),
-	(14, 4, 2, 11, 1, 0, '@STAGE_DESC', '@MISSION_SCORE|6000'),
-	(15, 4, 3, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|70'),
+	(13, 4, 1, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|5'),
+	(14, 4, 2, 11, 1, 0, '@STAGE_DESC', '@MISSION_SCORE|600'),
+	(15, 4, 3, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|5'),
 	(16, 4, 4, 12, 2, 2, '@STAGE_DESC_BOSS', '@MISSION_BOSS'),
-	(17, 5, 1, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|60'),
-	(18, 5, 2, 11, 1, 0, '@STAGE_DESC', '@MISSION_SCORE|7000'),
-	(19, 5, 3, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|80'),
+	(17, 5, 1, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|5'),
+	(18, 5, 2, 11, 1, 0, '@STAGE_DESC', '@MISSION_SCORE|600'),
+	(19, 5, 3, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|5'),
 	(20, 5, 4, 12, 2, 2, '@STAGE_DESC_BOSS', '@MISSION_BOSS'),
-	(21, 6, 1, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|70'),
-	(22, 6, 2, 11, 1, 0, '@STAGE_DESC', '@MISSION_SCORE|8000'),
-	(23, 6, 3, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|90'),
+	(21, 6, 1, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|5'),
+	(22, 6, 2, 11, 1, 0, '@STAGE_DESC', '@MISSION_SCORE|600'),
+	(23, 6, 3, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|5'),
 	(24, 6, 4, 12, 2, 2, '@STAGE_DESC_BOSS', '@MISSION_BOSS'),
-	(25, 7, 1, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|80'),
-	(26, 7, 2, 11, 1, 0, '@STAGE_DESC', '@MISSION_SCORE|9000'),
-	(27, 7, 3, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|100'),
+	(25, 7, 1, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|5'),
+	(26, 7, 2, 11, 1, 0, '@STAGE_DESC', '@MISSION_SCORE|600'),
+	(27, 7, 3, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|5'),
 	(28, 7, 4, 12, 2, 2, '@STAGE_DESC_BOSS', '@MISSION_BOSS'),
-	(29, 8, 1, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|90'),
-	(30, 8, 2, 11, 1, 0, '@STAGE_DESC', '@MISSION_SCORE|10000'),
-	(31, 8, 3, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|110'),
+	(29, 8, 1, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|5'),
+	(30, 8, 2, 11, 1, 0, '@STAGE_DESC', '@MISSION_SCORE|600'),
+	(31, 8, 3, 11, 1, 0, '@STAGE_DESC', '@MISSION_COIN|5'),
 	(32, 8, 4, 12, 2, 2, '@STAGE_DESC_BOSS', '@MISSION_BOSS');

@@ -90,7 +90,8 @@ public static class Device {
 
 	static object PackageManager(object self, string m, object[] a) {
 		switch (m) {
-		case "getLaunchIntentForPackage": return null;   // no other app is installed here
+		// The other apps installed here are the ones GAME_INSTALLED names (comma-separated); an app's intent is its name.
+		case "getLaunchIntentForPackage": return (Environment.GetEnvironmentVariable("GAME_INSTALLED") ?? "").Split(',').Contains((string)a[0]) ? a[0] : null;
 		case "getApplicationInfo": return a[0];          // an application info is its package name
 		case "getApplicationLabel": return Application.productName;
 		case "getPackageInfo": return new PackageInfo { versionName = Application.version };

@@ -26,5 +26,6 @@ partial class Account
 	public int NextMailId { get; set; } = 1;
 	public List<string> Coupons { get; set; } = new();
 	public List<string> Promotions { get; set; } = new();
+	public List<string> PromotionsRewarded { get; set; } = new();
 	public long PotTime { get; set; }
 }

@@ -205,7 +205,9 @@ static partial class Handlers
 		if (rewardLeague != null) reply["rewardLeague"] = rewardLeague;
 		var cra = Crazy(r, a, r.Int("crazy"));
 		if (cra != null) reply["cra"] = cra;
-		r.Result = $"chapter={chapter} opened={opened}";
+		var cpr = LobbyPromotionRewards(r, a);
+		if (cpr.Count > 0) reply["cpr"] = cpr;
+		r.Result = $"chapter={chapter} opened={opened}" + (cpr.Count > 0 ? $" promotion rewards={cpr.Count}" : "");
 		return StartReply(r, reply);
 	}
 

@@ -471,6 +471,20 @@ static partial class Handlers
 		return new();
 	}
 
+	// The install reward (appsettings "promotionReward"), once for each promoted app the account was sent to
+	// (X_PROMOTION) that the lobby's request reports installed ("apps", joined by '|').
+	static List<object> LobbyPromotionRewards(Req r, Account a)
+	{
+		var rw = r.Config.GetSection("promotionReward").Get<int[]>();
+		var cpr = new List<object>();
+		foreach (string app in r.Get("apps").Split('|').Where(x => a.Promotions.Contains(x) && !a.PromotionsRewarded.Contains(x)))
+			if (LobbyGrant(r, a, rw)) {
+				a.PromotionsRewarded.Add(app);
+				cpr.Add(new Dictionary<string, object> { ["rt"] = rw[0], ["rp"] = rw[1], ["ra"] = rw[2], ["appId"] = app });
+			}
+		return cpr;
+	}
+
 	static Dictionary<string, object> AbusingLog(Req r)
 	{
 		r.Result = "abusing type=" + r.Get("type");
@@ -480,15 +494,18 @@ static partial class Handlers
 
 	// ---- notices ----
 
-	// The notices in appsettings ("notices": title, text, color, stamp): the image list (GetNoticeList), the lobby
-	// notice count and newest stamp (lobbyinfo), the web list pages, one page and one plain image per notice.
+	// The notices in appsettings ("notices": title, text, color, stamp): the image list (GetNoticeList, the "events"
+	// ahead of them), the lobby notice count and newest stamp (lobbyinfo), the web list pages, one page and one plain
+	// image per notice or event.
 	public static void MapNotices(WebApplication app, IConfiguration config, string host)
 	{
 		var notices = config.GetSection("notices").GetChildren().ToList();
+		var events = config.GetSection("events").GetChildren().ToList();
 		string root = "https://" + host;
+		object List(List<IConfigurationSection> list, string kind) =>
+			new { List = list.Select((n, i) => new { Link = $"{root}/udw/{kind}.php?id={i + 1}", URL = $"{root}/cdn/{kind}/{i + 1}.png" }) };
 		app.MapGet("/udw/GetNoticeList.php", () => Results.Text(System.Text.Json.JsonSerializer.Serialize(new {
-			Event = new { List = Array.Empty<object>() },
-			Notice = new { List = notices.Select((n, i) => new { Link = $"{root}/udw/notice.php?id={i + 1}", URL = $"{root}/cdn/notice/{i + 1}.png" }) },
+			Event = List(events, "event"), Notice = List(notices, "notice"),
 		}), "application/json"));
 		app.MapGet("/udw/lobbyinfo.php", () => Results.Text(System.Text.Json.JsonSerializer.Serialize(new {
 			data = new { lobby_count = notices.Count, latest_stamp = notices.Select(n => n.GetValue("stamp", 0)).DefaultIfEmpty(0).Max() },
@@ -497,16 +514,27 @@ static partial class Handlers
 			$"<h2>{WebUtility.HtmlEncode(n["title"])}</h2><p>{WebUtility.HtmlEncode(n["text"])}</p>")) + "</body></html>";
 		foreach (var page in new[] { "/udw/list.php", "/udw/lobbylist.php" })
 			app.MapGet(page, () => Results.Content(Page(notices), "text/html"));
-		app.MapGet("/udw/notice.php", (int id) => id >= 1 && id <= notices.Count ? Results.Content(Page(notices.Skip(id - 1).Take(1)), "text/html") : Results.NotFound());
-		app.MapGet("/cdn/notice/{id:int}.png", (int id) => {
-			if (id < 1 || id > notices.Count) return Results.NotFound();
-			var rgb = Convert.FromHexString((notices[id - 1]["color"] ?? "#336699").TrimStart('#'));
-			return Results.Bytes(NoticePng(256, 128, rgb), "image/png");
-		});
+		foreach (var (kind, list) in new[] { ("notice", notices), ("event", events) }) {
+			app.MapGet($"/udw/{kind}.php", (int id) => id >= 1 && id <= list.Count ? Results.Content(Page(list.Skip(id - 1).Take(1)), "text/html") : Results.NotFound());
+			app.MapGet($"/cdn/{kind}/{{id:int}}.png", (int id) => {
+				if (id < 1 || id > list.Count) return Results.NotFound();
+				var rgb = Convert.FromHexString((list[id - 1]["color"] ?? "#336699").TrimStart('#'));
+				return Results.Bytes(NoticePng(256, 128, rgb), "image/png");
+			});
+		}
+	}
+
+	// The exit prompt's promotion (PanelExitApp): its page and link from the settings, its image a blank one served here.
+	public static void MapEnding(WebApplication app, IConfiguration config, string host)
+	{
+		app.MapGet("/udw/GetEndingInfo.php", () => Results.Text(System.Text.Json.JsonSerializer.Serialize(new {
+			ImageURL = $"https://{host}/cdn/ending.png", PageURL = config["ending:page"], LinkURL = config["ending:link"],
+		}), "application/json"));
+		app.MapGet("/cdn/ending.png", () => Results.Bytes(NoticePng(256, 128, new byte[] { 255, 255, 255 }), "image/png"));
 	}
 
 	// A one-colour RGB PNG (zlib-compressed rows, each with filter byte 0).
-	static byte[] NoticePng(int w, int h, byte[] rgb)
+	public static byte[] NoticePng(int w, int h, byte[] rgb)
 	{
 		var raw = new byte[(w * 3 + 1) * h];
 		for (int y = 0; y < h; y++)

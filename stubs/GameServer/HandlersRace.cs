@@ -23,12 +23,18 @@ static partial class Handlers
 	static int RaceRank(Req r, Account a) => a.RaceWeek != RaceWeekNow(r) ? 0
 		: 1 + r.State.Accounts.Count(x => x.RaceWeek == a.RaceWeek && x.RaceScore > a.RaceScore);
 
+	// This week's league, best score first.
+	static List<Account> RaceLeague(Req r) =>
+		r.State.Accounts.Where(x => x.RaceWeek == RaceWeekNow(r)).OrderByDescending(x => x.RaceScore).ThenBy(x => x.Uid).ToList();
+
 	static Dictionary<string, object> RaceLobbyJson(Req r, Account a)
 	{
 		long week = RaceWeekNow(r);
 		return new() {
 			["score"] = a.RaceWeek == week ? a.RaceScore : 0, ["week"] = week,
 			["reset"] = (week + 1) * RaceWeekSeconds, ["rank"] = RaceRank(r, a),
+			// the race area's podium: the week's top three
+			["ranks"] = RaceLeague(r).Take(3).Select(x => (object)RaceUserJson(r, x.Uid)).ToList(),
 		};
 	}
 
@@ -46,7 +52,9 @@ static partial class Handlers
 		var u = r.State.Find(uid);
 		if (u == null) return json;
 		json["pt"] = u.LoginPt; json["pid"] = u.LoginPid; json["nick"] = u.Nick; json["face"] = u.Face;
-		json["car"] = u.Car; json["pet"] = u.Pet;
+		var db = LobbyData(r);
+		json["car"] = db.Units[0].GetValueOrDefault(u.Car)?.Mid ?? 0; json["pet"] = db.Units[1].GetValueOrDefault(u.Pet)?.Mid ?? 0;
+		json["cars"] = u.Cars.Count; json["pets"] = u.Pets.Count; json["stage"] = u.FinalClearedStage; json["stars"] = u.Stars;
 		json["rac_score"] = u.RaceWeek == RaceWeekNow(r) ? u.RaceScore : 0;
 		json["rac_rank"] = RaceRank(r, u);
 		return json;
@@ -352,7 +360,7 @@ static partial class Handlers
 		var a = r.Me;
 		if (a == null) return RaceRefuse(r, "unknown uid");
 		RaceSettle(r, a);
-		var league = r.State.Accounts.Where(x => x.RaceWeek == RaceWeekNow(r)).OrderByDescending(x => x.RaceScore).ThenBy(x => x.Uid).ToList();
+		var league = RaceLeague(r);
 		r.Result = "ranks=" + league.Count;
 		return new() {
 			["rac"] = RaceLobbyJson(r, a), ["rankTotal"] = league.Count,

@@ -121,7 +121,20 @@ static partial class Handlers
 		var row = StageRow(r, r.Int("stage"));
 		if (a == null || row == null || !StageOpen(a, I(row["id"]))) return Refuse(r, a, "stage not open");
 		r.Result = "stage=" + row["id"];
-		return new() { ["stage"] = StageJson(r, a, row, false), ["ppt"] = Prices(r), ["account"] = AccountJson(r, a) };
+		return StageRanks(r, a, I(row["id"]), new() { ["stage"] = StageJson(r, a, row, false), ["ppt"] = Prices(r), ["account"] = AccountJson(r, a) });
+	}
+
+	// rankAll: the stage's best scores of the accounts kept, best first; rankMe: the player's own (rank 0 when none).
+	static Dictionary<string, object> StageRanks(Req r, Account a, int id, Dictionary<string, object> reply)
+	{
+		var ranked = r.State.Accounts.Where(x => x.StageBest.ContainsKey(id)).OrderByDescending(x => x.StageBest[id]).ThenBy(x => x.Uid).ToList();
+		Dictionary<string, object> Rank(Account x) => new() {
+			["uid"] = x.Uid.ToString(), ["nick"] = x.Nick, ["face"] = x.Face, ["adv_score"] = x.StageBest.GetValueOrDefault(id),
+			["adv_rank"] = x.StageBest.ContainsKey(id) ? 1 + ranked.Count(y => y.StageBest[id] > x.StageBest[id]) : 0,
+		};
+		reply["rankAll"] = ranked.Select(x => (object)Rank(x)).ToList();
+		reply["rankMe"] = Rank(a);
+		return reply;
 	}
 
 	// Car and pet as ParamControl.InitActor reads them (speeds in km/h, as ConvertSpeedH2M takes them): the
@@ -226,7 +239,7 @@ static partial class Handlers
 		reply["stage"] = StageJson(r, a, row, false);
 		reply["account"] = AccountJson(r, a);
 		r.Result = $"stage={id} score={score} stars={stars} mission={(mission ? 1 : 0)} coin={coin}{(first ? " first clear" : "")}";
-		return QuestResult(r, reply);
+		return QuestResult(r, StageRanks(r, a, id, reply));
 	}
 
 	// A fail keeps the coins picked up; retry is offered while a key is left (the retry starts a run again).
@@ -247,12 +260,13 @@ static partial class Handlers
 		});
 	}
 
+	// The run the account has going, of either mode; a crazy run's request names the last adventure stage (G.stageId).
 	static Dictionary<string, object> Revive(Req r, Account a, bool paid)
 	{
-		if (a == null || a.PlayMode != "stage" || a.PlayTx == "" || r.Int("stage", a.PlayId) != a.PlayId) return Refuse(r, a, "no run to revive");
+		if (a == null || a.PlayTx == "" || a.PlayMode == "stage" && r.Int("stage", a.PlayId) != a.PlayId) return Refuse(r, a, "no run to revive");
 		if (paid && !UseOrPay(r, a, 24, "retryRevive")) return Refuse(r, a, "revive unpaid");
 		a.PlayRevives++;
-		r.Result = $"stage={a.PlayId} revive {a.PlayRevives}{(paid ? "" : " (ad)")}";
+		r.Result = $"{a.PlayMode}={a.PlayId} revive {a.PlayRevives}{(paid ? "" : " (ad)")}";
 		return new() { ["account"] = AccountJson(r, a) };
 	}
 

@@ -34,7 +34,11 @@ app.MapGet("/udw/check.php", () => Json(new Dictionary<string, object> {
 }));
 // The notices of appsettings.json: their lists, pages and images (HandlersLobby.cs).
 Handlers.MapNotices(app, config, host);
+Handlers.MapEnding(app, config, host);
 app.MapGet("/promotion", () => Results.Bytes(data.Promotion, "application/json"));
+// The promotion list's images, plain ones (the art is missing).
+app.MapGet("/cdn/promotion/{file}", (string file) => Encoding.UTF8.GetString(data.Promotion).Contains("/cdn/promotion/" + file + "\"")
+	? Results.Bytes(Handlers.NoticePng(256, 128, new byte[] { 200, 200, 200 }), "image/png") : Results.NotFound());
 
 app.MapGet("/cdn/ldb/{file}", (string file) => file == data.DbVersion + ".png" ? Results.Bytes(data.Db, "image/png") : Results.NotFound());
 app.MapGet("/cdn/loc/{file}", (string file) => file == data.L10nVersion + ".zip" ? Results.Bytes(data.L10nZip, "application/zip") : Results.NotFound());

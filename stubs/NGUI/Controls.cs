@@ -407,7 +407,15 @@ public class UIProgressBar : MonoBehaviour
 		}
 	}
 
-	protected virtual void Start() { ForceUpdate(); }
+	// As NGUI does, the first frame sends onChange once with the value the bar starts at.
+	protected virtual void Start() {
+		if (current == null) {
+			current = this;
+			try { EventDelegate.Execute(onChange); }
+			finally { current = null; }
+		}
+		ForceUpdate();
+	}
 
 	// Shows the value on the foreground: the fill amount of a filled sprite, else the part of it drawn; moves the thumb.
 	public virtual void ForceUpdate()

@@ -29,9 +29,10 @@ namespace UnityEngine {
 		public static AnisotropicFiltering anisotropicFiltering { get; set; } = AnisotropicFiltering.ForceEnable;
 	}
 
-	// No keyboard, mouse or touch on this machine: nothing is ever pressed.
+	// No keyboard, mouse or touch on this machine: only a key the host presses (the phone's back key) is down, for one frame.
 	public static class Input {
-		public static bool GetKeyDown(KeyCode key) { return false; }
+		internal static readonly System.Collections.Generic.HashSet<KeyCode> keysDown = new System.Collections.Generic.HashSet<KeyCode>();
+		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
 		public static int touchCount { get { return 0; } }
 	}
 

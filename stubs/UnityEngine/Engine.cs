@@ -64,6 +64,7 @@ namespace UnityEngine {
 			RunMessage("LateUpdate");
 			RunCoroutines(true);
 			RunDestroyQueue();
+			Input.keysDown.Clear();
 		}
 
 		static void RunMessage(string message) {
@@ -113,6 +114,8 @@ namespace UnityEngine {
 				foreach (Component c in g.m_components.ToArray()) if (c is MonoBehaviour && !c.destroyed) Messages.Send(c, "OnApplicationPause", paused, true);
 		}
 		public static void Quit() { Application.Quit(); }
+		// A key pressed on the device (the back key is Escape), down for the next frame only.
+		public static void KeyDown(KeyCode key) { Input.keysDown.Add(key); }
 
 		internal static void Safe(Action a) {
 			try { a(); } catch (Exception e) { Debug.LogException(e is TargetInvocationException && e.InnerException != null ? e.InnerException : e); }

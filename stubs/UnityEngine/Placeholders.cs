@@ -51,13 +51,14 @@ namespace UnityEngine {
 			if (ft == null || ft.IsAbstract || ft.IsInterface || ft.ContainsGenericParameters) return null;
 			if (typeof(Object).IsAssignableFrom(ft)) {
 				if (depth >= MaxDepth) return null;
-				if (ft == typeof(GameObject)) return NewObject(name, owner.transform, depth + 1);
+				// The object sits under its owner, also where a serialized class of the owner's holds it.
+				if (ft == typeof(GameObject)) return NewObject(name, owner.transform, owner.m_depth + 1);
 				if (typeof(Component).IsAssignableFrom(ft)) {
 					if (ft == typeof(Component) || ft == typeof(Behaviour) || ft == typeof(MonoBehaviour)) return null;
 					// A prefab's descriptor may name the row object that held the field's object, where the code reads its
 					// parent ({"items": {"gameSetting/toggleFps": "rowFps"}}).
 					string row = Row(owner, name);
-					GameObject child = NewObject(name, row == null ? owner.transform : NewObject(row, owner.transform, depth + 1).transform, depth + 1);
+					GameObject child = NewObject(name, row == null ? owner.transform : NewObject(row, owner.transform, owner.m_depth + 1).transform, owner.m_depth + 1);
 					return ft == typeof(Transform) ? (object)child.transform : child.AddComponentInternal(ft, true);
 				}
 				return Blank(ft, name);
@@ -102,7 +103,8 @@ namespace UnityEngine {
 		}
 
 		// A scene object's descriptor may also say where the scene put it: {"localPosition": {"x": 0, "y": 9, "z": -9},
-		// "localEulerAngles": {"x": 45, "y": 0, "z": 0}} (e.g. the lobby's camera above its maps).
+		// "localEulerAngles": {"x": 45, "y": 0, "z": 0}} (e.g. the lobby's camera above its maps), and the children it
+		// held where the code counts them, by their paths: {"children": ["Pivot1/Shadow"]} (the home map's pot pivots).
 		internal static void Place(Transform t) {
 			string path = t.name;
 			for (Transform p = t.parent; p != null; p = p.parent) path = p.gameObject.name + "/" + path;
@@ -111,6 +113,7 @@ namespace UnityEngine {
 			var d = (Dictionary<string, object>)MiniJsonReader.Parse(System.IO.File.ReadAllText(file));
 			if (d.ContainsKey("localPosition")) t.localPosition = (Vector3)JsonAssets.Bind(d["localPosition"], typeof(Vector3), path);
 			if (d.ContainsKey("localEulerAngles")) t.localEulerAngles = (Vector3)JsonAssets.Bind(d["localEulerAngles"], typeof(Vector3), path);
+			if (d.ContainsKey("children")) foreach (object c in (List<object>)d["children"]) t.Find((string)c);
 		}
 
 		// The scene would hold some concrete kind of an abstract component (a tween, a collider): the first by name,
@@ -215,11 +218,14 @@ namespace UnityEngine {
 		}
 
 		static void CopyFields(object src, object dst, Dictionary<object, object> map) {
+			// Vexe's serializer (a BetterBehaviour's) also keeps fields Unity's doesn't, e.g. a list of a plain base class.
+			bool vexe = false;
+			for (Type t = src.GetType(); t != null; t = t.BaseType) vexe |= t.FullName == "Vexe.Runtime.Types.BetterBehaviour";
 			for (Type t = src.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType) {
 				bool all = t.Assembly == typeof(Object).Assembly || t.Assembly.GetName().Name == "NGUI";
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
 					if (f.IsInitOnly || f.IsLiteral) continue;
-					if (!all && !(Placeholders.IsSerialized(f) && Copyable(f.FieldType))) continue;
+					if (!all && !(Placeholders.IsSerialized(f) && (vexe || Copyable(f.FieldType)))) continue;
 					f.SetValue(dst, Remap(f.GetValue(src), map, 0));
 				}
 			}

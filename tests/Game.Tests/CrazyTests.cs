@@ -126,8 +126,9 @@ public class CrazyTests {
 	}
 
 	// From the lobby's crazy map: the chapter list picks the open chapter, the car on the map opens the ready panel,
-	// and the run is raced with a tap of the jump button on each turn sign to the end sign; the server keeps the
-	// cleared step and the clear panel offers the next stage.
+	// and the run is raced with a tap of the jump button on each turn sign to the end sign; the obstacles it hits take
+	// its hearts, the revive offer is bought with cubes and the run goes on; the server keeps the cleared step and
+	// the clear panel offers the next stage.
 	[Fact]
 	public void CrazyStageIsRacedFromTheLobbyToAClear() {
 		World.Isolated(() => {
@@ -154,8 +155,14 @@ public class CrazyTests {
 				Assert.True(World.WaitFor(() => { var g = Object.FindObjectOfType<GameModeCrazy>(); return g != null && g.ctlCar != null && g.ctlCar.isReady; }, 90));
 				var car = Object.FindObjectOfType<GameModeCrazy>().ctlCar;
 				SignBase tapped = null;
-				int turns = 0;
+				int turns = 0, cube = G.MONEY.cube;
+				bool revived = false;
 				for (int frame = 0; frame < 900 && car.isReady; frame++) {
+					if (!revived && Object.FindObjectOfType<PanelGameRollbackBuyConfirm>() != null) {
+						Assert.Equal(0, car.ctlParam.energy.remains);
+						Player.Do("click PanelGameRollbackBuyConfirm.OnClick_Play");
+						revived = true;
+					}
 					if (Game.triggeredSign is SignTurn && Game.triggeredSign != tapped) {
 						tapped = Game.triggeredSign;
 						turns++;
@@ -164,9 +171,11 @@ public class CrazyTests {
 					}
 					Player.Do("wait 0.01");
 				}
-				Assert.Equal(2, turns);
+				// The revive puts the car back at the start (the track has no checkpoint), so it takes each turn twice.
+				Assert.Equal(4, turns);
 				Assert.False(car.isDead);
 				Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelGameClearCrazy>() != null, 30));
+				Assert.Equal(cube - 5, G.MONEY.cube);
 				Assert.Equal(5, Game.result.coin);
 				Assert.Equal(5, Convert.ToInt32(RequestCrazyClear.response["coin"]));
 				Player.Do("wait 5");

@@ -1,10 +1,13 @@
+using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
 // A second start with the same data signs in to the account and goes to the lobby, whose first-enter schedule
-// (chapter info, maps, managers, attendance, notice, web notice, league and tutorial checks) runs to its end.
+// (chapter info, maps, managers, attendance, notice, web notice, league and tutorial checks) runs to its end; two
+// days later the pot holds their coins; a promoted app installed after the player was sent to it pays its reward.
 [Collection("Engine")]
 public class LobbyTests {
 	static bool Active(string name) => Engine.AllObjects.Any(g => g.name == name && g.activeInHierarchy);
@@ -18,6 +21,11 @@ public class LobbyTests {
 			try {
 				World.SignIn();
 				Assert.True(World.WaitFor(() => SceneManager.GetActiveScene().name != "SceneTitle_JallaVex", 60));
+				// Two days pass for the pot: the server, stopped, finds the account's pot two days older.
+				World.Stop(server);
+				string data = Path.GetDirectoryName(Engine.PersistentDataPath), state = Path.Combine(data, "server/state.json");
+				File.WriteAllText(state, Regex.Replace(File.ReadAllText(state), "\"PotTime\": ([1-9][0-9]*)", m => "\"PotTime\": " + (long.Parse(m.Groups[1].Value) - 2 * 86400)));
+				server = Launcher.StartServer(World.Root, data);
 
 				World.Restart();
 				World.SignIn();
@@ -25,10 +33,13 @@ public class LobbyTests {
 				bool done = false;
 				G.ED.AddEventListener<EUIEvent>(SolvonorEventType.COMPLETE_LOBBY_INIT_ALL, e => done = true);
 
-				// The day's attendance, the notice and the web notice wait for the player to close them.
+				// The day's attendance, the event and the notice, and the web notice wait for the player to close them.
 				Assert.True(World.WaitFor(() => Active("PanelEvents"), 30));
 				Player.Do("click PanelEvent.OnClickClose");
 				Assert.True(World.WaitFor(() => Active("PanelNotice"), 10));
+				Assert.Equal(TYPE_NOTICE.events, G.NOTICE.infos[0].type);
+				Player.Do("click PanelNotice.OnClickClose");
+				Player.Do("wait 1");
 				Player.Do("click PanelNotice.OnClickClose");
 				Assert.True(World.WaitFor(() => Active("PanelWebView"), 10));
 				Player.Do("click btnClose");
@@ -39,7 +50,24 @@ public class LobbyTests {
 				Assert.Equal("1,100", Label("textCoin"));
 				Assert.Equal("10", Label("textCube"));
 				Assert.Equal("5/5", Label("Lbl"));
+
+				// The pot's two days of coins, taken with OK, reach the coin label.
+				Player.Do("click RewardItemPlace");
+				Player.Do("wait 3");
+				Player.Do("click PanelSkillRewardItem/btnOk");
+				Assert.True(World.WaitFor(() => Object.FindObjectsOfType<UILabel>().Any(l => l.name == "lblNumber" && l.text == "1,200"), 10));
+
+				// Sent to a promoted app (X_PROMOTION), which the device then has: the next start's lobby pays its reward.
+				(PopupControl.OpenPopup(TYPE_POPUP.promotion) as PanelPromotion).Init(PromotionControl.Get("com.example.puzzlefarm"));
+				Assert.True(World.WaitFor(() => Active("btnDownload"), 10));
+				Player.Do("click btnDownload");
+				Player.Do("wait 2");
+				System.Environment.SetEnvironmentVariable("GAME_INSTALLED", "com.example.puzzlefarm");
+				World.Restart();
+				World.SignIn();
+				Assert.True(World.WaitFor(() => Active("PanelPromoReward") && G.MONEY.cube == 20, 60));
 			} finally {
+				System.Environment.SetEnvironmentVariable("GAME_INSTALLED", null);
 				World.Stop(server);
 			}
 		});

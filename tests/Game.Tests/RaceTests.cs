@@ -30,8 +30,8 @@ public class RaceTests {
 	}
 
 	// A run recorded by the game's recorder on the lap clock is uploaded with a 5-car result, kept by the server,
-	// handed back by the race replay and replayed by the race replay scene: the ghost passes the recorded turns
-	// and ends where and when the run ended.
+	// and uploaded again from a second race against its ghost; the race replay hands back that record's two racers,
+	// both replayed by the race replay scene: a ghost passes the recorded turns and ends where and when the run ended.
 	[Fact]
 	public void RecordedGhostIsReplayedOnTheSamePath() {
 		World.Isolated(() => {
@@ -58,10 +58,13 @@ public class RaceTests {
 				rec.AddAction(TYPE_GHOST_ACTION.gameEnd, path[3]);
 				rec.Stop();
 
-				Game.result.Init(new FinalGameScore(), lap.time, 0, 3);
-				Game.result.rank = 1;
-				Game.result.ghost = System.Text.Encoding.UTF8.GetBytes(rec.GetGhostData());
-				Call((ok, err) => RequestRace5Clear.Request(ok, err));
+				for (int race = 0; race < 2; race++) {
+					if (race > 0) StartLeagueRace();
+					Game.result.Init(new FinalGameScore(), lap.time, 0, 3);
+					Game.result.rank = 1;
+					Game.result.ghost = System.Text.Encoding.UTF8.GetBytes(rec.GetGhostData());
+					Call((ok, err) => RequestRace5Clear.Request(ok, err));
+				}
 
 				var records = Call((ok, err) => GSApi.impl.GetRaceRecords(ok, err));
 				var record = (records["records"] as List<object>)[0] as Dictionary<string, object>;
@@ -81,6 +84,7 @@ public class RaceTests {
 				CarGhost ghost = null;
 				var seen = new List<Vector3>();
 				Assert.True(World.WaitFor(() => (ghost = UnityEngine.Object.FindObjectOfType<CarGhost>()) != null && ghost.isReady, 30));
+				Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<CarGhost>().Count(g => g.isReady));
 				for (int i = 0; i < 400 && !ghost.isFinish; i++) {
 					Engine.Frame();
 					seen.Add(ghost.compTransform.position);

@@ -20,7 +20,8 @@ public class ScreensTests {
 		Assert.True(World.WaitFor(() => SceneManager.GetActiveScene().name != "SceneTitle_JallaVex", 60));
 		Restart();
 		Assert.True(World.WaitFor(() => Active("PanelEvents"), 30));
-		Play("click PanelEvent.OnClickClose", "wait 2", "click PanelNotice.OnClickClose", "wait 2", "click btnClose", "wait 2");
+		Play("wait 1", "click PanelEvent.OnClickClose", "wait 2", "click PanelNotice.OnClickClose", "wait 2", "click PanelNotice.OnClickClose", "wait 2",
+			"click btnClose", "wait 2");
 	}
 
 	static void Restart() {
@@ -67,11 +68,17 @@ public class ScreensTests {
 				Player.Do("click btnConfirm");
 				Assert.True(World.WaitFor(() => G.BADGE.gift == 0, 10));
 
-				// A wrong coupon is refused with its message.
-				Open<PanelCoupon>(TYPE_POPUP.coupon);
-				for (int i = 1; i <= 4; i++) Player.Do("set lblField" + i + " ZZZZ");
-				Player.Do("click PanelCoupon.OnClick_Submit");
-				Assert.True(World.WaitFor(() => Object.FindObjectOfType<CommonErrorPanel>() != null, 10));
+				// A wrong coupon is refused with its message; a right one is granted once (its 100 coins), then refused as used.
+				coin = G.MONEY.coin;
+				foreach (string code in new[] { "ZZZZZZZZZZZZZZZZ", "WELCOMECOINS0100", "WELCOMECOINS0100" }) {
+					Open<PanelCoupon>(TYPE_POPUP.coupon);
+					for (int i = 0; i < 4; i++) Player.Do("set lblField" + (i + 1) + " " + code.Substring(i * 4, 4));
+					Player.Do("click PanelCoupon.OnClick_Submit");
+					Player.Do("wait 3");
+				}
+				// (the tutorial stage left running in the background may add its coins)
+				Assert.True(G.MONEY.coin >= coin + 100);
+				Assert.Contains(Object.FindObjectsOfType<CommonErrorPanel>(), p => p.lblMessage.text == Localization2.Get("@UDW_C3"));
 
 			} finally {
 				World.Stop(server);
@@ -79,13 +86,18 @@ public class ScreensTests {
 		});
 	}
 
-	// The bgm bar's value is kept across a restart; a picked language reloads the title, and the lobby shows it.
+	// The back key on the lobby offers to exit, with the served promotion's link, and closes that prompt again; the
+	// bgm bar's value is kept across a restart; a picked language reloads the title, and the lobby shows it.
 	[Fact]
 	public void SoundIsKeptAndTheLanguageReloadsTheTitle() {
 		World.Isolated(() => {
 			var server = World.Start(47681);
 			try {
 				ToLobby();
+				Assert.True(World.WaitFor(() => { Player.Do("back"); return Active("PanelExitApp"); }, 10));
+				Assert.True(World.WaitFor(() => PanelExitApp.urlLink == "https://example.com/racing/garage", 5));
+				Play("wait 2", "back", "wait 2");
+				Assert.False(Active("PanelExitApp"));
 				Play("click LobbyCommonMgr.OnClick_Setting", "wait 2", "set bgmBar/slider 0.25", "wait 1",
 					"click btnLanguage/btnLanguage", "wait 2", "click wrapContent/01");
 				Assert.True(World.WaitFor(() => SceneManager.GetActiveScene().name == "SceneTitle_JallaVex" && Localization.language == "ko", 30));
@@ -99,15 +111,16 @@ public class ScreensTests {
 		});
 	}
 
-	// Unregistering sends USER_UNREG and returns to the title; the next start makes a new account.
+	// On a Korean device, unregistering sends USER_UNREG and returns to the title; the next start makes a new account.
 	[Fact]
 	public void UnregisteringReturnsToTheTitleAndTheNextStartMakesANewAccount() {
 		World.Isolated(() => {
+			System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("ko-KR");
 			var server = World.Start(47681);
 			try {
 				ToLobby();
 				string uid = G.ME.uid;
-				Play("click LobbyCommonMgr.OnClick_Setting", "wait 2", "click AccountSetting.OnClick_DeletingAccount", "wait 2", "click PanelUnregist.OnClick_Yes");
+				Play("click LobbyCommonMgr.OnClick_Setting", "wait 2", "click btnDeletingAccount", "wait 2", "click PanelUnregist.OnClick_Yes");
 				Assert.True(World.WaitFor(() => SceneManager.GetActiveScene().name == "SceneTitle_JallaVex", 10));
 				World.SignIn();
 				Assert.True(World.WaitFor(() => SceneManager.GetActiveScene().name != "SceneTitle_JallaVex", 60));

@@ -30,8 +30,9 @@ public class ShopTests {
 					World.SignIn();
 					Assert.True(World.WaitFor(() => SceneManager.GetActiveScene().name.StartsWith(start == 0 ? "GameMode" : "SceneLobby"), 60));
 				}
-				foreach (var (panel, close) in new[] { ("PanelEvents", "PanelEvent.OnClickClose"), ("PanelNotice", "PanelNotice.OnClickClose"), ("PanelWebView", "btnClose") }) {
+				foreach (var (panel, close) in new[] { ("PanelEvents", "PanelEvent.OnClickClose"), ("PanelNotice", "PanelNotice.OnClickClose"), ("PanelNotice", "PanelNotice.OnClickClose"), ("PanelWebView", "btnClose") }) {
 					Assert.True(World.WaitFor(() => Active(panel), 30));
+					Player.Do("wait 1");
 					Player.Do("click " + close);
 				}
 				Player.Do("wait 5");

@@ -6,8 +6,10 @@ using Xunit;
 [Collection("Engine")]
 public class StageTests {
 	// A new account's tutorial stage, raced through the game's own code: the car runs the track, the player taps
-	// the jump button on each turn sign and to jump the block, picks up the coins and crosses the end sign; the
-	// game's clear counts the coins, score and stars, and its next-stage button takes the player to the lobby.
+	// the jump button in the middle of each turn sign (a great turn) and to jump the obstacles after the first turn,
+	// picks up the coins and crosses the end sign; the cone before the first turn costs a heart. The game's clear
+	// counts the coins (the stage's coin mission), score, combo and stars, and its next-stage button takes the
+	// player to the lobby.
 	[Fact]
 	public void TutorialStageIsRacedToAClear() {
 		World.Isolated(() => {
@@ -15,26 +17,32 @@ public class StageTests {
 			try {
 				World.SignIn();
 				Assert.True(World.WaitFor(() => { var g = Object.FindObjectOfType<GameModeStage>(); return g != null && g.ctlCar != null && g.ctlCar.isReady; }, 90));
-				var car = Object.FindObjectOfType<GameModeStage>().ctlCar;
+				var game = Object.FindObjectOfType<GameModeStage>();
+				var car = game.ctlCar;
 				SignBase tapped = null;
-				int turns = 0;
-				World.WaitFor(() => {
+				int turns = 0, lowest = car.ctlParam.energy.remains;
+				for (int frame = 0; frame < 900 && car.isReady; frame++) {
 					Vector3 dir = car.ctlParam.move.dir;
-					bool blockAhead = Object.FindObjectsOfType<Obstacle>().Any(o => {
+					bool blockAhead = turns > 0 && Object.FindObjectsOfType<Obstacle>().Any(o => {
 						float ahead = Vector3.Dot(o.transform.position - car.pos, dir);
-						return ahead > 0.5f && ahead < 1f && (o.transform.position - car.pos - dir * ahead).magnitude < 0.5f;
+						return ahead > 0.5f && ahead < 0.68f && (o.transform.position - car.pos - dir * ahead).magnitude < 0.5f;
 					});
-					if (Game.triggeredSign is SignTurn && Game.triggeredSign != tapped || blockAhead && car.isGrounded) {
-						if (Game.triggeredSign is SignTurn) { tapped = Game.triggeredSign; turns++; }
+					bool atTurn = Game.triggeredSign is SignTurn && Game.triggeredSign != tapped && (Game.triggeredSign.transform.position - car.pos).magnitude < 0.15f;
+					if (atTurn) { tapped = Game.triggeredSign; turns++; }
+					if (atTurn || blockAhead && car.isGrounded) {
 						Player.Do("press BtnJump");
 						Player.Do("release BtnJump");
 					}
-					return !car.isReady;
-				}, 30);
+					lowest = Mathf.Min(lowest, car.ctlParam.energy.remains);
+					Player.Do("wait 0.01");
+				}
 				Assert.Equal(2, turns);
+				Assert.Equal(car.ctlParam.setting.energyMax - EnergyParam.HEART_ONE, lowest);
+				Assert.Equal(1, game.mgrScore.combo);
 				Assert.False(car.isDead);
 				Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelGameClearAdv>() != null, 30));
 				Assert.Equal(5, Game.result.coin);
+				Assert.True(G.LOBBY_ADV.stage.mission.isClear);
 				Assert.True(Game.result.finalScore.score > 0);
 				Assert.Equal(G.LOBBY_ADV.stage.starMission.Count(s => s <= Game.result.finalScore.score), Game.result.star);
 				Player.Do("wait 6");
@@ -54,7 +62,7 @@ public class StageTests {
 	}
 
 	// A run whose hearts run out is a fail, not a clear: the server keeps no clear, offers the retry while a key is
-	// left, and the retry starts the stage again.
+	// left, and the retry starts the stage again, where the back key pauses the race.
 	[Fact]
 	public void StageRunOutOfHeartsFailsAndIsRetried() {
 		World.Isolated(() => {
@@ -73,6 +81,9 @@ public class StageTests {
 				Assert.Equal(0, G.LOBBY_ADV.GetStageStar(1));
 				Player.Do("click PanelGameRetry.OnClick_Retry");
 				Assert.True(World.WaitFor(() => { var g = Object.FindObjectOfType<GameModeStage>(); return g != null && g.ctlCar != null && g.ctlCar.isReady; }, 60));
+				Assert.True(World.WaitFor(() => Object.FindObjectOfType<GameModeStage>().ready && !SingletonMB2<InGameTutorialControl>.instance.IsOpen(), 30));
+				Player.Do("back");
+				Assert.True(Game.isPaused);
 			} finally {
 				World.Stop(server);
 			}
@@ -157,7 +168,7 @@ public class StageTests {
 				World.Restart();
 				World.SignIn();
 				Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelEvent>() != null, 60));
-				foreach (string line in new[] { "click PanelEvent.OnClickClose", "wait 2", "click PanelNotice.OnClickClose", "wait 2", "click btnClose", "wait 2", "click P_SM_StageMapUnit#4", "wait 5", "click btnStart" })
+				foreach (string line in new[] { "click PanelEvent.OnClickClose", "wait 2", "click PanelNotice.OnClickClose", "wait 2", "click PanelNotice.OnClickClose", "wait 2", "click btnClose", "wait 2", "click P_SM_StageMapUnit#4", "wait 5", "click btnStart" })
 					Player.Do(line);
 				Assert.True(World.WaitFor(() => { var g = Object.FindObjectOfType<GameModeStage10>(); return g != null && g.ctlCar != null && g.ctlCar.isReady; }, 60));
 				var game = Object.FindObjectOfType<GameModeStage10>();
