@@ -279,14 +279,20 @@ static partial class Handlers
 
 	static Dictionary<string, object> FriendJson(Req r, Account me, Account f)
 	{
-		var db = LobbyData(r);
-		return new() {
+		return ProfileJson(r, f, new() {
 			["uid"] = f.Uid.ToString(), ["pt"] = FriendPt(r), ["pid"] = FriendPid(r, f), ["nick"] = f.Nick, ["face"] = f.Face,
 			["sms"] = f.Sms, ["push"] = f.Push, ["public"] = f.Public,
-			["car"] = db.Units[0].GetValueOrDefault(f.Car)?.Mid ?? 0, ["pet"] = db.Units[1].GetValueOrDefault(f.Pet)?.Mid ?? 0,
-			["cars"] = f.Cars.Count, ["pets"] = f.Pets.Count, ["stage"] = f.FinalClearedStage, ["stars"] = f.Stars,
 			["send"] = Cooldown(r, me.KeySent, f.Uid), ["ask"] = Cooldown(r, me.KeyAsked, f.Uid),
-		};
+		});
+	}
+
+	// What a profile (PanelFriendInfo) reads of another account: car and pet as model ids, their counts, cleared stage, stars.
+	static Dictionary<string, object> ProfileJson(Req r, Account u, Dictionary<string, object> json)
+	{
+		var db = LobbyData(r);
+		json["car"] = db.Units[0].GetValueOrDefault(u.Car)?.Mid ?? 0; json["pet"] = db.Units[1].GetValueOrDefault(u.Pet)?.Mid ?? 0;
+		json["cars"] = u.Cars.Count; json["pets"] = u.Pets.Count; json["stage"] = u.FinalClearedStage; json["stars"] = u.Stars;
+		return json;
 	}
 
 	// Every account has the held friend account (made here, once, when there is none) as a friend.

@@ -52,9 +52,7 @@ static partial class Handlers
 		var u = r.State.Find(uid);
 		if (u == null) return json;
 		json["pt"] = u.LoginPt; json["pid"] = u.LoginPid; json["nick"] = u.Nick; json["face"] = u.Face;
-		var db = LobbyData(r);
-		json["car"] = db.Units[0].GetValueOrDefault(u.Car)?.Mid ?? 0; json["pet"] = db.Units[1].GetValueOrDefault(u.Pet)?.Mid ?? 0;
-		json["cars"] = u.Cars.Count; json["pets"] = u.Pets.Count; json["stage"] = u.FinalClearedStage; json["stars"] = u.Stars;
+		ProfileJson(r, u, json);
 		json["rac_score"] = u.RaceWeek == RaceWeekNow(r) ? u.RaceScore : 0;
 		json["rac_rank"] = RaceRank(r, u);
 		return json;
