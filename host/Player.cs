@@ -156,8 +156,12 @@ public static class Player {
 	static GameObject Find(string name) {
 		int hash = name.LastIndexOf('#');
 		if (hash > 0)
-			return Engine.AllObjects.Where(go => go.activeInHierarchy && go.name == name.Substring(0, hash)).ElementAtOrDefault(int.Parse(name.Substring(hash + 1)) - 1);
-		return Engine.AllObjects.LastOrDefault(go => go.activeInHierarchy && (go.name == name || name.Contains("/") && ("/" + Path(go.transform)).EndsWith("/" + name)));
+			return Engine.AllObjects.Where(go => go.activeInHierarchy && Named(go, name.Substring(0, hash))).ElementAtOrDefault(int.Parse(name.Substring(hash + 1)) - 1);
+		return Engine.AllObjects.LastOrDefault(go => go.activeInHierarchy && Named(go, name));
+	}
+
+	static bool Named(GameObject go, string name) {
+		return go.name == name || name.Contains("/") && ("/" + Path(go.transform)).EndsWith("/" + name);
 	}
 
 	static void Screen() {

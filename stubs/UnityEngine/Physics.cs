@@ -83,7 +83,7 @@ namespace UnityEngine {
 				RaycastHit hit = new RaycastHit(), best = new RaycastHit(); bool found = false;
 				float reach = lift - motion.y + skinWidth;
 				lock (all) foreach (var c in all.ToArray()) {
-					if (c == this || !c.live || Below(c.transform, tf)) continue;
+					if (c == this || !c.live || Below(c.transform, tf) || !Physics.LayersMeet(gameObject.layer, c.gameObject.layer)) continue;
 					if (Physics.Hit(c, from, Vector3.down, reach, ref hit) && (!found || hit.distance < best.distance)) { best = hit; found = true; }
 				}
 				if (found) { target.y = best.point.y - foot; flags |= CollisionFlags.Below; }
@@ -92,7 +92,7 @@ namespace UnityEngine {
 			Bounds box = bounds; box.center += target - start;
 			box.SetMinMax(box.min + Vector3.up * stepOffset, box.max);
 			lock (all) foreach (var c in all.ToArray()) {
-				if (c == this || c.isTrigger || !c.solid || Below(c.transform, tf) || !Physics.Meet(box, c.bounds)) continue;
+				if (c == this || c.isTrigger || !c.solid || Below(c.transform, tf) || !Physics.LayersMeet(gameObject.layer, c.gameObject.layer) || !Physics.Meet(box, c.bounds)) continue;
 				target.x = start.x; target.z = start.z; flags |= CollisionFlags.Sides; break;
 			}
 			tf.position = target;
@@ -144,6 +144,13 @@ namespace UnityEngine {
 			{ var ln = Vector3.zero; ln[axis] = sign / s[axis]; hit.normal = (r * ln).normalized; }
 			hit.distance = tmin; hit.point = origin + dir * tmin; hit.collider = c;
 			return true;
+		}
+
+		// The project's collision matrix, which the scripts don't hold: a ghost car's layer (CarGhost1-8) meets the road
+		// alone, so ghosts pass through the player's car and each other.
+		internal static bool LayersMeet(int a, int b) {
+			bool ghostA = LayerMask.LayerToName(a).StartsWith("CarGhost"), ghostB = LayerMask.LayerToName(b).StartsWith("CarGhost");
+			return !ghostA && !ghostB || LayerMask.LayerToName(ghostA ? b : a) == "RoadAndCollider";
 		}
 
 		internal static bool Meet(Bounds a, Bounds b) {
