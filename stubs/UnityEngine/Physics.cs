@@ -148,9 +148,12 @@ namespace UnityEngine {
 
 		// The project's collision matrix, which the scripts don't hold: a ghost car's layer (CarGhost1-8) meets the road
 		// alone, so ghosts pass through the player's car and each other.
+		static readonly int s_road = LayerMask.NameToLayer("RoadAndCollider");
+		static readonly int s_ghosts = GhostLayers();
+		static int GhostLayers() { int m = 0; for (int i = 1; i <= 8; i++) m |= 1 << LayerMask.NameToLayer("CarGhost" + i); return m; }
 		internal static bool LayersMeet(int a, int b) {
-			bool ghostA = LayerMask.LayerToName(a).StartsWith("CarGhost"), ghostB = LayerMask.LayerToName(b).StartsWith("CarGhost");
-			return !ghostA && !ghostB || LayerMask.LayerToName(ghostA ? b : a) == "RoadAndCollider";
+			bool ghostA = (s_ghosts & 1 << a) != 0, ghostB = (s_ghosts & 1 << b) != 0;
+			return !ghostA && !ghostB || (ghostA ? b : a) == s_road;
 		}
 
 		internal static bool Meet(Bounds a, Bounds b) {
