@@ -144,6 +144,7 @@ public class ScoreManager {
         // Combo is taken as the absolute value from the event, not counted up here.
         comboF.Reset(_e.combo);
         comboMaxF.Reset(Mathf.Max( comboMaxF.Get(), _e.combo ));
+        Game.result.comboMax    = comboMaxF.Get();
         
         // 콤보에 따른 점수 처리
         int n       = 0 < _e.combo ? Game.scores[(int)TYPE_SCORE.combo].score * _e.combo : 0;

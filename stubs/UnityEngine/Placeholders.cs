@@ -32,6 +32,10 @@ namespace UnityEngine {
 					catch (Exception e) { Debug.LogException(e); }
 					if (v != null) f.SetValue(c, v);
 				}
+			// A scene object's descriptor names a field the scene wired to the same object as another, as a prefab's
+			// does: {"refs": {"plusActor/lblNumber": "textCoin"}} (the lobby's coin counts up on its own label).
+			Dictionary<string, object> d = !c.gameObject.m_asset && c is MonoBehaviour ? SceneObject(c.transform) : null;
+			if (d != null && d.ContainsKey("refs")) Resources.Wire(c.gameObject, (Dictionary<string, object>)d["refs"]);
 		}
 
 		static object Make(Type ft, string name, GameObject owner, int depth, string kin = null) {
@@ -92,12 +96,10 @@ namespace UnityEngine {
 				for (Transform t = owner.transform; t.parent != null; t = t.parent) key = t.gameObject.name + "/" + key;
 				return PrefabItems.ContainsKey(key) ? Convert.ToInt32(PrefabItems[key]) : none;
 			}
-			string path = owner.name;
-			for (Transform t = owner.transform.parent; t != null; t = t.parent) path = t.gameObject.name + "/" + path;
-			string file = System.IO.Path.Combine(Engine.ResourcesFolder ?? "Resources", "Scenes", path + ".json");
-			if (!System.IO.File.Exists(file)) return none;
+			Dictionary<string, object> d = SceneObject(owner.transform);
+			if (d == null) return none;
 			object items0;
-			((Dictionary<string, object>)MiniJsonReader.Parse(System.IO.File.ReadAllText(file))).TryGetValue("items", out items0);
+			d.TryGetValue("items", out items0);
 			Dictionary<string, object> items = items0 as Dictionary<string, object>;
 			return items != null && items.ContainsKey(field) ? Convert.ToInt32(items[field]) : none;
 		}
@@ -106,14 +108,18 @@ namespace UnityEngine {
 		// "localEulerAngles": {"x": 45, "y": 0, "z": 0}} (e.g. the lobby's camera above its maps), and the children it
 		// held where the code counts them, by their paths: {"children": ["Pivot1/Shadow"]} (the home map's pot pivots).
 		internal static void Place(Transform t) {
+			var d = SceneObject(t);
+			if (d == null) return;
+			if (d.ContainsKey("localPosition")) t.localPosition = (Vector3)JsonAssets.Bind(d["localPosition"], typeof(Vector3), t.name);
+			if (d.ContainsKey("localEulerAngles")) t.localEulerAngles = (Vector3)JsonAssets.Bind(d["localEulerAngles"], typeof(Vector3), t.name);
+			if (d.ContainsKey("children")) foreach (object c in (List<object>)d["children"]) t.Find((string)c);
+		}
+
+		static Dictionary<string, object> SceneObject(Transform t) {
 			string path = t.name;
 			for (Transform p = t.parent; p != null; p = p.parent) path = p.gameObject.name + "/" + path;
 			string file = System.IO.Path.Combine(Engine.ResourcesFolder ?? "Resources", "Scenes", path + ".json");
-			if (!System.IO.File.Exists(file)) return;
-			var d = (Dictionary<string, object>)MiniJsonReader.Parse(System.IO.File.ReadAllText(file));
-			if (d.ContainsKey("localPosition")) t.localPosition = (Vector3)JsonAssets.Bind(d["localPosition"], typeof(Vector3), path);
-			if (d.ContainsKey("localEulerAngles")) t.localEulerAngles = (Vector3)JsonAssets.Bind(d["localEulerAngles"], typeof(Vector3), path);
-			if (d.ContainsKey("children")) foreach (object c in (List<object>)d["children"]) t.Find((string)c);
+			return System.IO.File.Exists(file) ? (Dictionary<string, object>)MiniJsonReader.Parse(System.IO.File.ReadAllText(file)) : null;
 		}
 
 		// The scene would hold some concrete kind of an abstract component (a tween, a collider): the first by name,

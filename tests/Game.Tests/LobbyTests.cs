@@ -51,11 +51,11 @@ public class LobbyTests {
 				Assert.Equal("10", Label("textCube"));
 				Assert.Equal("5/5", Label("Lbl"));
 
-				// The pot's two days of coins, taken with OK, reach the coin label.
+				// The pot's two days of coins, taken with OK, count up on the coin label.
 				Player.Do("click RewardItemPlace");
 				Player.Do("wait 3");
 				Player.Do("click PanelSkillRewardItem/btnOk");
-				Assert.True(World.WaitFor(() => Object.FindObjectsOfType<UILabel>().Any(l => l.name == "lblNumber" && l.text == "1,200"), 10));
+				Assert.True(World.WaitFor(() => Label("textCoin") == "1,200", 10));
 
 				// Sent to a promoted app (X_PROMOTION), which the device then has: the next start's lobby pays its reward.
 				(PopupControl.OpenPopup(TYPE_POPUP.promotion) as PanelPromotion).Init(PromotionControl.Get("com.example.puzzlefarm"));
