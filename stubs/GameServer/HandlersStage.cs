@@ -72,6 +72,9 @@ static partial class Handlers
 		return (new() { ["id"] = mapId.ToString(), ["file"] = file, ["hash"] = hash }, items * 10);
 	}
 
+	// A boss stage races the boss track, the tutorial stage (1) its own track with the guide signs, others the normal one.
+	static string TrackFile(Dictionary<string, object> row) => I(row["mode"]) == 12 ? "stage_boss" : I(row["id"]) == 1 ? "stage_tutorial" : "stage_normal";
+
 	// ---- adventure ------------------------------------------------------------------------------------------------
 
 	static Dictionary<string, object> StageRow(Req r, int id) =>
@@ -111,7 +114,7 @@ static partial class Handlers
 			["star"] = kept[0], ["starMission"] = StarScores(row),
 			["mission"] = new Dictionary<string, object> { ["type"] = type, ["limit"] = limit, ["clear"] = kept[1], ["rt"] = 1, ["rp"] = 0, ["ra"] = reward },
 		};
-		if (withMap) json["map"] = Track(r, id, I(row["mode"]) == 12 ? "stage_boss" : "stage_normal").Map;
+		if (withMap) json["map"] = Track(r, id, TrackFile(row)).Map;
 		return json;
 	}
 
@@ -213,7 +216,7 @@ static partial class Handlers
 		if (!InRun(r, a, "stage")) return Refuse(r, a, "no such run");
 		var row = StageRow(r, a.PlayId);
 		int id = a.PlayId, score = Math.Max(0, r.Int("score"));
-		int coin = RunCoins(r, I(row["mode"]) == 12 ? "stage_boss" : "stage_normal");
+		int coin = RunCoins(r, TrackFile(row));
 		int stars = StarScores(row).Count(s => score >= s);
 		bool first = !a.Stages.ContainsKey(id), mission = MissionMet(row, r.Get("mission"), score, coin);
 		var kept = a.Stages.GetValueOrDefault(id, new int[2]);
@@ -248,7 +251,7 @@ static partial class Handlers
 		var a = r.Me;
 		if (!InRun(r, a, "stage")) return Refuse(r, a, "no such run");
 		var row = StageRow(r, a.PlayId);
-		int coin = RunCoins(r, I(row["mode"]) == 12 ? "stage_boss" : "stage_normal");
+		int coin = RunCoins(r, TrackFile(row));
 		a.Coin += coin;
 		a.StageBest[a.PlayId] = Math.Max(a.StageBest.GetValueOrDefault(a.PlayId), Math.Max(0, r.Int("score")));
 		a.PlayTx = "";

@@ -126,11 +126,19 @@ public class RaceTests {
 				// Races locked (stage 15 not cleared): the reward waits, the lobby's schedule goes on.
 				bool done = false;
 				G.ME.finalClearedStageId = 14;
-				new GameObject("opener").AddComponent<LobbyLeagueRewardOpener>().Open(() => done = true);
+				var opener = new GameObject("opener").AddComponent<LobbyLeagueRewardOpener>();
+				opener.Open(() => done = true);
 				Assert.True(done && G.leagueRewardOpen);
 
-				UserStorage.Game.leagueRewardOpen = true;
-				UserStorage.Game.leagueRewardWeek = G.LOBBY_RAC.week;
+				// Races open: the popup shows the row's reward, its close lets the schedule go on, and once shown it
+				// is not offered again that week.
+				done = false;
+				G.ME.finalClearedStageId = 15;
+				opener.Open(() => done = true);
+				Player.Do("wait 2");
+				Assert.StartsWith("20 ", UnityEngine.Object.FindObjectOfType<PanelLeagueReward>().transform.Find("lblAmount").GetComponent<UILabel>().text);
+				Player.Do("click PanelLeagueResultInfo/btnClose");
+				Assert.True(done);
 				handle.Invoke(new ChapterInfoRequest(), new object[] { lobby });
 				Assert.False(G.leagueRewardOpen);
 			} finally {

@@ -3,7 +3,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// From the lobby, against the server stand-in: coins buy a key refill; an ad answers none available; the gacha draw
+// From the lobby, against the server stand-in: coins buy a key refill, and with the race keys spent the race's key
+// panel offers the full set a purchase gives and coins buy it; an ad answers none available; the gacha draw
 // the coins can't pay opens the need-coin panel, whose cubes buy the shortfall, and the draw shows its card pack; a
 // spin shows its reward; an event package the cubes can't pay opens the need-cube panel; a cube store purchase
 // nothing paid for is refused and grants nothing.
@@ -45,6 +46,23 @@ public class ShopTests {
 				Assert.Equal("10/5", Label("Lbl"));
 
 				Click("PanelKeyPurchaseConfirm.OnClick_Close");
+				for (int race = 0; race < 5; race++) {
+					var p = new DRequestParam();
+					p.Add("league", 1);
+					p.Add("boost", "000");
+					bool answered = false;
+					GSApi.impl.StartRace5Mode(p, json => answered = true, e => answered = true);
+					Assert.True(World.WaitFor(() => answered, 10));
+				}
+				Click("LobbyRaceMgr.OnClick_Race");
+				Assert.Contains(Object.FindObjectsOfType<UILabel>(), l => l.name == "lblCountList" && l.text == "5");
+				Click("PanelKeyRace/btnBuy");
+				Click("PanelBuyConfirm.OnClick_Buy");
+				Assert.True(World.WaitFor(() => Label("textCoin") == "500", 10));
+				Assert.Equal(5, G.BATTERY.GetCount(TYPE_BATTERY.race));
+				Click("PanelKeyPurchaseConfirm.OnClick_Close");
+				Click("PanelGameReadyPvp5.OnClick_Close");
+
 				Click("LobbyBattery.OnClick_Battery");
 				Click("PanelKeyAdventure.OnClick_Watch");
 				Assert.True(World.WaitFor(() => Active("PanelAdError"), 5));
@@ -58,13 +76,13 @@ public class ShopTests {
 				foreach (string close in new[] { "PanelNeedCube.OnClickClose", "PanelPackagePurchaseConfirm.OnClick_Close", "PanelEventShop.OnClick_Close" })
 					Click(close);
 
-				// 1000 coins a draw: the shortfall of 200 at 100 coins a cube costs 2 cubes.
+				// 1000 coins a draw: the shortfall of 500 at 100 coins a cube costs 5 cubes.
 				Click("LobbyHomeMgr.OnClick_Gacha");
 				Click("PanelGatcha.OnClick_Solvonor");
-				Assert.True(World.WaitFor(() => Active("PanelNeedCoin") && Label("lbCubePrice") == "2", 5));
+				Assert.True(World.WaitFor(() => Active("PanelNeedCoin") && Label("lbCubePrice") == "5", 5));
 				Click("PanelNeedCoin.ClickBtn_Buy");
 				Assert.True(World.WaitFor(() => Active("newRewardInfos"), 15));
-				Assert.Equal(("0", "8"), (Label("textCoin"), Label("textCube")));
+				Assert.Equal(("0", "5"), (Label("textCoin"), Label("textCube")));
 				Click("PanelResultCardpackCar.Close");
 
 				Click("LobbyHomeMgr.OnClick_DailyReward");

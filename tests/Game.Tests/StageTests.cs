@@ -7,9 +7,11 @@ using Xunit;
 public class StageTests {
 	// A new account's tutorial stage, raced through the game's own code: the car runs the track, the player taps
 	// the jump button in the middle of each turn sign (a great turn) and to jump the obstacles after the first turn,
-	// picks up the coins and crosses the end sign; the cone before the first turn costs a heart. The game's clear
-	// counts the coins (the stage's coin mission), score, combo and stars, and its next-stage button takes the
-	// player to the lobby.
+	// picks up the coins and crosses the end sign; the cone before the first turn costs a heart. At the first turn
+	// the stage's action guide holds the race, the jump button under it doing nothing, until the guide's button is
+	// tapped, which makes the turn. The game's clear counts the coins (the stage's coin mission), score, combo, best
+	// combo and stars, and its next-stage button takes the player to the lobby, whose first ready panel (stage 2)
+	// shows flow guide 1, whose start starts stage 2.
 	[Fact]
 	public void TutorialStageIsRacedToAClear() {
 		World.Isolated(() => {
@@ -20,28 +22,41 @@ public class StageTests {
 				var game = Object.FindObjectOfType<GameModeStage>();
 				var car = game.ctlCar;
 				SignBase tapped = null;
-				int turns = 0, lowest = car.ctlParam.energy.remains;
+				int turns = 0, guides = 0, lowest = car.ctlParam.energy.remains;
 				for (int frame = 0; frame < 900 && car.isReady; frame++) {
+					bool guide = SingletonMB2<InGameTutorialControl>.instance.IsOpen();
 					Vector3 dir = car.ctlParam.move.dir;
 					bool blockAhead = turns > 0 && Object.FindObjectsOfType<Obstacle>().Any(o => {
 						float ahead = Vector3.Dot(o.transform.position - car.pos, dir);
 						return ahead > 0.5f && ahead < 0.68f && (o.transform.position - car.pos - dir * ahead).magnitude < 0.5f;
 					});
-					bool atTurn = Game.triggeredSign is SignTurn && Game.triggeredSign != tapped && (Game.triggeredSign.transform.position - car.pos).magnitude < 0.15f;
+					// The first turn is left to the action guide whose sign lies ahead on it.
+					bool atTurn = Game.triggeredSign is SignTurn && Game.triggeredSign != tapped && (Game.triggeredSign.transform.position - car.pos).magnitude < 0.15f
+						&& Object.FindObjectOfType<SignTutorial2>() == null;
 					if (atTurn) { tapped = Game.triggeredSign; turns++; }
 					if (atTurn || blockAhead && car.isGrounded) {
 						Player.Do("press BtnJump");
 						Player.Do("release BtnJump");
 					}
+					if (guide) {
+						Vector3 at = car.pos;
+						Player.Do("wait 1");
+						Assert.True(Game.isPaused && car.pos == at);
+						Player.Do("click PanelTutorialInGameAction.OnClick_Close");
+						guides++;
+					}
 					lowest = Mathf.Min(lowest, car.ctlParam.energy.remains);
 					Player.Do("wait 0.01");
 				}
 				Assert.Equal(2, turns);
+				Assert.Equal(1, guides);
 				Assert.Equal(car.ctlParam.setting.energyMax - EnergyParam.HEART_ONE, lowest);
 				Assert.Equal(1, game.mgrScore.combo);
 				Assert.False(car.isDead);
 				Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelGameClearAdv>() != null, 30));
 				Assert.Equal(5, Game.result.coin);
+				// The run's counts sent with the clear end in its best combo.
+				Assert.EndsWith(",1", Game.result.logCount);
 				Assert.True(G.LOBBY_ADV.stage.mission.isClear);
 				Assert.True(Game.result.finalScore.score > 0);
 				Assert.Equal(G.LOBBY_ADV.stage.starMission.Count(s => s <= Game.result.finalScore.score), Game.result.star);
@@ -51,6 +66,13 @@ public class StageTests {
 				// The server keeps the clear: the lobby's map opens the next stage and no further.
 				Assert.True(World.WaitFor(() => Usable(2) == true, 30));
 				Assert.False(Usable(3));
+				Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelEvent>() != null, 30));
+				Player.Do("click PanelEvent.OnClickClose");
+				Assert.True(World.WaitFor(() => Object.FindObjectOfType<PanelGameTutorial>() != null, 10));
+				Player.Do("click PanelGameTutorial.S_Tuto01");
+				Assert.True(World.WaitFor(() => Object.FindObjectsOfType<PanelGameTutorial>().Any(t => t.name == "PanelUITutoFlow_0001"), 20));
+				Player.Do("click PanelGameTutorial.S_Tuto01_F01_AdvStart");
+				Assert.True(World.WaitFor(() => Object.FindObjectOfType<GameModeStage>() != null && G.stageId == 2, 60));
 			} finally {
 				World.Stop(server);
 			}
@@ -69,8 +91,10 @@ public class StageTests {
 			var server = World.Start(47621);
 			try {
 				World.SignIn();
-				// The revive offer, if the fall brings it, is declined as a player without cubes would.
+				// The action guide at the first turn is tapped; the revive offer, if the fall brings it, is declined as a
+				// player without cubes would.
 				Assert.True(World.WaitFor(() => {
+					if (SingletonMB2<InGameTutorialControl>.instance.IsOpen()) Player.Do("click PanelTutorialInGameAction.OnClick_Close");
 					if (Object.FindObjectOfType<PanelGameRollbackBuyConfirm>() != null) Player.Do("click PanelGameRollbackBuyConfirm.OnClick_Close");
 					return Object.FindObjectOfType<PanelGameRetry>() != null;
 				}, 150));
