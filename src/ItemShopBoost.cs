@@ -56,8 +56,7 @@ public class ItemShopBoost : MonoBehaviour
 
 	public void Refresh()
 	{
-		// IsLock returns true when TG reports the slot as not locked, so the display refresh is
-		// skipped in that case.
+		// A locked slot keeps its lock and shows no price.
 		if (IsLock())
 		{
 			return;
@@ -151,7 +150,7 @@ public class ItemShopBoost : MonoBehaviour
 
 	private bool IsLock()
 	{
-		return !TG.IsLocked(type);
+		return TG.IsLocked(type);
 	}
 
 	private void RefreshFree()

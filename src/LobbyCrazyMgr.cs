@@ -80,7 +80,7 @@ public class LobbyCrazyMgr : LobbySceneMgrBase
 
     /// <summary>
     /// The model is shown when the UI root is hidden and the reverse. Buttons are toggled only
-    /// while TG.IsLocked returns true for Crazy, the same state in which InitLock creates them.
+    /// while Crazy is open, the same state in which the built map creates them.
     /// </summary>
     public override void SetActive(bool _enabled)
     {
@@ -89,7 +89,7 @@ public class LobbyCrazyMgr : LobbySceneMgrBase
 
         // objectButtons is filled only by InitObjectButtons, so this loop expects one of the init
         // paths to have run first.
-        if (TG.IsLocked(LOCK_NAV.Crazy))
+        if (!TG.IsLocked(LOCK_NAV.Crazy))
         {
             for (int i = 0; i < objectButtons.Count; ++i)
             {
@@ -376,12 +376,12 @@ public class LobbyCrazyMgr : LobbySceneMgrBase
 
     #region Lock
     /// <summary>
-    /// Returns the inverse of TG.IsLocked; callers treat true as "show placeholder, don't build the
+    /// Returns whether Crazy is locked; callers treat true as "show placeholder, don't build the
     /// map".
     /// </summary>
     private bool InitLock()
     {
-        var enabled = !TG.IsLocked(LOCK_NAV.Crazy);
+        var enabled = TG.IsLocked(LOCK_NAV.Crazy);
 
         uilock = crazyRoot.transform.Find("Lock").gameObject;
         NGUITools.SetActive(uilock, enabled);

@@ -52,14 +52,14 @@ public class LobbyHomeMgr : LobbySceneMgrBase
     }
 
     /// <summary>
-    /// The shadows and button states follow _enabled only while TG.IsLocked returns true for Home.
+    /// The shadows and button states follow _enabled only while Home is open.
     /// </summary>
     public override void SetActive(bool _enabled)
     {
         homeRoot.SetActive(_enabled);
         ShowModel(!_enabled);
 
-        if(TG.IsLocked(LOCK_NAV.Home))
+        if(!TG.IsLocked(LOCK_NAV.Home))
         {
             SetMyCharacterShadow(_enabled);
 
@@ -231,12 +231,11 @@ public class LobbyHomeMgr : LobbySceneMgrBase
     }
 
     /// <summary>
-    /// Buttons are enabled only when TG.IsLocked returns true, so the return value is the inverse
-    /// of that lock check.
+    /// Returns whether Home is locked; its lock is then shown and its buttons are disabled.
     /// </summary>
     private bool InitLock()
     {
-        var enabled = !TG.IsLocked(LOCK_NAV.Home);
+        var enabled = TG.IsLocked(LOCK_NAV.Home);
 
         uilock = homeRoot.transform.Find("Lock").gameObject;
         NGUITools.SetActive(uilock, enabled);
@@ -386,11 +385,11 @@ public class LobbyHomeMgr : LobbySceneMgrBase
 
     #region Event handler
     /// <summary>
-    /// Rebuilds only while the Home lock check holds, the same state in which the buttons exist.
+    /// Rebuilds only while Home is open, the same state in which the buttons exist.
     /// </summary>
     private void OnChangeMyCharacterOnUI(EUIEvent _e)
     {
-        if(false == TG.IsLocked(LOCK_NAV.Home))
+        if(TG.IsLocked(LOCK_NAV.Home))
         {
             return;
         }
@@ -400,7 +399,7 @@ public class LobbyHomeMgr : LobbySceneMgrBase
 
     private void OnChangeMyPetOnUI(EUIEvent _e)
     {
-        if (false == TG.IsLocked(LOCK_NAV.Home))
+        if (TG.IsLocked(LOCK_NAV.Home))
         {
             return;
         }

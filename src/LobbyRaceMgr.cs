@@ -36,9 +36,8 @@ public class LobbyRaceMgr : LobbySceneMgrBase
         cam = _cam;
 
         InitCenter();
-        // The argument is the raw IsLocked result; the top-rank podiums are filled only when it is
-        // true.
-        InitTopRankCubies(TG.IsLocked(LOCK_NAV.Race));
+        // The top-rank podiums are filled only when the race area is open.
+        InitTopRankCubies(!TG.IsLocked(LOCK_NAV.Race));
         if (InitLock())
             return;
 
@@ -49,9 +48,9 @@ public class LobbyRaceMgr : LobbySceneMgrBase
     {
         raceRoot.SetActive(_enabled);
         ShowModel(!_enabled);
-        // Shadows, 3D buttons and ranker animations are toggled only when IsLocked is true,
+        // Shadows, 3D buttons and ranker animations are toggled only when the area is open,
         // matching the state in which the buttons were created.
-        if (!TG.IsLocked(LOCK_NAV.Race))
+        if (TG.IsLocked(LOCK_NAV.Race))
             return;
 
         SetMyCharacterShadow(_enabled);
@@ -152,20 +151,20 @@ public class LobbyRaceMgr : LobbySceneMgrBase
 
     private bool InitLock()
     {
-        var isOpen = !TG.IsLocked(LOCK_NAV.Race);
+        var isLocked = TG.IsLocked(LOCK_NAV.Race);
 
         uilock = raceRoot.transform.Find("Lock").gameObject;
-        // The Lock overlay is shown when IsLocked is false, and the other buttons are then enabled
+        // The Lock overlay is shown while the area is locked, and the other buttons are then enabled
         // with the opposite flag.
-        NGUITools.SetActive(uilock, isOpen);
+        NGUITools.SetActive(uilock, isLocked);
 
-        InitObjectButtons(!isOpen);
+        InitObjectButtons(!isLocked);
 
-        if (isOpen)
+        if (isLocked)
             SetMyCharacterShadow(false);
 
         // A true result makes Init skip creating the player's car and pet.
-        return isOpen;
+        return isLocked;
     }
 
     private void InitMySolvonorAndPet()
@@ -386,16 +385,16 @@ public class LobbyRaceMgr : LobbySceneMgrBase
 
     void OnChangeMySolvonorOnUI(EUIEvent _e)
     {
-        // Rebuilds on change only when IsLocked is true, the same state in which the car and pet
+        // Rebuilds on change only when the area is open, the same state in which the car and pet
         // were first created.
-        if (!TG.IsLocked(LOCK_NAV.Race))
+        if (TG.IsLocked(LOCK_NAV.Race))
             return;
         CreateMySolvonor();
     }
 
     void OnChangeMyPetOnUI(EUIEvent _e)
     {
-        if (!TG.IsLocked(LOCK_NAV.Race))
+        if (TG.IsLocked(LOCK_NAV.Race))
             return;
         CreateMyPet();
     }

@@ -32,9 +32,9 @@ public class PanelGameReadyPvp5 : BasePanel
         EventDelegate.Set(btnLeague2.onClick, OnClick_League2);
         EventDelegate.Set(btnLeague3.onClick, OnClick_League3);
 
-        // The lock overlay is shown when TG.IsLocked returns false for that league.
-        NGUITools.SetActive(widLockSilver.gameObject, !TG.IsLocked(LOCK_NAV.RaceSilver));
-        NGUITools.SetActive(widLockGold.gameObject, !TG.IsLocked(LOCK_NAV.RaceGold));
+        // The lock overlay is shown while that league is locked.
+        NGUITools.SetActive(widLockSilver.gameObject, TG.IsLocked(LOCK_NAV.RaceSilver));
+        NGUITools.SetActive(widLockGold.gameObject, TG.IsLocked(LOCK_NAV.RaceGold));
 
         // A bronze-click UI event, such as from a tutorial, acts like pressing league 1.
         G.ED.AddEventListener<EUIEvent>(SolvonorEventType.CLICK_GAME_READY_BTN_RACE_BRONZE, OnClickBronze);

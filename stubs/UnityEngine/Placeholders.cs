@@ -43,8 +43,8 @@ namespace UnityEngine {
 			// A list of the game's own scripts held its items: one blank item stands for them, or as many as the
 			// scene object's descriptor says the scene held.
 			Type et = ft.IsArray ? ft.GetElementType() : ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : null;
-			// Other components', objects' and serialized classes' lists are empty unless a descriptor gives their count.
-			int n = et == null || !typeof(Component).IsAssignableFrom(et) && et != typeof(GameObject) && !(et.IsClass && et.IsDefined(typeof(SerializableAttribute), false)) ? 0
+			// Other components', objects' and serialized classes' and structs' lists are empty unless a descriptor gives their count.
+			int n = et == null || !typeof(Component).IsAssignableFrom(et) && et != typeof(GameObject) && !Cloning.UserSerializable(et) ? 0
 				: Items(owner, name, typeof(MonoBehaviour).IsAssignableFrom(et) && et.Assembly != typeof(Object).Assembly && et.Assembly.GetName().Name != "NGUI" ? 1 : 0);
 			if (et != null) {
 				IList l = ft.IsArray ? (IList)Array.CreateInstance(et, n) : (IList)Activator.CreateInstance(ft);
@@ -67,8 +67,8 @@ namespace UnityEngine {
 				}
 				return Blank(ft, name);
 			}
-			if (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && ft.GetConstructor(Type.EmptyTypes) != null && !typeof(Delegate).IsAssignableFrom(ft)) {
-				// The serializer fills a serialized class's own fields as well (arrays empty, not null).
+			if (Cloning.UserSerializable(ft) && (ft.IsValueType || ft.GetConstructor(Type.EmptyTypes) != null)) {
+				// The serializer fills a serialized class's or struct's own fields as well (arrays empty, not null).
 				object o = Activator.CreateInstance(ft);
 				if (depth < MaxDepth)
 					foreach (FieldInfo f in ft.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
@@ -244,8 +244,8 @@ namespace UnityEngine {
 			return UserSerializable(t) && !t.IsAbstract;
 		}
 
-		static bool UserSerializable(Type t) {
-			return t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t) && (t.Namespace == null || !t.Namespace.StartsWith("System"));
+		internal static bool UserSerializable(Type t) {
+			return (t.IsClass || t.IsValueType && !t.IsPrimitive && !t.IsEnum) && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t) && (t.Namespace == null || !t.Namespace.StartsWith("System"));
 		}
 
 		static object Remap(object v, Dictionary<object, object> map, int depth) {

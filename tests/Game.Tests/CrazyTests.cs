@@ -125,10 +125,10 @@ public class CrazyTests {
 		});
 	}
 
-	// From the lobby's crazy map: the chapter list picks the open chapter, the car on the map opens the ready panel,
-	// and the run is raced with a tap of the jump button on each turn sign to the end sign; the obstacles it hits take
-	// its hearts, the revive offer is bought with cubes and the run goes on; the server keeps the cleared step and
-	// the clear panel offers the next stage.
+	// From the lobby's crazy map, opened with stage 25 (stages 1-26 cleared): the chapter list picks the open chapter,
+	// the car on the map opens the ready panel, and the run is raced with a tap of the jump button on each turn sign to
+	// the end sign; the obstacles it hits take its hearts, the revive offer is bought with cubes and the run goes on;
+	// the server keeps the cleared step and the clear panel offers the next stage.
 	[Fact]
 	public void CrazyStageIsRacedFromTheLobbyToAClear() {
 		World.Isolated(() => {
@@ -136,6 +136,7 @@ public class CrazyTests {
 			try {
 				for (int start = 0; start < 2; start++) {
 					if (start == 1) {
+						server = World.EditState(server, s => World.Cleared(s, 26));
 						World.Restart();
 					}
 					World.SignIn();

@@ -47,6 +47,8 @@ public class InventoryTests {
 				Assert.True(World.WaitFor(() => clear != null, 30));
 				Assert.Equal("2,4,5", clear["nqc"]);
 
+				// The home area, where the panels are, opens with stage 3 (stages 1-4 cleared).
+				server = World.EditState(server, s => World.Cleared(s, 4));
 				World.Restart();
 				SignIn("SceneLobby");
 				Assert.True(World.WaitFor(() => Active("PanelEvents"), 30));

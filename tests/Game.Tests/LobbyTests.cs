@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -21,11 +20,9 @@ public class LobbyTests {
 			try {
 				World.SignIn();
 				Assert.True(World.WaitFor(() => SceneManager.GetActiveScene().name != "SceneTitle_JallaVex", 60));
-				// Two days pass for the pot: the server, stopped, finds the account's pot two days older.
-				World.Stop(server);
-				string data = Path.GetDirectoryName(Engine.PersistentDataPath), state = Path.Combine(data, "server/state.json");
-				File.WriteAllText(state, Regex.Replace(File.ReadAllText(state), "\"PotTime\": ([1-9][0-9]*)", m => "\"PotTime\": " + (long.Parse(m.Groups[1].Value) - 2 * 86400)));
-				server = Launcher.StartServer(World.Root, data);
+				// Two days pass for the pot, which stands in the home area, opened with stage 3 (stages 1-4 cleared): the
+				// server, stopped, finds the account's pot two days older.
+				server = World.EditState(server, s => World.Cleared(Regex.Replace(s, "\"PotTime\": ([1-9][0-9]*)", m => "\"PotTime\": " + (long.Parse(m.Groups[1].Value) - 2 * 86400)), 4));
 
 				World.Restart();
 				World.SignIn();

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -164,10 +163,7 @@ public class RaceTests {
 				Assert.Equal(20, G.ME.racScore);
 
 				// A week later: the server starts again with the race's week behind its clock.
-				World.Stop(server);
-				string data = Path.GetDirectoryName(Engine.PersistentDataPath), state = Path.Combine(data, "server", "state.json");
-				File.WriteAllText(state, Regex.Replace(File.ReadAllText(state), "\"RaceWeek\": ([1-9][0-9]*)", m => "\"RaceWeek\": " + (long.Parse(m.Groups[1].Value) - 1)));
-				server = Launcher.StartServer(World.Root, data);
+				server = World.EditState(server, s => Regex.Replace(s, "\"RaceWeek\": ([1-9][0-9]*)", m => "\"RaceWeek\": " + (long.Parse(m.Groups[1].Value) - 1)));
 				long cube = G.MONEY.cube;
 				var q = new DRequestParam();
 				q.Add("chapter", 1);
@@ -180,6 +176,45 @@ public class RaceTests {
 				Assert.Equal("@RANK_ONE|1", G.prevLeagueReward.nameKey);
 				Assert.Equal(cube + G.prevLeagueReward.rewardAmount, G.MONEY.cube);
 				Assert.Equal(0, G.ME.racScore);
+			} finally {
+				World.Stop(server);
+			}
+		});
+	}
+
+	// The race area opens with stage 15: before it the area shows its lock and its 5-car object is no button; after
+	// stage 15's clear the lobby shows the race guide, whose first step turns to the open race area and stays, and
+	// whose second taps the area's button, which opens the 5-car ready panel with the silver and gold leagues locked.
+	[Fact]
+	public void RaceAreaOpensWithStage15AndItsGuideOpensTheReadyPanel() {
+		World.Isolated(() => {
+			var server = World.Start(47721);
+			try {
+				World.SignIn();
+				Assert.True(World.WaitFor(() => SceneManager.GetActiveScene().name.StartsWith("GameMode"), 60));
+				for (int last = 14; last <= 15; last++) {
+					int cleared = last;
+					server = World.EditState(server, s => World.Cleared(s, cleared));
+					World.Restart();
+					World.SignIn();
+					Assert.True(World.WaitFor(() => UnityEngine.Object.FindObjectOfType<LobbyRaceMgr>() != null, 60));
+					Player.Do("wait 3");
+					var raceLock = Engine.AllObjects.Single(g => g.name == "Lock" && g.transform.parent.name == "Race");
+					var button = GameObject.Find("P_a00_Btn_Pvp5");
+					Assert.Equal(cleared < 15, raceLock.activeSelf);
+					Assert.Equal(cleared < 15, !button.GetComponents<Component>().Any(c => c is ObjectButton));
+				}
+				World.CloseLobbyPopups(false);
+				PanelGameTutorial guide = null;
+				Assert.True(World.WaitFor(() => (guide = UnityEngine.Object.FindObjectsOfType<PanelGameTutorial>().FirstOrDefault(t => t.name == "PanelUITutoStage_0003")) != null, 20));
+				Player.Do("click PanelGameTutorial.S_Tuto03_GoRace");
+				Player.Do("wait 2");
+				Assert.True(Engine.AllObjects.Single(g => g.name == "Race" && g.transform.parent.name == "UI Root").activeSelf);
+				Assert.True(guide != null && guide.gameObject.activeInHierarchy);
+				Player.Do("click PanelGameTutorial.S_Tuto03_OpenRace");
+				Assert.True(World.WaitFor(() => UnityEngine.Object.FindObjectOfType<PanelGameReadyPvp5>() != null, 10));
+				Player.Do("wait 2");
+				Assert.Equal(2, Engine.AllObjects.Count(g => (g.name == "widLockSilver" || g.name == "widLockGold") && g.activeInHierarchy));
 			} finally {
 				World.Stop(server);
 			}

@@ -3,11 +3,11 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// From the lobby, against the server stand-in: coins buy a key refill, and with the race keys spent the race's key
-// panel offers the full set a purchase gives and coins buy it; an ad answers none available; the gacha draw
-// the coins can't pay opens the need-coin panel, whose cubes buy the shortfall, and the draw shows its card pack; a
-// spin shows its reward; an event package the cubes can't pay opens the need-cube panel; a cube store purchase
-// nothing paid for is refused and grants nothing.
+// From the lobby of an account that opened the home and race areas (stages 1-16 cleared), against the server stand-in:
+// coins buy a key refill, and with the race keys spent the race's key panel offers the full set a purchase gives and
+// coins buy it; an ad answers none available; the gacha draw the coins can't pay opens the need-coin panel, whose cubes
+// buy the shortfall, and the draw shows its card pack; a spin shows its reward; an event package the cubes can't pay
+// opens the need-cube panel; a cube store purchase nothing paid for is refused and grants nothing.
 [Collection("Engine")]
 public class ShopTests {
 	static bool Active(string name) => Engine.AllObjects.Any(g => g.name == name && g.activeInHierarchy);
@@ -26,16 +26,13 @@ public class ShopTests {
 			try {
 				for (int start = 0; start < 2; start++) {
 					if (start == 1) {
+						server = World.EditState(server, s => World.Cleared(s, 16));
 						World.Restart();
 					}
 					World.SignIn();
 					Assert.True(World.WaitFor(() => SceneManager.GetActiveScene().name.StartsWith(start == 0 ? "GameMode" : "SceneLobby"), 60));
 				}
-				foreach (var (panel, close) in new[] { ("PanelEvents", "PanelEvent.OnClickClose"), ("PanelNotice", "PanelNotice.OnClickClose"), ("PanelNotice", "PanelNotice.OnClickClose"), ("PanelWebView", "btnClose") }) {
-					Assert.True(World.WaitFor(() => Active(panel), 30));
-					Player.Do("wait 1");
-					Player.Do("click " + close);
-				}
+				World.CloseLobbyPopups();
 				Player.Do("wait 5");
 
 				// The refill's 300 coins of the price table, five keys more.

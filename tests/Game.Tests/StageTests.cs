@@ -5,13 +5,13 @@ using Xunit;
 
 [Collection("Engine")]
 public class StageTests {
-	// A new account's tutorial stage, raced through the game's own code: the car runs the track, the player taps
-	// the jump button in the middle of each turn sign (a great turn) and to jump the obstacles after the first turn,
-	// picks up the coins and crosses the end sign; the cone before the first turn costs a heart. At the first turn
-	// the stage's action guide holds the race, the jump button under it doing nothing, until the guide's button is
-	// tapped, which makes the turn. The game's clear counts the coins (the stage's coin mission), score, combo, best
-	// combo and stars, and its next-stage button takes the player to the lobby, whose first ready panel (stage 2)
-	// shows flow guide 1, whose start starts stage 2.
+	// A new account's tutorial stage, raced through the game's own code: the car runs the track, the player taps the
+	// jump button in the middle of each turn sign (a great turn) and to jump the obstacles after the first turn, picks
+	// up the coins and crosses the end sign; the cone before the first turn costs a heart. At the first turn the
+	// stage's action guide holds the race, the jump button under it doing nothing, until the guide's button is tapped,
+	// which makes the turn; the message guide before it and the action guide show their texts. The game's clear counts
+	// the coins (the stage's coin mission), score, combo, best combo and stars, and its next-stage button takes the
+	// player to the lobby, whose first ready panel (stage 2) shows flow guide 1, whose start starts stage 2.
 	[Fact]
 	public void TutorialStageIsRacedToAClear() {
 		World.Isolated(() => {
@@ -23,8 +23,11 @@ public class StageTests {
 				var car = game.ctlCar;
 				SignBase tapped = null;
 				int turns = 0, guides = 0, lowest = car.ctlParam.energy.remains;
+				var messages = new HashSet<string>();
 				for (int frame = 0; frame < 900 && car.isReady; frame++) {
 					bool guide = SingletonMB2<InGameTutorialControl>.instance.IsOpen();
+					var message = Object.FindObjectOfType<PanelTutorialInGameMessage>();
+					if (message != null) messages.UnionWith(message.GetComponentsInChildren<UILabel>().Select(l => l.text));
 					Vector3 dir = car.ctlParam.move.dir;
 					bool blockAhead = turns > 0 && Object.FindObjectsOfType<Obstacle>().Any(o => {
 						float ahead = Vector3.Dot(o.transform.position - car.pos, dir);
@@ -42,6 +45,7 @@ public class StageTests {
 						Vector3 at = car.pos;
 						Player.Do("wait 1");
 						Assert.True(Game.isPaused && car.pos == at);
+						Assert.Contains("Tap the jump button at a turn sign to turn.", Object.FindObjectOfType<PanelTutorialInGameAction>().GetComponentsInChildren<UILabel>().Select(l => l.text));
 						Player.Do("click PanelTutorialInGameAction.OnClick_Close");
 						guides++;
 					}
@@ -50,6 +54,7 @@ public class StageTests {
 				}
 				Assert.Equal(2, turns);
 				Assert.Equal(1, guides);
+				Assert.Contains("Tap the jump button to jump over cones.", messages);
 				Assert.Equal(car.ctlParam.setting.energyMax - EnergyParam.HEART_ONE, lowest);
 				Assert.Equal(1, game.mgrScore.combo);
 				Assert.False(car.isDead);

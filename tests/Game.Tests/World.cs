@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 // Each test starts from an empty engine with the shipped resources and a fresh persistent folder; a job's test
@@ -41,6 +43,30 @@ public static class World {
 	public static void Stop(Process server) {
 		if (!server.HasExited) server.Kill();
 		server.WaitForExit();
+	}
+
+	// The account's saved state, edited while the server is stopped (days passed, stages cleared as a player would
+	// have cleared them); the server starts again on it.
+	public static Process EditState(Process server, Func<string, string> edit) {
+		Stop(server);
+		string data = Path.GetDirectoryName(Engine.PersistentDataPath), state = Path.Combine(data, "server", "state.json");
+		File.WriteAllText(state, edit(File.ReadAllText(state)));
+		return Launcher.StartServer(Root, data);
+	}
+
+	// Stages 1 to last cleared, with their stars and missions.
+	public static string Cleared(string state, int last) {
+		return Regex.Replace(state, "\"Stages\": \\{[^}]*\\}", "\"Stages\": {" + string.Join(", ", Enumerable.Range(1, last).Select(s => "\"" + s + "\": [3, 1]")) + "}");
+	}
+
+	// The lobby's first-enter popups, closed as they come: the day's attendance (on the day's first start), the event
+	// and the notice, the web notice.
+	public static void CloseLobbyPopups(bool attendance = true) {
+		foreach (var (panel, close) in new[] { ("PanelEvents", "PanelEvent.OnClickClose"), ("PanelNotice", "PanelNotice.OnClickClose"), ("PanelNotice", "PanelNotice.OnClickClose"), ("PanelWebView", "btnClose") }.Skip(attendance ? 0 : 1)) {
+			Xunit.Assert.True(WaitFor(() => Engine.AllObjects.Any(g => g.name == panel && g.activeInHierarchy), 30));
+			Player.Do("wait 1");
+			Player.Do("click " + close);
+		}
 	}
 
 	// A job's test runs in a domain of its own, as a fresh start of the program would: the game's static state
