@@ -1,5 +1,6 @@
 // The engine's part of the start: folders, the game server stand-in, the scene table and the first scene.
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -110,6 +111,9 @@ public static class Launcher {
 		CDSettings.current.udwServiceCheck = CDSettings.current.udwServiceCheck.Replace(":47433/", ":" + ServerPort + "/");
 		// A game scene's mode script sits on "_GamePlayCore", where the track builder, items and obstacles find it.
 		Engine.SceneRootNames = Engine.Scenes.Where(e => e.Value != null && typeof(GameModeBase).IsAssignableFrom(e.Value)).ToDictionary(e => e.Key, e => "_GamePlayCore");
+		// The map builders' root: BuilderUtil.GetBaseTransform makes "_Track" where none is found, so a built map holds only
+		// what the builder put on it (a crazy map's chest is found on its block, not under "_Deco").
+		Engine.NotInScenes = new HashSet<string> { "_Track" };
 		Engine.SceneObjects = scene => { BuildUIRoot(scene); BuildInGamePanels(scene); BuildReadyPanels(scene); };
 		SceneManager.LoadScene(SceneInfo.GetSceneName(CDSettings.config.scenes.splash));
 		Engine.Frame();

@@ -15,6 +15,8 @@ namespace UnityEngine {
 		public static Action<string> SceneObjects;
 		// The name of the object carrying a scene's root script, where the scene names it otherwise than the scene.
 		public static Dictionary<string, string> SceneRootNames = new Dictionary<string, string>();
+		// Names no scene holds: GameObject.Find answers null for them until the game makes one.
+		public static HashSet<string> NotInScenes = new HashSet<string>();
 		public static float FrameTime = 1f / 30f;
 		public static Dictionary<string, IJavaClass> JavaClasses = new Dictionary<string, IJavaClass>();
 

@@ -202,7 +202,8 @@ namespace UnityEngine {
 					if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
 				} else if (g.name == name) return g;
 			}
-			// The scene that would hold it is missing: a placeholder of that name.
+			// The scene that would hold it is missing: a placeholder of that name; none for a name no scene holds.
+			if (Engine.NotInScenes.Contains(name)) return null;
 			GameObject root = null;
 			foreach (GameObject g in Engine.objects) if (g.m_placeholder && g.m_transform.m_parent == null && g.name == first && g.activeInHierarchy) root = g;
 			if (root == null) root = Placeholders.NewObject(first, null, 0);

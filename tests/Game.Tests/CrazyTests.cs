@@ -125,10 +125,10 @@ public class CrazyTests {
 		});
 	}
 
-	// From the lobby's crazy map, opened with stage 25 (stages 1-26 cleared): the chapter list picks the open chapter,
-	// the car on the map opens the ready panel, and the run is raced with a tap of the jump button on each turn sign to
-	// the end sign; the obstacles it hits take its hearts, the revive offer is bought with cubes and the run goes on;
-	// the server keeps the cleared step and the clear panel offers the next stage.
+	// From the lobby's crazy map, opened with stage 25 (stages 1-26 cleared): the chest shows the chapter's reward, the
+	// chapter list picks the open chapter, the car on the map opens the ready panel, and the run is raced with a tap of
+	// the jump button on each turn sign to the end sign; the obstacles it hits take its hearts, the revive offer is
+	// bought with cubes and the run goes on; the server keeps the cleared step and the clear panel offers the next stage.
 	[Fact]
 	public void CrazyStageIsRacedFromTheLobbyToAClear() {
 		World.Isolated(() => {
@@ -145,6 +145,12 @@ public class CrazyTests {
 				Player.Do("wait 5");
 				Player.Do("click BtnCrazy");
 				Player.Do("wait 2");
+				// The chest on the map's last block shows the chapter's reward.
+				Player.Do("click P_a00_Btn_CrazyChest");
+				Assert.True(World.WaitFor(() => Engine.AllObjects.Any(g => g.name == "PanelCrazyRewardPreview" && g.activeInHierarchy), 10));
+				Player.Do("wait 1");
+				Player.Do("click PanelCrazyRewardPreview/btnClose");
+				Player.Do("wait 1");
 				Player.Do("click P_a00_Btn_Crazymap");
 				Assert.True(World.WaitFor(() => Engine.AllObjects.Any(g => g.name == "00" && g.activeInHierarchy), 10));
 				Player.Do("click wrapContent/00");

@@ -51,12 +51,15 @@ public class InventoryTests {
 				server = World.EditState(server, s => World.Cleared(s, 4));
 				World.Restart();
 				SignIn("SceneLobby");
-				Assert.True(World.WaitFor(() => Active("PanelEvents"), 30));
+				World.CloseLobbyPopups();
 				Assert.Equal("10", Label("cube/textCube"));
+				Player.Do("until BtnHome 10");
+				Player.Do("click BtnHome");
+				Player.Do("wait 2");
 
 				// One row a quest type, finished first: the 3000 score quest's car and the item quest's pet are taken,
 				// then the type's next row, the 10000 score quest, pays five cubes.
-				Player.Do("click LobbyHomeMgr.OnClick_Achievement");
+				Player.Do("click P_a00_Btn_Achievement");
 				Assert.True(World.WaitFor(() => Object.FindObjectsOfType<ItemAchievementList>().Length > 0, 10));
 				foreach (string goal in new[] { "Score 3000 in one run", "Pick up 5 items", "Score 10000 in one run" }) {
 					Run<ItemAchievementList>(i => i.GetComponentsInChildren<UILabel>().Any(l => l.name == "lbGoal" && l.text == goal), "OnClick_Reward");
@@ -67,7 +70,7 @@ public class InventoryTests {
 
 				// The cars: the third set's quest car makes its collection complete; its reward car is taken, shown and
 				// chosen.
-				Player.Do("click LobbyHomeMgr.OnClick_Character");
+				Player.Do("click Solvonor_Placement");
 				Player.Do("wait 1");
 				Assert.Equal("Red Runner", Label("invenDetailInfo/lblName"));
 				Run<InvenGroupListItemBase>(i => i.IsSame(3), "OnClickBtn");
@@ -84,11 +87,12 @@ public class InventoryTests {
 				Player.Do("click PanelInvenSolvonor.Close");
 				Player.Do("wait 2");
 				Assert.Equal(6, G.ME.car.pid);
-				// The lobby's car is the chosen one's model, from its bundle.
-				Assert.True(World.WaitFor(() => Engine.AllObjects.Any(g => g.name.StartsWith(PrefabUtil.GetCarModel(G.ME.car.mid, TYPE_CP_MODEL.lobby)) && g.activeInHierarchy), 5));
+				// The home's car is the chosen one's model, from its bundle.
+				Assert.True(World.WaitFor(() => Engine.AllObjects.Any(g => g.name.StartsWith(PrefabUtil.GetCarModel(G.ME.car.mid, TYPE_CP_MODEL.panel))
+					&& g.transform.parent?.name == "Solvonor_Placement" && g.activeInHierarchy), 5));
 
 				// The pets: the item quest's pet, of the third set, is chosen.
-				Player.Do("click LobbyHomeMgr.OnClick_Pet");
+				Player.Do("click Pet_Placement");
 				Player.Do("wait 1");
 				Run<InvenGroupListItemBase>(i => i.IsSame(3), "OnClickBtn");
 				Player.Do("click InvenDetailInfoPet.OnClick_Select");

@@ -49,6 +49,8 @@ public class LobbyTests {
 				Assert.Equal("5/5", Label("Lbl"));
 
 				// The pot's two days of coins, taken with OK, count up on the coin label.
+				Player.Do("click BtnHome");
+				Player.Do("wait 2");
 				Player.Do("click RewardItemPlace");
 				Player.Do("wait 3");
 				Player.Do("click PanelSkillRewardItem/btnOk");

@@ -74,15 +74,17 @@ public class ShopTests {
 					Click(close);
 
 				// 1000 coins a draw: the shortfall of 500 at 100 coins a cube costs 5 cubes.
-				Click("LobbyHomeMgr.OnClick_Gacha");
+				Click("BtnHome");
+				Click("P_a00_Btn_Gatcha");
 				Click("PanelGatcha.OnClick_Solvonor");
 				Assert.True(World.WaitFor(() => Active("PanelNeedCoin") && Label("lbCubePrice") == "5", 5));
 				Click("PanelNeedCoin.ClickBtn_Buy");
 				Assert.True(World.WaitFor(() => Active("newRewardInfos"), 15));
 				Assert.Equal(("0", "5"), (Label("textCoin"), Label("textCube")));
 				Click("PanelResultCardpackCar.Close");
+				Click("PanelResultCardpackCar/btnClose");
 
-				Click("LobbyHomeMgr.OnClick_DailyReward");
+				Click("P_a00_Btn_DailySpin");
 				Click("PanelRewardSpin.OnClick_Spin");
 				Assert.True(World.WaitFor(() => Active("PanelSpinRewardConfirm"), 15));
 				Click("PanelRewardSpin.OnClick_Close");
