@@ -113,6 +113,7 @@ public class AccountSetting : MonoBehaviour
             {
                 var panel = PopupControl.OpenPopup(TYPE_POPUP.SocialLoginConfirm) as PanelSocialLoginConfirm;
                 panel.InitWithLogout(PanelSocialLoginConfirm.SocialType.Game, true);
+                UpdateGameSocial();
             });
         }
         else
@@ -121,6 +122,7 @@ public class AccountSetting : MonoBehaviour
             {
                 var panel = PopupControl.OpenPopup(TYPE_POPUP.SocialLoginConfirm) as PanelSocialLoginConfirm;
                 panel.Init(PanelSocialLoginConfirm.SocialType.Game, true);
+                UpdateGameSocial();
             });
         }
     }
@@ -132,6 +134,7 @@ public class AccountSetting : MonoBehaviour
             {
                 var panel = PopupControl.OpenPopup(TYPE_POPUP.SocialLoginConfirm) as PanelSocialLoginConfirm;
                 panel.InitWithLogout(PanelSocialLoginConfirm.SocialType.Friend, true);
+                UpdateFriendSocial();
             });
         }
         else
@@ -140,6 +143,7 @@ public class AccountSetting : MonoBehaviour
             {
                 var panel = PopupControl.OpenPopup(TYPE_POPUP.SocialLoginConfirm) as PanelSocialLoginConfirm;
                 panel.Init(PanelSocialLoginConfirm.SocialType.Friend, true);
+                UpdateFriendSocial();
             });
         }
     }
