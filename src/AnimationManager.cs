@@ -21,11 +21,11 @@ public class AnimationManager {
 
     #region METHOD
     public void PlayAnimation(int _obsUid, float _duration, string _animName, WrapMode _wrapMode) {
-        ctlCar.modelAnim.Play(_animName, _wrapMode);
         // Only timed animations get a fake tween, which stops the animation when it is cleared.
         if (_duration > 0f) {
             CreateTween_Fake(_duration, TYPE_CAR_TWEEN.animation);
         }
+        ctlCar.modelAnim.Play(_animName, _wrapMode);
     }
 
     public void StopAnimation(int _obsUid, string _animName) { }
@@ -141,14 +141,17 @@ public class AnimationManager {
         // coroutine clears it.
         tweens[_type] = tween;
 
-        StoppableCoroutine coroutine = new StoppableCoroutine(CreateTween_FakeLoop(_type, _duration));
+        StoppableCoroutine coroutine = new StoppableCoroutine(CreateTween_FakeLoop(_type, _duration, tween));
         ctlCar.StartCoroutine(coroutine);
     }
 
-    private IEnumerator CreateTween_FakeLoop(TYPE_CAR_TWEEN _type, float _duration) {
+    private IEnumerator CreateTween_FakeLoop(TYPE_CAR_TWEEN _type, float _duration, Sequence _tween) {
         yield return new WELVANIXWaitForSeconds(_duration);
 
-        ClearTween(_type, true);
+        Sequence current;
+        if (tweens.TryGetValue(_type, out current) && current == _tween) {
+            ClearTween(_type, true);
+        }
     }
 
     private void AddGhostLog(TYPE_CAR_TWEEN _type, float _duration, int _amount, float _xz) {
