@@ -14,6 +14,7 @@ public class AssetBundleDownloader : MonoBehaviour {
     private Dictionary<string, List<Action<AssetBundle>>> handlers = new Dictionary<string, List<Action<AssetBundle>>>();
 
     private AssetBundleMultipleDownloadHandler multiHandler;
+    private List<AssetBundleMultipleDownloadHandler> multiHandlers = new List<AssetBundleMultipleDownloadHandler>();
     private Dictionary<string, Request> requests = new Dictionary<string, Request>();
 
     private bool isRunning;
@@ -24,9 +25,17 @@ public class AssetBundleDownloader : MonoBehaviour {
             abNames.Add(_infos[i].name);
             queue.Add(_infos[i]);
         }
-        // A new batch replaces the previous multiHandler, so the earlier batch's progress and
-        // success callbacks get no further results.
-        multiHandler = new AssetBundleMultipleDownloadHandler(abNames, _onProgress, _onSuccess);
+        // Each batch keeps its own handler, so an earlier batch's progress and success
+        // callbacks still get their results. A handler leaves the list once it has reported,
+        // so bundles of later batches do not call its success callback again.
+        AssetBundleMultipleDownloadHandler handler = null;
+        handler = multiHandler = new AssetBundleMultipleDownloadHandler(abNames, _onProgress, (bool _ok) => {
+            multiHandlers.Remove(handler);
+            if(_onSuccess != null) {
+                _onSuccess(_ok);
+            }
+        });
+        multiHandlers.Add(handler);
 
         if(!isRunning) {
             ProcDownload();
@@ -91,6 +100,7 @@ public class AssetBundleDownloader : MonoBehaviour {
             // An empty queue ends the run and drops every pending callback along with the batch
             // handler.
             multiHandler = null;
+            multiHandlers.Clear();
             handlers.Clear();
             isRunning = false;
         }
@@ -123,8 +133,8 @@ public class AssetBundleDownloader : MonoBehaviour {
     }
 
     private void OnCompleteDownload(AssetBundleInfo _info, AssetBundle _bundle) {
-        if(multiHandler != null) 
-            multiHandler.OnComplete(_info.name, _bundle != null);
+        foreach(AssetBundleMultipleDownloadHandler handler in multiHandlers.ToArray())
+            handler.OnComplete(_info.name, _bundle != null);
             
         if(handlers.Has(_info.name)) {
             for(int i = 0; i < handlers[_info.name].Count; ++i) {
