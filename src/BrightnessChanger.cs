@@ -36,8 +36,7 @@ public class BrightnessChanger : MonoBehaviour
 
     void OnDestroy()
     {
-        // Reverts this object's material rather than the target's.
-        MaterialColorManager.instance.RevertMaterial(this.gameObject);
+        MaterialColorManager.instance.RevertMaterial(this.target);
     }
 
     void UpdateBrightness(float _curRate)
@@ -48,7 +47,7 @@ public class BrightnessChanger : MonoBehaviour
     void OnCompleteBrightness()
     {
         if(this.revertWhenEnd)
-            MaterialColorManager.instance.RevertMaterial(this.gameObject);
+            MaterialColorManager.instance.RevertMaterial(this.target);
 
         this.onEnd();
     }
