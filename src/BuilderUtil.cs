@@ -1320,7 +1320,7 @@ public static class BuilderUtil
 		string bundleName;
 
 		// 뒷 배경(_B)
-		bundleName = AssetBundleSettings.instance.GetBundleName(PrefabUtil.GetGameBg(mapDataList[0].Split(new char[] { '|' })[4]));
+		bundleName = AssetBundleSettings.instance.GetBundleName(PrefabUtil.GetGameBg(mapDataList[0].Split(new char[] { '|' })[5]));
 		if (!string.IsNullOrEmpty(bundleName) && bundles.IndexOf(bundleName) == -1)
 		{
 			bundles.Add(bundleName);
