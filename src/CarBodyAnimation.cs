@@ -147,7 +147,11 @@ public class CarBodyAnimation : MonoBehaviour {
 		locked = false;
 
 		Stop();
-		Play(extraAnimType);
+		if (extraAnimType == TYPE_CAR_BODY_EXTRA_ANIM.None) {
+			Play(baseAnimType);
+		} else {
+			Play(extraAnimType);
+		}
 		locked = true;
 	}
 
