@@ -383,7 +383,7 @@ public class CarGhost : CarControl
         // Fires the pending action slightly early: up to 5% of one frame before its recorded time.
         // With a frame of 0.02 s, an action at 12.000 s fires once the lap clock reaches 11.999 s,
         // so float drift cannot delay it by a whole frame.
-        if (ctlGame.mgrLap.time >= ghostActionTime - num * 0.05f)
+        if (historyIdx != 0 && ctlGame.mgrLap.time >= ghostActionTime - num * 0.05f)
         {
             ProcHistoryAction();
             return true;
