@@ -77,6 +77,12 @@ public class CharacterOnStageMap : MonoBehaviour
         if (G.ED != null) {
 		    G.ED.RemoveEventListener<EUIEvent>(SolvonorEventType.CHANGE_MY_SOLVONOR_ON_UI, OnChangeMyCharacterOnUI);
         }
+		if (null != character) {
+			Destroy(character);
+		}
+		if (null != tail) {
+			Destroy(tail.gameObject);
+		}
 	}
     
 	void Init (Transform stageMap, int curPathOrder, List<Vector3> allPathPosList)
