@@ -758,7 +758,7 @@ public static class Constants {
 
 
 	/* https://regexr.com/ */
-	public static readonly Regex REGEX_LOBBY_KIT  = new Regex( @"^PL_(Adventure|Crazy)_.+(\d+)$", RegexOptions.Compiled | RegexOptions.IgnoreCase );
+	public static readonly Regex REGEX_LOBBY_KIT  = new Regex( @"^PL_(Adventure|Crazy)_.+?(\d+)$", RegexOptions.Compiled | RegexOptions.IgnoreCase );
 
 	/// <summary>
 	/// The area number must be two digits from 01 to 99. "P_a01_barrel" matches with group 1 equal
