@@ -88,7 +88,7 @@ public class ConvertUtil
         byte[] encryptedBytes = Convert.FromBase64String(_str);
         byte[] decryptedBytes = transform.TransformFinalBlock(encryptedBytes, 0, encryptedBytes.Length);
 
-        return Encoding.UTF8.GetString(decryptedBytes);
+        return Encoding.UTF8.GetString(decryptedBytes).TrimEnd('\0');
     }
 
 
