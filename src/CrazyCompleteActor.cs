@@ -144,11 +144,15 @@ public class CrazyCompleteActor : MonoBehaviour
     }
 
     /// <summary>
-    /// Fires on every CREATE_CRAZY_MAP. If no reward view is open, the callback throws on
-    /// rewardView.
+    /// Fires on every CREATE_CRAZY_MAP. Does nothing unless a reward view is open.
     /// </summary>
     private void OnCreateCrazyMap(EUIEvent _e)
     {
+        if (rewardView == null)
+        {
+            return;
+        }
+
         character = null;
         int curCrazyChapterId = FindCrazyChapterIdToCreate();
         PanelCrazyWorld panel = PopupControl.OpenPopup(TYPE_POPUP.crazyWorld) as PanelCrazyWorld;
