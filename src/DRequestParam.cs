@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Text;
 using UnityEngine;
 
@@ -145,12 +146,12 @@ public class DRequestParam
 		encParam.AppendFormat(DRequestDefaultParam.KV_FORMAT, key, val);
 	}
 	/// <summary>
-	/// The float is formatted with the current culture, so the decimal separator can vary by
+	/// The float is formatted with the invariant culture, so the decimal separator does not vary by
 	/// locale.
 	/// </summary>
 	public void Add(string key, float val)
 	{
-		encParam.AppendFormat(DRequestDefaultParam.KV_FORMAT, key, val);
+		encParam.AppendFormat(CultureInfo.InvariantCulture, DRequestDefaultParam.KV_FORMAT, key, val);
 	}
 
 	/// <summary>
