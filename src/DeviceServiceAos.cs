@@ -144,12 +144,12 @@ public sealed class DeviceServiceAos : DeviceServiceImpl
 		using (AndroidJavaObject currentActivity = AndroidUtil.GetCurrentActivity())
 		{
 			// The clipboard is set on the UI thread. The runnable runs after the using block has
-			// ended, but it still calls currentActivity.
+			// ended, so it looks up the current activity again.
 			currentActivity.Call("runOnUiThread", new object[]
 			{
 				new AndroidJavaRunnable(delegate()
 				{
-					AndroidJavaObject androidJavaObject = currentActivity.Call<AndroidJavaObject>("getSystemService", new object[]
+					AndroidJavaObject androidJavaObject = AndroidUtil.GetCurrentActivity().Call<AndroidJavaObject>("getSystemService", new object[]
 					{
 						"clipboard"
 					});
