@@ -182,8 +182,8 @@ public static class G
 	}
 
 	/// <summary>
-	/// Only errors and exceptions whose text contains "Stale touch" go on; every other message
-	/// returns before it is logged or reported.
+	/// Errors and exceptions whose text contains "Stale touch" return before they are logged or
+	/// reported; every other error or exception goes on.
 	/// </summary>
 	static void OnReceivedLogMessage( string condition, string stackTrace, LogType type )
 	{
@@ -191,7 +191,7 @@ public static class G
 		{
 			string m = string.Format( "{0}: {1}\n{2}", type, condition, stackTrace );
 
-			if( m.IndexOf( "Stale touch" ) == -1 )
+			if( m.IndexOf( "Stale touch" ) != -1 )
 				return;
 
 			Debug.LogError( SceneManager.GetActiveScene().name );
