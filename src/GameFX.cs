@@ -240,10 +240,9 @@ public class GameFX : MonoBehaviour
     /// </summary>
     public void AddTrail(TYPE_ITEM _type, Transform _trailParent, float _timeLimit)
     {
-        // Passes the new type, so an older trail of a different type is kept and then only
-        // overwritten in the TrailInfo below, without being recycled. Only a trail of the same
-        // type is recycled here.
-        this.RemoveTrail(_type, _trailParent);
+        // Passes the wildcard type, so any older trail on this parent is recycled before the
+        // TrailInfo below is overwritten.
+        this.RemoveTrail(TYPE_ITEM.none, _trailParent);
 
         if (!this.trailInfos.ContainsKey(_trailParent))
         {
@@ -386,12 +385,14 @@ public class GameFX : MonoBehaviour
     }
 
     /// <summary>
-    /// Spawns an alert with no lifetime set and without tracking it in ctlAlerts, so it is not
-    /// capped by ShowItemAlert and not cleared by HideItemAlert. _timeLimit is not used.
+    /// Spawns an alert that recycles after _timeLimit seconds, without tracking it in ctlAlerts, so it is not
+    /// capped by ShowItemAlert and not cleared by HideItemAlert.
     /// </summary>
     public void PlayAlert(TYPE_ITEM _type, Transform _parent, float _timeLimit)
     {
-        this.itemEffectAlerts.Spawn(_parent).Init(_type);
+        ItemEffectAlerts alert = this.itemEffectAlerts.Spawn(_parent);
+        alert.Init(_type);
+        alert.RecycleAfter(_timeLimit > 0 ? _timeLimit : 5);
     }
     #endregion PUBLIC FUNC NORMAL FX
 
