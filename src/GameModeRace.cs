@@ -239,7 +239,7 @@ public class GameModeRace : GameModeBase
         // The log count is sent as "<logger count>,<max combo>".
         Game.result.logCount = ctlCar.ctlLogger.GetCountEx() + "," + Game.result.comboMax.ToString();
         Game.result.rank = _isClear ? mgrGhost.finished + 1 : G.LOBBY_RAC.stage.ghostMax + 1;
-        Game.result.isDead = _isClear;
+        Game.result.isDead = !_isClear;
         // Ghost data is uploaded only for a clear. The recorder is emptied in either case.
         if (ctlCar.ghostRec != null && ctlCar.ghostRec.isAvailable == true)
         {
