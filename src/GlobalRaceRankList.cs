@@ -66,6 +66,16 @@ public class GlobalRaceRankList : ScrollViewBase
     {
         G.LOBBY_RAC.UpdateByJson(_json["rac"] as Dictionary<string, object>);
 
+        // Refresh the player's own rank label and pinned row with the server's rank.
+        labelMyRank.text = string.Format("{0}", G.LOBBY_RAC.rank);
+        NGUITools.SetActive(myRank, G.LOBBY_RAC.rank > 100);
+        if (G.LOBBY_RAC.rank > 100)
+        {
+            ItemGlobalRankList.Data myData = new ItemGlobalRankList.Data(int.MaxValue);
+            myData.info = G.ME;
+            myRankInfo.SetData(myData);
+        }
+
         // Sent as an event so PanelRaceRank can pass it to the reward tab.
         int totalRaceUserCount = int.Parse(_json["rankTotal"].ToString());
         G.DispatchEvent(EventCreator.ReceiveTotalRaceUserCountFromServer(totalRaceUserCount));
