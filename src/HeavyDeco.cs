@@ -31,4 +31,10 @@ public class HeavyDeco : MonoBehaviour
     {
         SetEffectActive(_e.quality);
     }
+
+    void OnDestroy()
+    {
+        if (G.ED != null)
+            G.ED.RemoveEventListener<EUIEvent>(SolvonorEventType.CHANGE_GAME_QUALITY, OnChangeGameQuality);
+    }
 }
