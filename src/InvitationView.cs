@@ -113,11 +113,11 @@ public class InvitationView : PageViewBase {
 		PopupControl.ToggleMiniLoadingPopup(false);
 
 		if(_json.Has("result")) {
-			// Here the result must be a list of dictionaries; a list of plain objects fails the
-			// cast and nothing is marked invited.
-			List<Dictionary<string, object>> resultList = _json["result"] as List<Dictionary<string, object>>;
-			if(!ListExtensions.IsNullOrEmpty(resultList)) {
-				foreach(var info in resultList) {
+			// The result is a list of objects; each entry is read as a dictionary.
+			List<object> resultList = _json["result"] as List<object>;
+			if(resultList != null && resultList.Count > 0) {
+				foreach(var entry in resultList) {
+					Dictionary<string, object> info = entry as Dictionary<string, object>;
 					ItemInvitationView.Data target = itemDataList.Find(e => { return (e as ItemInvitationView.Data).friendInfo.pid == info["pid"].ToString(); }) as ItemInvitationView.Data;
 					target.friendInfo.invited = true;
 					target.friendInfo.UpdateByJson(info);
@@ -126,6 +126,7 @@ public class InvitationView : PageViewBase {
 				PanelInvitationConfirm panel = PopupControl.OpenPopup(TYPE_POPUP.invitationConfirm) as PanelInvitationConfirm;
 				panel.Init();
 				panel.OnClosePanel = () => {
+					ClearTargets();
 					SortDataList(itemDataList);
 					UpdateCurPage();
 				};
