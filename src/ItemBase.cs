@@ -180,6 +180,7 @@ public class ItemBase : MonoBehaviour
 		{
 			shadows[i].Recycle();
 		}
+		shadows.Clear();
 	}
 	//---------------------------------------------------------------------------------------------
 	public void DestroyAll()
