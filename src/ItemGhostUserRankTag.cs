@@ -59,6 +59,7 @@ public class ItemGhostUserRankTag : MonoBehaviour
 			float endValue = (float)(rank - 1) * 140F;
 			if (curValue == endValue) {
 				duration = 0F;
+				lblRank.text = rank.ToString();
 			} else {
 				// The speed is 500 units per second; moving from 0 to 280 takes 0.56 seconds.
 				duration = Mathf.Abs(endValue - curValue) * 0.1F / 50.0F;
