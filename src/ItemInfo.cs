@@ -111,6 +111,7 @@ public class ItemInfo : MonoBehaviour {
 
             G.DispatchEvent(EventCreator.ItemInfoClose());
         } else {
+            this.isClosing = false;
             NGUITools.SetActive(this.gameObject, false);
             this.onClose();
         }
