@@ -90,6 +90,8 @@ public class ItemInvitationView : PageViewItemBase
     {
         // Re-reads targetToInvite, so the select-all handler must update the data before this
         // event is dispatched.
+        if (null == data)
+            return;
         btnInvitation.GetComponent<UIToggle>().value = data.targetToInvite;
     }
 }

@@ -148,6 +148,8 @@ public class ItemMyFriendList : ScrollViewItemBase
     {
         // The list updates targetToSendKey before it dispatches TOGGLE_KEY_SEND_ALL, so this only
         // syncs the visual state.
+        if (null == realData)
+            return;
         btnKey.GetComponent<UIToggle>().value = realData.targetToSendKey;
     }
 

@@ -80,6 +80,8 @@ public class ItemSendKeyView : PageViewItemBase
 
     private void OnToggleKeySendAll(EUIEvent _e)
     {
+        if (null == data)
+            return;
         btnKey.GetComponent<UIToggle>().value = data.targetToSendKey;
     }
 }
