@@ -21,6 +21,9 @@ public class ItemRewardAct : MonoBehaviour {
 	private TweenScale tweenScaleToFinal;
 
 	private Vector3 beginPos = Vector3.zero;
+	private Transform iconHomeParent;
+	private Vector3 iconHomeLocalPos = Vector3.zero;
+	private bool iconHomeSaved = false;
 	private Vector3 finalTargetPos = Vector3.zero;
 
 	private TYPE_REWARD rewardType;
@@ -35,6 +38,14 @@ public class ItemRewardAct : MonoBehaviour {
 	/// come first; the first leg starts at the end of this call.
 	/// </summary>
 	public void Init(int _perCount, TYPE_REWARD _rewardType, Vector3 _firstTargetPos, float _firstDuration, Vector3 _finalTargetPos, float _finalDuration, float _finalStartDelay, Action _onEnd){
+		if (!this.iconHomeSaved) {
+			this.iconHomeParent = icon.transform.parent;
+			this.iconHomeLocalPos = icon.transform.localPosition;
+			this.iconHomeSaved = true;
+		} else {
+			icon.transform.parent = this.iconHomeParent;
+			icon.transform.localPosition = this.iconHomeLocalPos;
+		}
 		this.beginPos = icon.transform.position;
 		this.perCount = _perCount;
 		this.rewardType = _rewardType;
