@@ -36,6 +36,12 @@ public class ItemRewardActControl : MonoBehaviour {
 		this.itemCount = _itemCount;
 		this.onEnd = _onEnd;
 		this.actItemCount = this.GetActItemCount (_itemCount);
+		if (this.actItemCount == 0) {
+			this.HideAll ();
+			this.actItemCount = 1;
+			this.OnEnd_ItemRewardAct ();
+			return;
+		}
 		this.Act (_rewardType, _finalTargetPos);
 	}
 
