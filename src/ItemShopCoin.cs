@@ -39,7 +39,9 @@ public class ItemShopCoin : MonoBehaviour {
 		NGUITools.SetActive(widSale.gameObject, info.desc != string.Empty);
 
 		// The icon code is 1-based, so "1" selects sprIcon[0]. Icons switched on by earlier binds
-		// are never switched off here.
+		// are switched off first.
+		for (int i = 0; i < sprIcon.Length; i++)
+			NGUITools.SetActive(sprIcon[i].gameObject, false);
 		NGUITools.SetActive(sprIcon[int.Parse(info.icon) - 1].gameObject, true);
 	}
 

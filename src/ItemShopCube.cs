@@ -126,6 +126,8 @@ public class ItemShopCube : MonoBehaviour {
 			idx = int.Parse(info.icon);
 		}
 		
+		for (int i = 0; i < sprIcon.Length; i++)
+			NGUITools.SetActive(sprIcon[i].gameObject, false);
 		NGUITools.SetActive(sprIcon[idx].gameObject, true);
     }
     
