@@ -21,7 +21,7 @@ public class JumpActor : MonoBehaviour
 	/// </summary>
 	public void Jump(Transform _target, float _maxJumpHeight, float _duration, iTween.EaseType _lastJumpTween, Action _onEnd)
 	{
-		// Stops by name, which affects every tween with these names, not only this actor's.
+		// Stops by name, only among the tweens on this actor.
 		StopJump();
 		target = _target;
 		maxJumpHeight = _maxJumpHeight;
@@ -65,10 +65,10 @@ public class JumpActor : MonoBehaviour
 
 	private void StopJump()
 	{
-		iTween.StopByName("StartTweenX");
-		iTween.StopByName("StartTweenZ");
-		iTween.StopByName("StartTweenHeightToMax");
-		iTween.StopByName("StartTweenHeightToTarget");
+		iTween.StopByName(base.gameObject, "StartTweenX");
+		iTween.StopByName(base.gameObject, "StartTweenZ");
+		iTween.StopByName(base.gameObject, "StartTweenHeightToMax");
+		iTween.StopByName(base.gameObject, "StartTweenHeightToTarget");
 	}
 
 	private void OnUpdatePosX(float _curValue)

@@ -105,8 +105,8 @@ public class UIHider : MonoBehaviour
 	/// </summary>
 	private void Stop ()
 	{
-		iTween.StopByName ("Tween_Show");
-		iTween.StopByName ("Tween_Hide");
+		iTween.StopByName (gameObject, "Tween_Show");
+		iTween.StopByName (gameObject, "Tween_Hide");
 	}
 	
 	private void OnUpdateTween (float _curValue)

@@ -45,6 +45,10 @@ public class iTween : MonoBehaviour {
 		foreach (var t in running.ToArray()) if (t.tweenName == name) t.Stop();
 	}
 
+	public static void StopByName(GameObject target, string name) {
+		foreach (var t in running.ToArray()) if (t.tweenName == name && t.gameObject == target) t.Stop();
+	}
+
 	static object Num(object v) => v is int || v is double || v is long ? Convert.ToSingle(v) : v;
 
 	void Stop() {
