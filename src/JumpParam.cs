@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Jump state. Phase 0 is grounded, 1 means the jump has started but the car has not yet left the
@@ -176,9 +177,9 @@ public class JumpParam {
   public void Sync ( string _param ) {
     var p = _param.Split(',');
     var i = 0;
-    forwardSpeed = float.Parse(p[i]); i++;
-    downSpeed = float.Parse(p[i]); i++;
-    downSpeedMax = float.Parse(p[i]); i++;
+    forwardSpeed = float.Parse(p[i], CultureInfo.InvariantCulture); i++;
+    downSpeed = float.Parse(p[i], CultureInfo.InvariantCulture); i++;
+    downSpeedMax = float.Parse(p[i], CultureInfo.InvariantCulture); i++;
   }
   public void Sync ( GhostHistory.JumpParamP _param ) {
     forwardSpeed = _param.forwardSpeed;
@@ -187,6 +188,6 @@ public class JumpParam {
   }
 
   public string ToSyncParam () {
-    return string.Format( "{0},{1},{2}", forwardSpeed, downSpeed, downSpeedMax );
+    return string.Format( CultureInfo.InvariantCulture, "{0},{1},{2}", forwardSpeed, downSpeed, downSpeedMax );
   }
 }
