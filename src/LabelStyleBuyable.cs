@@ -44,6 +44,7 @@ public class LabelStyleBuyable : MonoBehaviour {
 		RestoreMoneyMark();
 
 		moneyLackChecker = delegate {};
+		set = false;
 		moneyType = _moneyType;
 		if(moneyType == TYPE_MONEY.cash) {
 			return;
@@ -64,8 +65,8 @@ public class LabelStyleBuyable : MonoBehaviour {
 	}
 
 	private void OnEnable() {
-		// Only re-arms after a non-cash SetData; set stays true after a later cash SetData, so
-		// this re-arms the check for the new cash type.
+		// Only re-arms after a non-cash SetData; a later cash SetData clears set, so
+		// the check is never re-armed for a cash type.
 		if(set) {
 			moneyLackChecker = CheckMoneyLack;
 		}
