@@ -332,8 +332,10 @@ namespace LanroNor
                 case ResponseCode.AD_EVENT_NO_PLAYABLE_AD:
                     jallaVexDelegate.OnAd(AdState.NO_PLAYABLE_AD, message);
                     break;
-                // The ad-loaded code is not handled here, so Android listeners never receive
-                // LOADED.
+                // 当前广告已加载完成
+                case ResponseCode.AD_EVENT_LOADED:
+                    jallaVexDelegate.OnAd(AdState.LOADED, message);
+                    break;
                 default:
                     break;
             }
