@@ -21,9 +21,13 @@ public class LobbyNoticeOpener : MonoBehaviour
 			G.openNoticeAndEvent = false;
 			OpenNoticePanel();
 		}
+		else if (G.NOTICE.hasLobbyNotice)
+		{
+			OpenNoticeWeb();
+		}
 		else
 		{
-			OnEndNoticePanel();
+			OnEndAll();
 		}
 	}
 	
