@@ -145,8 +145,8 @@ public class MissionViewAdvItem : MonoBehaviour
             {
                 // Already cleared rewards are hidden straight away because no move act plays for
                 // them.
-                NGUITools.SetActive(imgReward.gameObject, false);
-                NGUITools.SetActive(lblRewardCount.gameObject, false);
+                NGUITools.SetActive(imgReward.gameObject, !missionInfo.isClear);
+                NGUITools.SetActive(lblRewardCount.gameObject, !missionInfo.isClear);
             }
         }
     }
