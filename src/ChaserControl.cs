@@ -17,6 +17,12 @@ public class ChaserControl : MonoBehaviour
         SetShadowActive(G.gameQuality);
         SetEffectActive(G.gameQuality);
     }
+
+    private void OnDestroy()
+    {
+        if (G.ED != null)
+            G.ED.RemoveEventListener<EUIEvent>(SolvonorEventType.CHANGE_GAME_QUALITY, OnChangeGameQuality);
+    }
     #endregion //Unity Functions
 
     #region Private Functions

@@ -12,10 +12,16 @@ public class ObjectLevelControl : MonoBehaviour
 
     private void Start()
     {
-        // Only ever added, so this listener stays registered after the object is destroyed.
+        // Added here and removed in OnDestroy.
         G.ED.AddEventListener<EUIEvent>(SolvonorEventType.CHANGE_GAME_QUALITY, OnChangeGameQuality);
 
         SetLevel(G.gameQuality);
+    }
+
+    private void OnDestroy()
+    {
+        if (G.ED != null)
+            G.ED.RemoveEventListener<EUIEvent>(SolvonorEventType.CHANGE_GAME_QUALITY, OnChangeGameQuality);
     }
 
     private void SetLevel(float _gameQuality)
