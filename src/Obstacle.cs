@@ -214,7 +214,22 @@ public partial class Obstacle : BetterBehaviour, IStartTriggerTarget, IToggleTri
         SingletonMB<MaterialColorManager>.instance.RevertMaterial(model);
         if (isMoveable)
         {
+            RemoveFollowListeners();
         }
+    }
+
+    private void RemoveFollowListeners()
+    {
+        if (!isMoveable || movingType != TYPE_OBSTACLE_MOVING.follow || G.ED == null)
+        {
+            return;
+        }
+
+        G.ED.RemoveEventListener<EActionEvent>(SolvonorEventType.TURN, OnEvent_ActionTurn);
+        G.ED.RemoveEventListener<EActionEvent>(SolvonorEventType.CHECK_POINT, OnEvent_ActionCheckPoint);
+        G.ED.RemoveEventListener<EGameEvent>(SolvonorEventType.BATTERY_REVIVE, OnEvent_Revive);
+        G.ED.RemoveEventListener<EGameEvent>(SolvonorEventType.REVIVE, OnEvent_Revive);
+        G.ED.RemoveEventListener<EHitObstacleEvent>(SolvonorEventType.HIT_OBSTACLE, OnEvent_HitObstacle);
     }
 
     /// <summary>
@@ -1127,6 +1142,8 @@ public partial class Obstacle : BetterBehaviour, IStartTriggerTarget, IToggleTri
         {
             ctlGame.mgrTrack.RemoveObsTarget(this);
         }
+
+        RemoveFollowListeners();
 
         StopActiveAfterSecond();
 
