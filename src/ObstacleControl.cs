@@ -35,6 +35,7 @@ public class ObstacleControl : MonoBehaviour, IStartTriggerTarget, IToggleTrigge
 	private bool playAni					= false;
 	private bool shoot						= false;
 	private bool usePool					= false;
+	private bool loopStopped				= false;
 	/// <summary>
 	/// Pool size used both in Awake and in InitPool.
 	/// </summary>
@@ -63,11 +64,23 @@ public class ObstacleControl : MonoBehaviour, IStartTriggerTarget, IToggleTrigge
 	}
 	
 	void OnEnable() {
-		// Coroutines stop when the object is disabled; re-enabling resets the flags but does not
-		// restart the loop coroutine.
+		// Coroutines stop when the object is disabled; re-enabling restarts the loop coroutine
+		// and resets the flags.
+		if (loopStopped) {
+			loopStopped = false;
+			StartCoroutine(StartAnimation_Loop());
+			if (shoot) {
+				StartCoroutine("StartShooting_Loop");
+			}
+		}
+		
 		if (playAni) {
 			StartAnimation();
 		}
+	}
+	
+	void OnDisable() {
+		loopStopped = true;
 	}
 	
 	public void LazyStart() {
@@ -124,6 +137,10 @@ public class ObstacleControl : MonoBehaviour, IStartTriggerTarget, IToggleTrigge
             // One cycle lasts aniDuration in total; with shooting, the shot falls shootDelay into
             // it. Example: aniDuration 5, shootDelay 1 fires at 1s, then waits 4s.
             while (true) {
+				if (!playAni) {
+					break;
+				}
+				
 				anim.Play();
 
 				if (useShooting) {
@@ -135,6 +152,8 @@ public class ObstacleControl : MonoBehaviour, IStartTriggerTarget, IToggleTrigge
 					
 					if (aniDuration > shootDelay) {
 						yield return new WELVANIXWaitForSeconds(aniDuration - shootDelay);
+					} else if (0 >= shootDelay) {
+						yield return null;
 					}
 				} else {
 					// With aniDuration 0 this waits zero seconds, which leaves pacing to the wait
@@ -222,8 +241,7 @@ public class ObstacleControl : MonoBehaviour, IStartTriggerTarget, IToggleTrigge
 	
 	// Trigger: Toggle
 	public void OnSignTriggerToggle(bool _isOn) {
-		// StopAnimation does not reset started, so LazyStart can still return early here after an
-		// animation toggle.
+		// StopAnimation does not reset started, so it is cleared here before LazyStart.
 		if (playAni) {
 			StopAnimation();
 		}
@@ -231,6 +249,8 @@ public class ObstacleControl : MonoBehaviour, IStartTriggerTarget, IToggleTrigge
 		if (shoot) {
 			StopShooting();
 		}
+		
+		started = false;
 		
 		if (_isOn) {
 			LazyStart();
