@@ -134,7 +134,7 @@ public abstract class PageViewBase : MonoBehaviour
 
 		// Only one page's worth of items is ever created and then reused on every page; 25 data
 		// entries with 10 per page gives 10 items.
-		for(int i=0, max=itemDataList.Count; i<max; i++) {
+		for(int i=0, max=itemMaxNumPerPage; i<max; i++) {
 			if(i == itemMaxNumPerPage) {
 				break;
 			}
