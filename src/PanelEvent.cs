@@ -17,6 +17,7 @@ public class PanelEvent : BasePanel
 	[SerializeField] private UITable container;
 	[SerializeField] private UILabel lblRemainDay;
 	private List<ItemEvent> earned;
+	private bool lazyStarted;
 
 	public override void Close()
 	{
@@ -88,6 +89,11 @@ public class PanelEvent : BasePanel
 					{
 						G.EVENT.UpdateByJson(list[0] as Dictionary<string, object>);
 						this.InitProgress();
+						
+						if (this.lazyStarted && !this.earned.IsNullOrEmpty<ItemEvent>())
+						{
+							this.ProcReward();
+						}
 					}
 				}
 				else
@@ -135,10 +141,15 @@ public class PanelEvent : BasePanel
 	public override void LazyStart()
 	{
 		base.LazyStart();
+		this.lazyStarted = true;
 		
 		// The loading popup is closed here only when there is nothing to animate. Otherwise
 		// ProcReward closes it at the end.
-		if (this.earned.IsNullOrEmpty<ItemEvent>())
+		if (this.earned == null)
+		{
+			// The server reply is still pending; OnSuccess_RequestEventInfo starts the rewards.
+		}
+		else if (this.earned.IsNullOrEmpty<ItemEvent>())
 		{
 			PopupControl.ToggleMiniLoadingPopup(false);
 		}
