@@ -95,7 +95,8 @@ public class PanelGameClearAdv : BasePanel
             if (star != null)   // 스타 결과가 필요하지 않으면, star 프리팹 없음!
             {
                 star.Init();
-                starGauge.Init();
+                if (starGauge != null)
+                    starGauge.Init();
             }
 
             if (rewardAd != null)
