@@ -321,10 +321,11 @@ public class PanelKeyAdventure : BasePanel
     }
 
     /// <summary>
-    /// The loading pop-up opened in ProcBuy is not closed on this path.
+    /// The loading pop-up opened in ProcBuy is closed on this path too.
     /// </summary>
     private void ProcBuy_Error(TYPE_ERROR_MSG _type)
     {
+        PopupControl.ToggleMiniLoadingPopup(false);
         DestroyWithTween();
     }
 
