@@ -203,8 +203,13 @@ public class PanelShopCube : BasePanel {
 				break;
 			}
 		}
-		if(info == null) {
+		if(info == null || info2item == null) {
 			return;
+		}
+		
+		int adIndex = infos.FindIndex(p => p.moneyType == TYPE_MONEY.ad);
+		if(adIndex >= 0) {
+			infos[adIndex] = info;
 		}
 		
 		
