@@ -127,6 +127,9 @@ public class PetControl : MonoBehaviour {
     } // CanCalcHeight();
     
     void OnDestroy() {
+        if(G.ED != null) {
+            G.ED.RemoveEventListener<EUIEvent>(SolvonorEventType.CHANGE_GAME_QUALITY, this.OnChangeGameQuality);
+        } // fi
         SingletonMB<MaterialColorManager>.instance.RevertMaterial(gameObject);
     } // OnDestroy();
     
