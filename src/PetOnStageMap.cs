@@ -64,6 +64,8 @@ public class PetOnStageMap : MonoBehaviour
       G.ED.RemoveEventListener<EUIEvent>(SolvonorEventType.CHANGE_MY_SOLVONOR_ON_STAGE_MAP, OnChangeMyCharacterOnStageMap);
       G.ED.RemoveEventListener<EUIEvent>(SolvonorEventType.CHANGE_MY_PET_ON_UI, OnChangeMyPetOnUI);
     }
+
+    Destroy(pet);
   }
 
   /// <summary>
