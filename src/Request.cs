@@ -57,6 +57,7 @@ public class Request : MonoBehaviour
     private WWW www = null;								//!> WWW 클래스 (인터페이스)
 
     private int retryLimit = 3;									//!> 재시도 횟수
+    private int unsentCount = 0;                                //!> attempts that failed before sending; they count toward retryLimit only
 
     #region Properties . . .
     public int retryCount { get; private set; }                        //!> 재시도 횟수
@@ -125,8 +126,10 @@ public class Request : MonoBehaviour
     {
         if (Application.internetReachability == NetworkReachability.NotReachable)
         {
+            unsentCount++;
             // ProcError stops this coroutine and may start a new attempt or a delayed destroy, so
             // nothing after this point is meant to run.
+            yield return null;
             ProcError("www.text", string.Format("{0}", (int)HttpError.Offline));
             yield return null;
         }
@@ -134,6 +137,8 @@ public class Request : MonoBehaviour
         // Only URLs that both lack an "http" prefix and are under 10 characters are rejected.
         if (!url.StartsWith("http") && url.Length < 10)
         {
+            unsentCount++;
+            yield return null;
             ProcError("url", string.Format("{0}", (int)HttpError.Unknown));
             yield return null;
         }
@@ -182,6 +187,8 @@ public class Request : MonoBehaviour
             else
                 www = new WWW(url);
         }
+
+        WWW current = www;
 
         while (!www.isDone)
         {
@@ -259,20 +266,30 @@ public class Request : MonoBehaviour
                         }
                         else
                         {
-                            // An array or other non-object JSON yields null here, which
-                            // ProcResponseJson does not handle.
+                            // An array or other non-object JSON yields null here, which is
+                            // treated as a parse error.
                             Dictionary<string, object> json = MiniJSON.Json.Deserialize(response) as Dictionary<string, object>;
 
                             yield return new WaitForEndOfFrame();
-                            ProcResponseJson(json);
+                            if (json == null)
+                            {
+                                ProcParseError(response);
+                            }
+                            else
+                            {
+                                ProcResponseJson(json);
+                            }
                         }
                     }
                     break;
             }
         }
 
-        www.Dispose();
-        www = null;
+        current.Dispose();
+        if (www == current)
+        {
+            www = null;
+        }
 
         // On failure the object is not destroyed here; ProcError has already scheduled LazyDestroy
         // or a retry.
@@ -475,7 +492,7 @@ public class Request : MonoBehaviour
             // 401 and 403 are never retried. A retryLimit of -1 means unlimited retries.
             if (error != HttpError.Unauthorized && error != HttpError.Forbidden)
             {
-                if (retryLimit == -1 || retryCount < retryLimit)
+                if (retryLimit == -1 || retryCount + unsentCount < retryLimit)
                 {
                     if (onRetryConfirm != null)
                     {
