@@ -6,13 +6,14 @@ using System.Collections.Generic;
 public class RequestCrazyClear
 {
     /// <summary>
-    /// Stays null until the server answers; it is never cleared here.
+    /// Stays null until the server answers; it is cleared when a new request is sent.
     /// </summary>
     public static Dictionary<string, object> response 
     { get; private set; }
 
     public static void RequestInfo()
     {
+        response = null;
         PopupControl.ToggleMiniLoadingPopup(true);
         DRequestParam form = new DRequestParam();
         form.Add("tx", Game.txData);

@@ -50,9 +50,8 @@ public class CrazyTests {
 			G.LOBBY_CRA.UpdateByJson(fail["stage"] as Dictionary<string, object>);
 			return fail;
 		}
-		var before = RequestCrazyClear.response;
 		RequestCrazyClear.RequestInfo();
-		Assert.True(World.WaitFor(() => RequestCrazyClear.response != before, 30));
+		Assert.True(World.WaitFor(() => RequestCrazyClear.response != null, 30));
 		return RequestCrazyClear.response;
 	}
 
