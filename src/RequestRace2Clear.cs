@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -87,7 +88,7 @@ public class RequestRace2Clear
             }
             if (_order == Game.result.rank)
             {
-                _resultList.Add(string.Format("{0},{1},{2:0.000},{3}", G.ME.uid, 1, Game.result.time, "-"));
+                _resultList.Add(string.Format(CultureInfo.InvariantCulture, "{0},{1},{2:0.000},{3}", G.ME.uid, 1, Game.result.time, "-"));
             }
             else
             {
@@ -95,7 +96,7 @@ public class RequestRace2Clear
                 if (_idx < _usersSortedAsRank.Count)
                 {
                     DUserGhost _ghost = _usersSortedAsRank[_idx];
-                    _resultList.Add(string.Format("{0},{1},{2:0.000},{3}", _ghost.uid, _ghost.finished ? 1 : 0, _ghost.time, _ghost.filename));
+                    _resultList.Add(string.Format(CultureInfo.InvariantCulture, "{0},{1},{2:0.000},{3}", _ghost.uid, _ghost.finished ? 1 : 0, _ghost.time, _ghost.filename));
                 }
                 _idx += 1;
             }

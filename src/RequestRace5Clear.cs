@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -59,7 +60,7 @@ public class RequestRace5Clear
             }
             if (_order == Game.result.rank)
             {
-                _resultList.Add(string.Format("{0},{1},{2:0.000},{3}", G.ME.uid, 1, Game.result.time, "-"));
+                _resultList.Add(string.Format(CultureInfo.InvariantCulture, "{0},{1},{2:0.000},{3}", G.ME.uid, 1, Game.result.time, "-"));
             }
             else
             {
@@ -67,7 +68,7 @@ public class RequestRace5Clear
                 if (_idx < G.LOBBY_RAC.stage.ghostUsers.Count)
                 {
                     DUserGhost _ghost = G.LOBBY_RAC.stage.ghostUsers[_idx];
-                    _resultList.Add(string.Format("{0},{1},{2:0.000},{3}", _ghost.uid, _ghost.finished ? 1 : 0, _ghost.time, _ghost.filename));
+                    _resultList.Add(string.Format(CultureInfo.InvariantCulture, "{0},{1},{2:0.000},{3}", _ghost.uid, _ghost.finished ? 1 : 0, _ghost.time, _ghost.filename));
                 }
                 _idx += 1;
             }
