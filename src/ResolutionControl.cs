@@ -16,7 +16,6 @@ public class ResolutionControl : SingletonMB<ResolutionControl> {
     
     public void SetResolutionByQuality(Action _onEnd) {
         // The block screen opens next and closes after a 0.2 s delay around the resolution change.
-        _onEnd();
         PopupControl.OpenBlockPopup(TYPE_BLOCK_SCREEN.black);
 
         if (MathUtil.IsSame(UserStorage.Setting.gameQuality, UserStorage.QUALITY_HIGH)) {
