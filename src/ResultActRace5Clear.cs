@@ -347,8 +347,8 @@ public class ResultActRace5Clear : ResultActBase
 
     private void SkipAct_ShowPhase_2(System.Action _onEnd)
     {
-        // Unlike the other skips this one leaves the tween enabled while setting the final scale.
-        phase_2.enabled = true;
+        // Like the other skips this one disables the tween while setting the final scale.
+        phase_2.enabled = false;
         phase_2.transform.localScale = phase_2.to;
         _onEnd();
     }
