@@ -41,6 +41,7 @@ public class ResultGlobalRank : MonoBehaviour
         if (!IsRankChanged())
         {
             _onEnd();
+            return;
         }
 
         // Adding deltaRank counts rankAct from oldRank down to newRank, for example from 120 to
@@ -67,6 +68,7 @@ public class ResultGlobalRank : MonoBehaviour
         if (!IsRankChanged())
         {
             _onEnd();
+            return;
         }
 
         if (coroutineDelay != null)
