@@ -81,6 +81,7 @@ public class ResultMission : MonoBehaviour
             tweenSuccessMark.enabled = false;
             tweenSuccessMark.transform.localScale = tweenSuccessMark.to;
         }
+        rewardAmountActor.Stop();
         rewardAmountActor.SetNumberDirectly(rewardAmount);
         // The end callback is held back by 0.1 s even when the step is skipped.
         StartCoroutine(DoAfterDelay(0.1f, () => 
