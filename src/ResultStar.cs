@@ -107,6 +107,16 @@ public class ResultStar : MonoBehaviour
 		G.ED.AddEventListener<EUIEvent>(SolvonorEventType.GET_SUCCESS_STAR_3, new EventDispatcher.Listener<EUIEvent>(OnGetSuccessStar3));
 	}
 
+	void OnDestroy()
+	{
+		if (G.ED != null)
+		{
+			G.ED.RemoveEventListener<EUIEvent>(SolvonorEventType.GET_SUCCESS_STAR_1, new EventDispatcher.Listener<EUIEvent>(OnGetSuccessStar1));
+			G.ED.RemoveEventListener<EUIEvent>(SolvonorEventType.GET_SUCCESS_STAR_2, new EventDispatcher.Listener<EUIEvent>(OnGetSuccessStar2));
+			G.ED.RemoveEventListener<EUIEvent>(SolvonorEventType.GET_SUCCESS_STAR_3, new EventDispatcher.Listener<EUIEvent>(OnGetSuccessStar3));
+		}
+	}
+
 	void OnGetSuccessStar1(EUIEvent _e)
 	{
 		starList[0].TurnOn();

@@ -77,10 +77,13 @@ public class ResultStarGauge : MonoBehaviour
 
 	void OnDestroy()
 	{
-		// Only the score listener is removed here.
+		// The score and star listeners are removed here.
 		if (G.ED != null)
 		{
 			G.ED.RemoveEventListener<EUIEvent>(SolvonorEventType.UPDATE_ADV_CLEAR_SCORE, new EventDispatcher.Listener<EUIEvent>(OnUpdateAdvClearScore));
+			G.ED.RemoveEventListener<EUIEvent>(SolvonorEventType.GET_SUCCESS_STAR_1, new EventDispatcher.Listener<EUIEvent>(OnGetSuccessStar1));
+			G.ED.RemoveEventListener<EUIEvent>(SolvonorEventType.GET_SUCCESS_STAR_2, new EventDispatcher.Listener<EUIEvent>(OnGetSuccessStar2));
+			G.ED.RemoveEventListener<EUIEvent>(SolvonorEventType.GET_SUCCESS_STAR_3, new EventDispatcher.Listener<EUIEvent>(OnGetSuccessStar3));
 		}
 	}
 	#endregion
