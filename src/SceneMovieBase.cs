@@ -58,7 +58,7 @@ public class SceneMovieBase : BaseScene
 
     void DoPlayMovie(bool isEmbeded = false)
     {
-        string url = PersistentAssetService.impl.GetRealPath(filename);
+        string url = isEmbeded ? filename : PersistentAssetService.impl.GetRealPath(filename);
 
         // Handheld.PlayFullScreenMovie blocks until playback ends or the player taps, so the short
         // wait in WaitForMovieEnd runs after the movie.
