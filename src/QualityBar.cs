@@ -10,7 +10,7 @@ public class QualityBar : SettingBar
 		base.Init();
 		slider.value = UserStorage.Setting.gameQuality;
         // Set after the base Init, so the balloon's first label is made as a percentage.
-        balloon.balloonType = 1;
+        if (null != balloon) balloon.balloonType = 1;
 	}
 
 	protected override void OnChangeSliderValue()

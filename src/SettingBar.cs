@@ -19,10 +19,13 @@ public abstract class SettingBar : MonoBehaviour
 
 	void Awake()
 	{
-		// Awake calls balloon.InitSlider without the null check InitBalloon makes, so a missing
-		// balloon throws here.
+		// Awake calls balloon.InitSlider with the same null check InitBalloon makes, since the
+		// balloon is optional.
 		EventDelegate.Set(slider.onChange, OnChangeSliderValue);
-		balloon.InitSlider(slider);
+		if (null != balloon)
+		{
+			balloon.InitSlider(slider);
+		}
 	}
 	void InitBalloon()
 	{
