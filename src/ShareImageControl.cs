@@ -31,10 +31,20 @@ public class ShareImageControl : MonoBehaviour
     {
         // カメラを有効化しておくとタイトル画面で動いてしまうため、無効化しておく
         cam.gameObject.SetActive (false);
+        InitRenderTexture();
+        AddEvent();
     }
     
     void OnDestroy()
     {
+        if (null != renderTexture)
+        {
+            renderTexture.Release();
+        }
+        if (null != G.ED)
+        {
+            G.ED.RemoveEventListener<EUIEvent>(SolvonorEventType.TAKE_SHARE_IMAGE, OnTakeShareImage);
+        }
     }
 
     private void InitRenderTexture()

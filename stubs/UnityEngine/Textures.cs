@@ -181,6 +181,7 @@ namespace UnityEngine {
 		public RenderTextureFormat format { get; set; }
 		public int antiAliasing { get; set; } = 1;
 		public bool Create() { return true; }
+		public void Release() { }
 	}
 
 	public class Sprite : Object {
