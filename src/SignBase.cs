@@ -54,6 +54,12 @@ public class SignBase : MonoBehaviour {
         }
     }
 
+    void OnDestroy() {
+        if (G.ED != null) {
+            G.ED.RemoveEventListener<EUIEvent>(SolvonorEventType.CHANGE_GAME_QUALITY, OnChangeGameQuality);
+        }
+    }
+
     void InitParticles() {
         var ps = GetComponentsInChildren<ParticleSystem>(true);
         if (ps != null) {
