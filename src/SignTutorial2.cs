@@ -22,7 +22,7 @@ public class SignTutorial2 : SignBase {
         group = int.Parse( _config[idx] ); idx++;
         endAction = (TYPE_GAME_TUTORIAL_ACTION)int.Parse( _config[idx] ); idx++;
         infos = new List<GameTutorialInfo>();
-        // A token that is neither "I" nor "A" is never advanced past, so the loop would not end.
+        // A token that is neither "I" nor "A" is skipped.
         while ( idx < _config.Length ) {
             if ( _config[idx] == "I" ) {
                 infos.Add(new GameTutorialInfo() {
@@ -49,6 +49,8 @@ public class SignTutorial2 : SignBase {
                 }
                 // "A" ends parsing, so any entries after it are ignored.
                 break;
+            } else {
+                idx++;
             }
         }
     }
