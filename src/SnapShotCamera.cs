@@ -167,6 +167,15 @@ public class SnapShotCamera : MonoBehaviour
         PlayerPrefs.SetInt ( "Game Num", gameNum + 1 );
 
         instance = null;
+
+        if ( null != G.ED )
+        {
+            G.ED.RemoveEventListener<EActionEvent> ( SolvonorEventType.CHECK_POINT , OnCheckPoint );
+            G.ED.RemoveEventListener<EHitObstacleEvent> ( SolvonorEventType.HIT_OBSTACLE , OnHitObstacle );
+            G.ED.RemoveEventListener<EActionEvent> ( SolvonorEventType.COMBO , OnCombo );
+            G.ED.RemoveEventListener<EGameEvent> ( SolvonorEventType.INGAME_CLEAR , OnInGameClear );
+            G.ED.RemoveEventListener<EGameEvent> ( SolvonorEventType.GAME_START , OnGameStart );
+        }
     }
 
 
