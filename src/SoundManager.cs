@@ -1139,9 +1139,10 @@ public class SoundManager : SingletonMB<SoundManager> {
         }
 
         // The volume is put back before RemoveSound so that a recycled source comes out of the
-        // pool at its original level. A source that is not destroyed goes back to audible volume
-        // right after the fade.
-        sound.volume = originVolume;
+        // pool at its original level. The current BGM and ambient sound stay silent after the fade.
+        if (destroy || (sound != curBgmSound && sound != curAs)) {
+            sound.volume = originVolume;
+        }
         if (destroy) {
             RemoveSound(sound);
         }
@@ -1391,6 +1392,8 @@ public class SoundManager : SingletonMB<SoundManager> {
     /// <param name="_e">.</param>
     private void OnClickExitInGame(EUIEvent _e) {
         RemoveAllSfx();
+        loopingSounds.Clear();
+        oldItemUsingSound = SoundType.None;
     }
 
     /// <summary>
