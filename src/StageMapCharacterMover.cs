@@ -87,7 +87,7 @@ public class StageMapCharacterMover : MonoBehaviour
             targetPathIndex = moveParam.targetPathOrderList.Count - 1;
             Vector3 targetPos = moveParam.targetPathPosList[targetPathIndex];
             character.transform.position = targetPos;
-            SetDirectionByPathPos(targetPos);
+            SetDirection(moveParam.targetPathDirList[targetPathIndex]);
             OnArriveAtPath(targetPathIndex);
             moveParam.onMoveEnd();
             return;
@@ -156,7 +156,7 @@ public class StageMapCharacterMover : MonoBehaviour
             {
                 if (_targetPathPosList.Count == 1) // 한 칸 이동의 경우, 캐릭터 전방으로 dir을 설정
                 {
-                    dir = character.transform.forward;
+                    dir = -character.transform.forward;
                 }
                 else // 그렇지 않을 경우, 이전 칸의 dir을 설정
                 {
