@@ -164,7 +164,8 @@ public class TutorialArrow : MonoBehaviour
 	/// </summary>
 	private void Repeat()
 	{
-		ToggleGuideState();
+		if(useArrowAnim == true && useGuideAnim == true)
+			ToggleGuideState();
 		
 		if(repeatDelay > 0.0f)
 		{
