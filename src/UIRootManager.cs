@@ -19,7 +19,7 @@ public class UIRootManager : SingletonMB<UIRootManager>
         UIRoot newUIRoot = FindNewUIRoot();
 
         // Only on a later Init; the first call simply takes the first root found.
-        if(null != uiRoot)
+        if(null != uiRoot && newUIRoot != uiRoot)
         {
             List<DontDestroy> dontDestroyObjects = FindDontDestroyObjects(uiRoot);
             if(null != newUIRoot)
@@ -57,6 +57,7 @@ public class UIRootManager : SingletonMB<UIRootManager>
             if (idx == -1)
             {
                 Debug.LogError("There is no new UIRoot in cur scene");
+                return uiRoot;
             }
 
             newUIRoot = uiRoots[idx];
