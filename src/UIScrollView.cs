@@ -865,8 +865,8 @@ public abstract class ScrollViewBase : MonoBehaviour
 
 				ScrollViewItemBase itemBase = NGUITools.AddChild(wrapContent.gameObject, itemPrefab).GetComponent<ScrollViewItemBase>();
 				//アイテム名
-				itemBase.name = string.Format("{0:00}", i);
-				itemBase.Init(i, this);
+				itemBase.name = string.Format("{0:00}", itemList.Count);
+				itemBase.Init(itemList.Count, this);
 				itemList.Add(itemBase);
 			}
 		}
