@@ -83,8 +83,9 @@ public abstract class WELVANIXAnimBase {
     /// Re-enabling restarts from the default clip only if it auto-plays or had been started before.
     /// </summary>
     public void Enable() {
+        bool wasStarted = started;
         Stop();
-        if (anim.playAutomatically)
+        if (anim.playAutomatically || wasStarted)
             started = true;
 
         if (started)
