@@ -118,8 +118,7 @@ public class WELVANIXAnimOriginal : WELVANIXAnimBase {
 
         if (turnOn == false)
             elapsedTime += Time.deltaTime * curState.speed;
-
-        if (IsPlaying() == false)
+        else if (IsPlaying() == false)
             OnEnd();
     }
 
