@@ -125,12 +125,13 @@ public class WELVANIXAnimSimulation : WELVANIXAnimBase {
                 return;
 
             speedN = newN;
+            float oldF = speedF;
             speedF = 1.0f / _speed;
             if (IsStarted()) {
                 foreach (string str in playList) {
-                    // Elapsed time is scaled by the new factor, not the ratio of old to new, so
-                    // progress is kept only when the previous speed was 1.
-                    elapsedList[str] *= speedF;
+                    // Elapsed time is scaled by the ratio of new to old factor, so progress is
+                    // kept.
+                    elapsedList[str] *= speedF / oldF;
                     durationList[str] = anim[str].length * speedF;
                 }
             }
@@ -211,7 +212,7 @@ public class WELVANIXAnimSimulation : WELVANIXAnimBase {
 
             elapsedList[curName] += tDeltaTime;
 
-            if (animEvents.Has(curName) && animEvents[curName].CanFireEvent(elapsedList[curName]))
+            if (animEvents.Has(curName) && animEvents[curName].CanFireEvent(elapsedList[curName] / speedF))
                 animEvents[curName].Fire();
 
             curState.normalizedTime = Mathf.Clamp01(elapsedList[curName] / durationList[curName]);
