@@ -217,6 +217,7 @@ public class WELVANIXParticleSystem : MonoBehaviour
         if (endChecker())
         {
             started = false;
+            elapsed = 0;
 
             switch (endAction)
             {
