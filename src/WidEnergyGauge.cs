@@ -128,7 +128,7 @@ public class WidEnergyGauge : MonoBehaviour
             if (this.damageBarTo > this.damageBarCurr) {
                 this.state = STATE.incr;
                 this.chargeBarTo = _curr;
-                this.chargeBarFrom = this.chargeBarTo - this.damageBarCurr;
+                this.chargeBarFrom = this.damageBarCurr;
                 this.chargeBarCurr = this.chargeBarFrom;
                 this.chargeBarStep = (this.chargeBarTo - this.chargeBarFrom) / (this.duration / Time.deltaTime);
             }
