@@ -38,6 +38,16 @@ public class WidMoveDistance : MonoBehaviour
     }
 
     /// <summary>
+    /// 破棄時処理
+    /// </summary>
+    private void OnDestroy()
+    {
+        G.ED.RemoveEventListener<EGameEvent> (SolvonorEventType.ROAD_PATH_INIT, OnInitRoadPath);
+        G.ED.RemoveEventListener<EGameEvent> (SolvonorEventType.ARRIVE_TO_ROAD_PATH, OnArriveToRoadPath);
+        G.ED.RemoveEventListener<EGameEvent> (SolvonorEventType.BATTERY_REVIVE_SHOW, OnBatteryReviveShow);
+    }
+
+    /// <summary>
     /// 毎フレーム更新
     /// </summary>
     private void Update ()
