@@ -51,6 +51,8 @@ public class CrazyTests {
 			return fail;
 		}
 		RequestCrazyClear.RequestInfo();
+		// The clear panel waits for this clear's own reply, not the one an earlier clear left.
+		Assert.Null(RequestCrazyClear.response);
 		Assert.True(World.WaitFor(() => RequestCrazyClear.response != null, 30));
 		return RequestCrazyClear.response;
 	}

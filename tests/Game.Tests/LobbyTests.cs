@@ -71,4 +71,14 @@ public class LobbyTests {
 			}
 		});
 	}
+
+	// A reward of nothing (a skill reward of 0 coins) flies no icon and closes its card at once.
+	[Fact]
+	public void EmptyRewardEndsItsActAtOnce() {
+		World.Reset();
+		G.ED = new EventDispatcher();
+		int ended = 0;
+		new GameObject("ItemRewardActControl").AddComponent<ItemRewardActControl>().Play(TYPE_REWARD.coin, 0, Vector3.zero, () => ended++);
+		Assert.Equal(1, ended);
+	}
 }

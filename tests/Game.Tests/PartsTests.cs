@@ -79,4 +79,13 @@ public class PartsTests {
 		PromotionControl.MarkApp("com.example.puzzlefarm");
 		Assert.True(PromotionControl.IsMarked("com.example.puzzlefarm"));
 	}
+
+	// A request whose address can't be sent, with no confirm to ask the player, fails once after its retries.
+	[Fact]
+	public void RequestThatCannotBeSentFailsOnceAfterItsRetries() {
+		var failures = new List<Request.HttpError>();
+		new GameObject("Request").AddComponent<Request>().SetUrl("nohost").SetFailureCallback<Request.HttpError>(failures.Add);
+		Engine.Run(1f);
+		Assert.Equal(Request.HttpError.Unknown, Assert.Single(failures));
+	}
 }

@@ -220,4 +220,16 @@ public class RaceTests {
 			}
 		});
 	}
+
+	// A race that left the player's global rank as it was ends the rank's result act once, so the result moves on one step.
+	[Fact]
+	public void UnchangedGlobalRankEndsItsResultActOnce() {
+		World.Reset();
+		var rank = new GameObject("ResultGlobalRank").AddComponent<ResultGlobalRank>();
+		rank.Init(100, 100);
+		int ended = 0;
+		rank.PlayAct(() => ended++);
+		Engine.Run(1f);
+		Assert.Equal(1, ended);
+	}
 }
