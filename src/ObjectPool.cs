@@ -1,216 +1,244 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-
-// Extension methods to make it even simpler to use
-
-public static class ObjectPoolExtensions
-{
-	/// <summary>
-	/// These overloads forward to ObjectPool; when no initial size is given, 0 is passed.
-	/// </summary>
-	public static void CreatePool<T>(this T _prefab) where T : Component  { ObjectPool.CreatePool<T>(_prefab, 0); }
-	public static void CreatePool<T>(this T _prefab, int _initialPoolSize) where T : Component  { ObjectPool.CreatePool<T>(_prefab, _initialPoolSize); }
-	public static void CreatePool(this GameObject _prefab)  { ObjectPool.CreatePool(_prefab, 0); }
-	public static void CreatePool(this GameObject _prefab, int _initialPoolSize)  { ObjectPool.CreatePool(_prefab, _initialPoolSize); }
-	public static void CreatePool_Sound(this GameObject _prefab, int _initialPoolSize) { ObjectPool.CreatePool_Sound(_prefab,_initialPoolSize); }
-	/// <summary>
-	/// The prefab passed here must carry a T component, since the instance constructor reads it
-	/// from the prefab.
-	/// </summary>
-	public static ObjectPoolInstance <T> CreateObjectPoolInstance <T>(this GameObject _prefab, int _initialPoolSize) where T : MonoBehaviour {return ObjectPool.CreateObjectPoolInstance<T>(_prefab, _initialPoolSize); }
-	
-	
-	/// <summary>
-	/// Overloads without a parent pass null, and those without position or rotation pass
-	/// Vector3.zero and Quaternion.identity.
-	/// </summary>
-	public static T Spawn<T>(this T _prefab) where T : Component  { return ObjectPool.Spawn<T>(_prefab, null, Vector3.zero, Quaternion.identity); }
-	public static T Spawn<T>(this T _prefab, Vector3 _position) where T : Component  { return ObjectPool.Spawn<T>(_prefab, null, _position, Quaternion.identity); }
-	/// <summary>
-	/// A Vector3 rotation is read as Euler angles in degrees, so (0, 90, 0) turns a quarter turn
-	/// about the Y axis.
-	/// </summary>
-	public static T Spawn<T>(this T _prefab, Vector3 _position, Vector3 _rotation) where T : Component  { return ObjectPool.Spawn<T>(_prefab, null, _position, Quaternion.Euler(_rotation.x, _rotation.y, _rotation.z)); }
-	public static T Spawn<T>(this T _prefab, Vector3 _position, Quaternion _rotation) where T : Component  { return ObjectPool.Spawn<T>(_prefab, null, _position, _rotation); }
-	public static T Spawn<T>(this T _prefab, Transform _parent) where T : Component  { return ObjectPool.Spawn<T>(_prefab, _parent, Vector3.zero, Quaternion.identity); }
-	public static T Spawn<T>(this T _prefab, Transform _parent, Vector3 _position) where T : Component  { return ObjectPool.Spawn<T>(_prefab, _parent, _position, Quaternion.identity); }
-	public static T Spawn<T>(this T _prefab, Transform _parent, Vector3 _position, Vector3 _rotation) where T : Component  { return ObjectPool.Spawn<T>(_prefab, _parent, _position, Quaternion.Euler(_rotation.x, _rotation.y, _rotation.z)); }
-	public static T Spawn<T>(this T _prefab, Transform _parent, Vector3 _position, Quaternion _rotation) where T : Component  { return ObjectPool.Spawn<T>(_prefab, _parent, _position, _rotation); }
-	
-	/// <summary>
-	/// The GameObject overloads below follow the same defaults and Euler conversion as the
-	/// component ones above.
-	/// </summary>
-	public static GameObject Spawn(this GameObject _prefab)  { return ObjectPool.Spawn(_prefab, null, Vector3.zero, Quaternion.identity); }
-	public static GameObject Spawn(this GameObject _prefab, Vector3 _position)  { return ObjectPool.Spawn(_prefab, null, _position, Quaternion.identity); }
-	public static GameObject Spawn(this GameObject _prefab, Vector3 _position, Vector3 _rotation)  { return ObjectPool.Spawn(_prefab, null, _position, Quaternion.Euler(_rotation.x, _rotation.y, _rotation.z)); }
-	public static GameObject Spawn(this GameObject _prefab, Vector3 _position, Quaternion _rotation)  { return ObjectPool.Spawn(_prefab, null, _position, _rotation); }
-	public static GameObject Spawn(this GameObject _prefab, Transform _parent)  { return ObjectPool.Spawn(_prefab, _parent, Vector3.zero, Quaternion.identity); }
-	public static GameObject Spawn(this GameObject _prefab, Transform _parent, Vector3 _position)  { return ObjectPool.Spawn(_prefab, _parent, _position, Quaternion.identity); }
-	public static GameObject Spawn(this GameObject _prefab, Transform _parent, Vector3 _position, Vector3 _rotation)  { return ObjectPool.Spawn(_prefab, _parent, _position, Quaternion.Euler(_rotation.x, _rotation.y, _rotation.z)); }
-	public static GameObject Spawn(this GameObject _prefab, Transform _parent, Vector3 _position, Quaternion _rotation)  { return ObjectPool.Spawn(_prefab, _parent, _position, _rotation); }
-	
-	public static void Recycle<T>(this T _component) where T : Component  { ObjectPool.Recycle<T>(_component); }
-	public static void RecycleAll<T>(this T _prefab) where T : Component  { ObjectPool.RecycleAll<T>(_prefab); }
-
-	public static void Recycle(this GameObject _gameObject)  { ObjectPool.Recycle(_gameObject); }
-	public static void RecycleAll(this GameObject _prefab)  { ObjectPool.RecycleAll(_prefab); }
-
-	public static int CountPooled<T>(this T _prefab) where T : Component  { return ObjectPool.CountPooled<T>(_prefab); }
-	public static int CountPooled(this GameObject _prefab)  { return ObjectPool.CountPooled(_prefab); }
-	
-	public static int CountSpawned<T>(this T _prefab) where T : Component  { return ObjectPool.CountSpawned<T>(_prefab); }
-	public static int CountSpawned(this GameObject _prefab)  { return ObjectPool.CountSpawned(_prefab); }
-	
-	/// <summary>
-	/// When no list is given, null is passed with appending off.
-	/// </summary>
-	public static List<T> GetPooled <T>(this T _prefab) where T : Component  { return ObjectPool.GetPooled<T>(_prefab, null, false); }
-	public static List<T> GetPooled <T>(this T _prefab, List<T> _list) where T : Component  { return ObjectPool.GetPooled<T>(_prefab, _list, false); }
-	public static List<T> GetPooled <T>(this T _prefab, List<T> _list, bool _appendList) where T : Component  { return ObjectPool.GetPooled<T>(_prefab, _list, _appendList); }
-	
-	public static List<GameObject> GetPooled(this GameObject _prefab)  { return ObjectPool.GetPooled(_prefab, null, false); }
-	public static List<GameObject> GetPooled(this GameObject _prefab, List<GameObject> _list)  { return ObjectPool.GetPooled(_prefab, _list, false); }
-	public static List<GameObject> GetPooled(this GameObject _prefab, List<GameObject> _list, bool _appendList)  { return ObjectPool.GetPooled(_prefab, _list, _appendList); }
-	
-	public static List<T> GetSpawned <T>(this T _prefab) where T : Component  { return ObjectPool.GetSpawned<T>(_prefab, null, false); }
-	public static List<T> GetSpawned <T>(this T _prefab, List<T> _list) where T : Component  { return ObjectPool.GetSpawned<T>(_prefab, _list, false); }
-	public static List<T> GetSpawned <T>(this T _prefab, List<T> _list, bool _appendList) where T : Component  { return ObjectPool.GetSpawned<T>(_prefab, _list, _appendList); }
-	
-	public static List<GameObject> GetSpawned(this GameObject _prefab)  { return ObjectPool.GetSpawned(_prefab, null, false); }
-	public static List<GameObject> GetSpawned(this GameObject _prefab, List<GameObject> _list)  { return ObjectPool.GetSpawned(_prefab, _list, false); }
-	public static List<GameObject> GetSpawned(this GameObject _prefab, List<GameObject> _list, bool _appendList)  { return ObjectPool.GetSpawned(_prefab, _list, _appendList); }
-}
-
 /// <summary>
-///  Contains and instance pool of prefab game object with a specific component MonoBehaviour script
+/// Pool of instantiated copies, one pool per prefab (ObjectPoolExtensions and ObjectPoolInstance
+/// call it). Pooled copies wait inactive under this object; Spawn hands one out (or makes a new
+/// one when none waits), Recycle takes it back. A prefab without a pool is copied plainly, and
+/// such a copy is destroyed when recycled.
 /// </summary>
-/// <typeparam name="T">Component type</typeparam>
-public class ObjectPoolInstance<T> where T : MonoBehaviour
-{
-	// Prefab that represents the pool
-	private GameObject prefab;
-    
-	// Dictionary of component by game object
-	private Dictionary<GameObject,T> components = new Dictionary<GameObject, T>();
+public class ObjectPool : MonoBehaviour {
+	private static ObjectPool _instance;
+
+	// prefab -> inactive copies waiting under the pool
+	private Dictionary<GameObject, List<GameObject>> pooledObjects = new Dictionary<GameObject, List<GameObject>>();
+	// spawned copy -> the prefab it came from
+	private Dictionary<GameObject, GameObject> spawnedObjects = new Dictionary<GameObject, GameObject>();
+	// Sound pools are made once by the sound repositories (in Awake, before the scene's InitScene)
+	// and played under the SoundManager, which outlives scenes, so AllClear keeps them.
+	private HashSet<GameObject> soundPrefabs = new HashSet<GameObject>();
 
 	/// <summary>
-	///  Constructor
+	/// Made on first use, on a DontDestroyOnLoad object named "ObjectPool", so pooled copies
+	/// survive scene changes.
 	/// </summary>
-	/// <param name="_prefab">Prefab of the pool</param>
-	public ObjectPoolInstance(GameObject _prefab)
-	{
-		prefab = _prefab;
-		// The prefab must carry a T component. Only objects pooled at this moment are cached here;
-		// objects already spawned are added when they first pass through GetComponent below.
-		List<T> _components = prefab.GetComponent<T>().GetPooled();
-		for (int iCounter = 0; iCounter < _components.Count; iCounter++)
-		{
-			// Dictionary.Add throws on a duplicate key, so the pooled list must not hold the same
-			// object twice.
-			components.Add(_components[iCounter].gameObject,_components[iCounter]);
+	public static ObjectPool instance {
+		get {
+			if (_instance == null) {
+				_instance = FindObjectOfType<ObjectPool>();
+				if (_instance == null) {
+					GameObject go = new GameObject("ObjectPool");
+					DontDestroyOnLoad(go);
+					_instance = go.AddComponent<ObjectPool>();
+				}
+			}
+			return _instance;
+		}
+	}
+
+	public static void CreatePool<T>(T _prefab, int _initialPoolSize) where T : Component {
+		CreatePool(_prefab.gameObject, _initialPoolSize);
+	}
+
+	/// <summary>
+	/// Makes the pool and fills it with _initialPoolSize inactive copies. A prefab that already has
+	/// a pool keeps it as it is.
+	/// </summary>
+	public static void CreatePool(GameObject _prefab, int _initialPoolSize) {
+		if (_prefab == null || instance.pooledObjects.ContainsKey(_prefab)) {
+			return;
+		}
+		List<GameObject> list = new List<GameObject>();
+		instance.pooledObjects.Add(_prefab, list);
+		for (int i = 0; i < _initialPoolSize; i++) {
+			GameObject obj = Instantiate(_prefab);
+			obj.SetActive(false);
+			obj.transform.SetParent(instance.transform, false);
+			list.Add(obj);
+		}
+	}
+
+	public static void CreatePool_Sound(GameObject _prefab, int _initialPoolSize) {
+		CreatePool(_prefab, _initialPoolSize);
+		if (_prefab != null) {
+			instance.soundPrefabs.Add(_prefab);
+		}
+	}
+
+	public static ObjectPoolInstance<T> CreateObjectPoolInstance<T>(GameObject _prefab, int _initialPoolSize) where T : MonoBehaviour {
+		CreatePool(_prefab, _initialPoolSize);
+		return new ObjectPoolInstance<T>(_prefab);
+	}
+
+	public static T Spawn<T>(T _prefab, Transform _parent, Vector3 _position, Quaternion _rotation) where T : Component {
+		return Spawn(_prefab.gameObject, _parent, _position, _rotation).GetComponent<T>();
+	}
+
+	/// <summary>
+	/// Position and rotation are local to _parent (world ones when _parent is null); the copy keeps
+	/// the prefab's local scale.
+	/// </summary>
+	public static GameObject Spawn(GameObject _prefab, Transform _parent, Vector3 _position, Quaternion _rotation) {
+		GameObject obj = null;
+		List<GameObject> list;
+		if (instance.pooledObjects.TryGetValue(_prefab, out list)) {
+			// A waiting copy may have been destroyed from outside; such copies are dropped.
+			while (obj == null && list.Count > 0) {
+				obj = list[list.Count - 1];
+				list.RemoveAt(list.Count - 1);
+			}
+			if (obj == null) {
+				obj = Instantiate(_prefab);
+			}
+			instance.spawnedObjects[obj] = _prefab;
+		} else {
+			obj = Instantiate(_prefab);
+		}
+
+		Transform tf = obj.transform;
+		tf.SetParent(_parent, false);
+		tf.localPosition = _position;
+		tf.localRotation = _rotation;
+		obj.SetActive(true);
+		return obj;
+	}
+
+	public static void Recycle<T>(T _obj) where T : Component {
+		Recycle(_obj.gameObject);
+	}
+
+	/// <summary>
+	/// A spawned copy goes back, inactive, under the pool; a copy already waiting there stays; anything
+	/// else is destroyed.
+	/// </summary>
+	public static void Recycle(GameObject _obj) {
+		GameObject prefab;
+		if (instance.spawnedObjects.TryGetValue(_obj, out prefab)) {
+			Recycle(_obj, prefab);
+		} else if (_obj.transform.parent != instance.transform) {
+			Destroy(_obj);
+		}
+	}
+
+	private static void Recycle(GameObject _obj, GameObject _prefab) {
+		instance.spawnedObjects.Remove(_obj);
+		instance.pooledObjects[_prefab].Add(_obj);
+		_obj.SetActive(false);
+		_obj.transform.SetParent(instance.transform, false);
+	}
+
+	public static void RecycleAll<T>(T _prefab) where T : Component {
+		RecycleAll(_prefab.gameObject);
+	}
+
+	public static void RecycleAll(GameObject _prefab) {
+		foreach (GameObject obj in GetSpawned(_prefab, null, false)) {
+			Recycle(obj, _prefab);
 		}
 	}
 
 	/// <summary>
-	///  Handle spawn duplicate game object without position or rotation change.
+	/// Called at each scene start: drops every pool but the sound pools, destroying the copies
+	/// that wait in them. Copies still out are forgotten, so recycling one later destroys it.
 	/// </summary>
-	/// <returns>Component of spawned game object</returns>
-	public T Spawn()
-	{
-		 // Every Spawn overload goes through the prefab's GameObject pool, so objects spawned here
-		 // and by direct prefab.Spawn calls come from the same pool.
-		 return GetComponent(prefab.Spawn());
-	}
-	
-	/// <summary>
-	///  Handle spawn duplicate game object without rotation change.
-	/// </summary>
-	/// <param name="_position">Position destination</param>
-	public T Spawn(Vector3 _position)
-	{
-		return GetComponent(prefab.Spawn(_position));
-	}
-
-	
-	/// <summary>
-	///  Handle spawn duplicate game object with target positioning.
-	/// </summary>
-	/// <param name="_position">Position destination</param>
-	/// <param name="_rotation">Rotation destination</param>
-	public T Spawn(Vector3 _position, Vector3 _rotation)
-	{
-		// The Vector3 rotation is converted to a quaternion from Euler angles in degrees by the
-		// extension method.
-		return GetComponent(prefab.Spawn(_position, _rotation));
-	}
-
-	/// <summary>
-	///  Handle spawn duplicate game object with target positioning.
-	/// </summary>
-	/// <param name="_position">Position destination</param>
-	/// <param name="_rotation">Rotation destination</param>
-	public T Spawn(Vector3 _position, Quaternion _rotation)
-	{
-		return GetComponent(prefab.Spawn(_position, _rotation));
-	}
-
-	/// <summary>
-	///  Handle spawn duplicate game object without position or rotation change and define parent.
-	/// </summary>
-	/// <param name="_parent">Parent destination</param>
-	public T Spawn(Transform _parent)
-	{
-		return GetComponent(prefab.Spawn(_parent));
-	}
-
-	/// <summary>
-	///  Handle spawn duplicate game object without rotation change and define parent.
-	/// </summary>
-	/// <param name="_parent">Parent destination</param>
-	/// <param name="_position">Position destination</param>
-	public T Spawn(Transform _parent, Vector3 _position)
-	{
-		return GetComponent(prefab.Spawn(_parent, _position));
-	}
-
-	/// <summary>
-	///  Handle spawn duplicate game object with target positioning and define parent.
-	/// </summary>
-	/// <param name="_parent">Parent destination</param>
-	/// <param name="_position">Position destination</param>
-	/// <param name="_rotation">Rotation destination</param>
-	public T Spawn(Transform _parent, Vector3 _position, Vector3 _rotation)
-	{
-		return GetComponent(prefab.Spawn(_parent, _position, _rotation));
-	}
-
-	/// <summary>
-	///  Handle spawn duplicate game object with target positioning and define parent.
-	/// </summary>
-	/// <param name="_parent">Parent destination</param>
-	/// <param name="_position">Position destination</param>
-	/// <param name="_rotation">Rotation destination</param>
-	public T Spawn(Transform _parent, Vector3 _position, Quaternion _rotation)
-	{
-		return GetComponent(prefab.Spawn(_parent, _position, _rotation));
-	}
-
-	/// <summary>
-	///  Search the corresponding component in the game object.
-	/// </summary>
-	/// <param name="_spawned">Game object to sort</param>
-	/// <returns>Corresponding component</returns>
-	private T GetComponent(GameObject _spawned)
-	{
-		// Pooled objects are reused, so each one is looked up once and then kept. Entries are
-		// never removed, so the cache grows to every object this pool has ever returned. If an
-		// object has no T, null is cached and returned for it from then on.
-		if (!components.ContainsKey(_spawned))
-		{
-			components.Add(_spawned,_spawned.GetComponent<T>());
+	public static void AllClear() {
+		ObjectPool pool = instance;
+		List<GameObject> prefabs = new List<GameObject>(pool.pooledObjects.Keys);
+		foreach (GameObject prefab in prefabs) {
+			List<GameObject> list = pool.pooledObjects[prefab];
+			if (pool.soundPrefabs.Contains(prefab)) {
+				list.RemoveAll(e => e == null);
+				continue;
+			}
+			foreach (GameObject obj in list) {
+				if (obj != null) {
+					Destroy(obj);
+				}
+			}
+			pool.pooledObjects.Remove(prefab);
 		}
-		return components[_spawned];
+
+		List<GameObject> spawned = new List<GameObject>(pool.spawnedObjects.Keys);
+		foreach (GameObject obj in spawned) {
+			if (obj == null || !pool.pooledObjects.ContainsKey(pool.spawnedObjects[obj])) {
+				pool.spawnedObjects.Remove(obj);
+			}
+		}
+	}
+
+	public static bool IsSpawned(GameObject _obj) {
+		return instance.spawnedObjects.ContainsKey(_obj);
+	}
+
+	public static int CountPooled<T>(T _prefab) where T : Component {
+		return CountPooled(_prefab.gameObject);
+	}
+
+	public static int CountPooled(GameObject _prefab) {
+		List<GameObject> list;
+		return instance.pooledObjects.TryGetValue(_prefab, out list) ? list.Count : 0;
+	}
+
+	public static int CountSpawned<T>(T _prefab) where T : Component {
+		return CountSpawned(_prefab.gameObject);
+	}
+
+	public static int CountSpawned(GameObject _prefab) {
+		int count = 0;
+		foreach (GameObject prefab in instance.spawnedObjects.Values) {
+			if (prefab == _prefab) {
+				count++;
+			}
+		}
+		return count;
+	}
+
+	/// <summary>
+	/// Fills _list (a new one when null) with the waiting copies; it is cleared first unless
+	/// _appendList is set. The same goes for GetSpawned below.
+	/// </summary>
+	public static List<GameObject> GetPooled(GameObject _prefab, List<GameObject> _list, bool _appendList) {
+		_list = StartList(_list, _appendList);
+		List<GameObject> pooled;
+		if (instance.pooledObjects.TryGetValue(_prefab, out pooled)) {
+			_list.AddRange(pooled);
+		}
+		return _list;
+	}
+
+	public static List<T> GetPooled<T>(T _prefab, List<T> _list, bool _appendList) where T : Component {
+		_list = StartList(_list, _appendList);
+		foreach (GameObject obj in GetPooled(_prefab.gameObject, null, false)) {
+			_list.Add(obj.GetComponent<T>());
+		}
+		return _list;
+	}
+
+	public static List<GameObject> GetSpawned(GameObject _prefab, List<GameObject> _list, bool _appendList) {
+		_list = StartList(_list, _appendList);
+		foreach (KeyValuePair<GameObject, GameObject> pair in instance.spawnedObjects) {
+			if (pair.Value == _prefab) {
+				_list.Add(pair.Key);
+			}
+		}
+		return _list;
+	}
+
+	public static List<T> GetSpawned<T>(T _prefab, List<T> _list, bool _appendList) where T : Component {
+		_list = StartList(_list, _appendList);
+		foreach (GameObject obj in GetSpawned(_prefab.gameObject, null, false)) {
+			_list.Add(obj.GetComponent<T>());
+		}
+		return _list;
+	}
+
+	private static List<T> StartList<T>(List<T> _list, bool _appendList) {
+		if (_list == null) {
+			return new List<T>();
+		}
+		if (!_appendList) {
+			_list.Clear();
+		}
+		return _list;
 	}
 }
