@@ -13,7 +13,6 @@ public class AssetBundleDownloader : MonoBehaviour {
 
     private Dictionary<string, List<Action<AssetBundle>>> handlers = new Dictionary<string, List<Action<AssetBundle>>>();
 
-    private AssetBundleMultipleDownloadHandler multiHandler;
     private List<AssetBundleMultipleDownloadHandler> multiHandlers = new List<AssetBundleMultipleDownloadHandler>();
     private Dictionary<string, Request> requests = new Dictionary<string, Request>();
 
@@ -29,7 +28,7 @@ public class AssetBundleDownloader : MonoBehaviour {
         // callbacks still get their results. A handler leaves the list once it has reported,
         // so bundles of later batches do not call its success callback again.
         AssetBundleMultipleDownloadHandler handler = null;
-        handler = multiHandler = new AssetBundleMultipleDownloadHandler(abNames, _onProgress, (bool _ok) => {
+        handler = new AssetBundleMultipleDownloadHandler(abNames, _onProgress, (bool _ok) => {
             multiHandlers.Remove(handler);
             if(_onSuccess != null) {
                 _onSuccess(_ok);
@@ -99,7 +98,6 @@ public class AssetBundleDownloader : MonoBehaviour {
         } else {
             // An empty queue ends the run and drops every pending callback along with the batch
             // handler.
-            multiHandler = null;
             multiHandlers.Clear();
             handlers.Clear();
             isRunning = false;
