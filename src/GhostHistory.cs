@@ -118,18 +118,18 @@ public class GhostHistory
 
     /// <summary>
     /// Fields 6 and 7 are optional, so moveParam and jumpParamP are null when the entry is shorter;
-    /// an entry with 7 fields has movement but no jump.
+    /// an entry with 8 fields has movement but no jump, since the last field is the time.
     /// </summary>
     private void InitTurn(string[] _ds)
     {
         turnParam = new TurnParam(_ds);
 
-        if (7 <= _ds.Length)
+        if (8 <= _ds.Length)
         {
             moveParam = new MoveParam(_ds[6]);
         }
 
-        if (8 <= _ds.Length)
+        if (9 <= _ds.Length)
         {
             jumpParamP = new JumpParamP(_ds[7]);
         }
