@@ -10,8 +10,7 @@ public class SceneIntroCutscene : SceneMovieBase
         filename = CDSettings.instance.cutSceneMovie.filename;
         embeded = CDSettings.instance.cutSceneMovie.embeded;
 
-        // This checks the intro movie flag, while SceneIntroMovie checks the cutscene flag.
-        if (CDSettings.config.disableIntroMovie)
+        if (CDSettings.config.disableCutSceneMovie)
         {
             OnEndMovie();
         }

@@ -10,8 +10,7 @@ public class SceneIntroMovie : SceneMovieBase
         filename = CDSettings.instance.introMovie.filename;
         embeded = CDSettings.instance.introMovie.embeded;
 
-        // This checks the cutscene flag, while SceneIntroCutscene checks the intro movie flag.
-        if (CDSettings.config.disableCutSceneMovie)
+        if (CDSettings.config.disableIntroMovie)
         {
             OnEndMovie();
         }

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -22,6 +24,25 @@ public class StartTests {
 			} finally {
 				World.Stop(server);
 			}
+		});
+	}
+
+	// Each movie scene skips on its own flag: the intro alone disabled goes on to the title at once, the cutscene alone
+	// disabled on to the tutorial.
+	[Fact]
+	public void EachMovieSceneSkipsOnItsOwnFlag() {
+		World.Isolated(() => {
+			World.Reset();
+			Engine.Scenes = new Dictionary<string, Type> { { "SceneTitle_JallaVex", null }, { "SceneTutorial", null } };
+			CDSettings.config.disableCutSceneMovie = false;
+			new GameObject("SceneIntroMovie").AddComponent<SceneIntroMovie>();
+			Engine.Run(0.1f);
+			Assert.Equal("SceneTitle_JallaVex", SceneManager.GetActiveScene().name);
+			CDSettings.config.disableIntroMovie = false;
+			CDSettings.config.disableCutSceneMovie = true;
+			new GameObject("SceneIntroCutscene").AddComponent<SceneIntroCutscene>();
+			Engine.Run(0.1f);
+			Assert.Equal("SceneTutorial", SceneManager.GetActiveScene().name);
 		});
 	}
 }
