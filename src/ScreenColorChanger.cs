@@ -94,13 +94,13 @@ public class ScreenColorChanger : MonoBehaviour
 
 	private void OnCompleteAlpha()
 	{
-		onEndTweenAlpha();
-
 		// Only a fade that ends fully transparent deactivates the overlay; a fade ending partly
-		// visible stays shown.
+		// visible stays shown. The check comes first, so a fade that the callback starts stays shown.
 		if ( screen.color.a == 0 )
 		{
 			NGUITools.SetActive( screen.gameObject, false );
 		}
+
+		onEndTweenAlpha();
 	}
 }
