@@ -24,6 +24,7 @@ public class WELVANIXAnimOriginal : WELVANIXAnimBase {
         Stop(_stateName);
         curState = anim[_stateName];
         curState.time = 0f;
+        lastStateName = _stateName;
         SetStartFlag(true);
 
         // While turned off the clip is not played; only the offset is reset so TurnOn can catch
