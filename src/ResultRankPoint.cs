@@ -99,8 +99,8 @@ public class ResultRankPoint : MonoBehaviour
 	
 	
 	/// <summary>
-	/// Stops the pending delays, snaps both tweens to their end poses and both counters to final
-	/// values, then ends 0.1s later.
+	/// Stops the pending delays and the counting, snaps both tweens to their end poses and both
+	/// counters to final values, then ends 0.1s later.
 	/// </summary>
 	public void SkipAct(System.Action _onEnd)
 	{
@@ -115,9 +115,11 @@ public class ResultRankPoint : MonoBehaviour
 		}		
 
 		SkipTween(tweenAddPoint);
+		addPointAct.Stop();
 		addPointAct.SetNumberDirectly(addPoint);
 
 		SkipTween(tweenTotalPoint);
+		totalPointAct.Stop();
 		totalPointAct.SetNumberDirectly(totalPoint);
 
 		StartCoroutine(DoAfterDelay(0.1f, 
