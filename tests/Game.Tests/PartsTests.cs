@@ -88,4 +88,31 @@ public class PartsTests {
 		Engine.Run(1f);
 		Assert.Equal(Request.HttpError.Unknown, Assert.Single(failures));
 	}
+
+	// A fade that ends clear and starts the next fade at its end leaves the overlay shown for that fade.
+	[Fact]
+	public void FadeStartedAsAClearFadeEndsStaysShown() {
+		var changer = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("ScreenColorChanger"))).GetComponent<ScreenColorChanger>();
+		changer.SetWhite(1f, 0f, 0.1f, iTween.EaseType.linear, () => changer.SetWhite(0f, 1f, 0.1f, iTween.EaseType.linear, () => { }));
+		Engine.Run(0.15f);
+		Assert.True(changer.transform.Find("screen").gameObject.activeSelf);
+	}
+
+	// An animation whose end action plays the next clip plays it when the first clip ends.
+	[Fact]
+	public void AnimationEndPlaysTheClipItsEndActionNames() {
+		var owner = new GameObject("Fx");
+		owner.SetActive(false);
+		var anim = owner.AddComponent<Animation>();
+		anim.clip = new AnimationClip { name = "Idle", length = 5f };
+		anim.clip = new AnimationClip { name = "Intro", length = 1f };
+		var welvanix = owner.AddComponent<WELVANIXAnimation>();
+		welvanix.endAction = TYPE_WELVANIX_END_ACTION.custom;
+		welvanix.customActions = new List<string> { "Intro|0|Idle" };
+		welvanix.SetPauseFree(true);
+		owner.SetActive(true);
+		welvanix.Play("Intro");
+		Engine.Run(2f);
+		Assert.True(anim.IsPlaying("Idle"));
+	}
 }

@@ -232,4 +232,29 @@ public class RaceTests {
 		Engine.Run(1f);
 		Assert.Equal(1, ended);
 	}
+
+	// A skip while the rank points count up ends their result act once.
+	[Fact]
+	public void RankPointSkippedWhileCountingEndsItsResultActOnce() {
+		World.Reset();
+		var point = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("ResultRankPoint"))).GetComponent<ResultRankPoint>();
+		point.Init(120, 30);
+		int ended = 0;
+		point.PlayAct(() => ended++);
+		var total = point.transform.Find("totalPointAct").GetComponent<NumberPlusActor>();
+		Engine.RunUntil(() => total.GetCurNumber() > 120, 10f);
+		Assert.True(total.GetCurNumber() < 150);
+		point.SkipAct(() => ended++);
+		Engine.Run(2f);
+		Assert.Equal(1, ended);
+	}
+
+	// A ghost's turn entry carries the movement and jump blocks only where it has them, since its last field is the time.
+	[Fact]
+	public void GhostTurnEntryReadsOnlyTheBlocksItHas() {
+		Assert.Null(new GhostHistory("e|1,0,2|1.5|1|1|2|3.25").moveParam);
+		var moved = new GhostHistory("e|1,0,2|1.5|1|1|2|1.5,1.7,0,0,0,1,1.5|3.25");
+		Assert.Equal(1.7f, moved.moveParam.speedFinal);
+		Assert.Null(moved.jumpParamP);
+	}
 }
